@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base controller's analysis loop unchanged.
+/// </summary>
+public class CFPTAIQuickStrategyController : CFPTAIStrategyController
+{
+}

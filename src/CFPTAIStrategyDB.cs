@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/**
+ * CFPTAIStrategyDB.
+ * <summary>
+ *      This class contains all the info about AI strategies of the game
+ * </summary>
+ */
+[CreateAssetMenu(fileName = "CFPTAIStrategyDB", menuName = "WELREVIKAssets/CFPTAIStrategyDB", order = 1)]
+public class CFPTAIStrategyDB : DataBase<CFPTAIStrategyData>
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Gives access to the single shared CFPTCharacterManagerImpl instance.
+/// </summary>
+public class CFPTCharacterManager : Singleton<CFPTCharacterManagerImpl> {
+}

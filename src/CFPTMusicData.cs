@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+#region
+
+#endregion
+
+[Serializable]
+public class CFPTMusicData : DBData
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Singleton access point for the tutorial step provider.
+/// </summary>
+public class CFPTTutorialStepProvider : Singleton<CFPTTutorialStepProviderImpl>
+{
+
+}

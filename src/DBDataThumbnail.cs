@@ -1,0 +1,10 @@
+public class DBDataThumbnail : DBData
+{
+    public string ThumbnailPath;
+    public DBDataThumbnail()
+    {
+        Id = string.Empty;
+        ResourcePath = string.Empty;
+        ThumbnailPath = string.Empty;
+    }
+}

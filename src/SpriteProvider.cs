@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives Singleton access to the implementation class.
+/// </summary>
+public class SpriteProvider : Singleton<SpriteProviderImpl>
+{
+    
+}
