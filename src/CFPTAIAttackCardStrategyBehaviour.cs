@@ -16,7 +16,7 @@ public class CFPTAIAttackCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
     /// </summary>
     public int MaxDangerousCardsToCheck = 2;
 
-    protected WELREVIKGameCard gameCard;
+    protected CFPTGameCard gameCard;
 
     /// <summary>
     /// The behaviour is kept only if its card is in the deck; otherwise Validate destroys this
@@ -66,7 +66,7 @@ public class CFPTAIAttackCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
     /// </summary>
     protected override void ExecuteActions()
     {
-        WELREVIKGameCard cardToPlay = GetCardToPlay(GameStateController.Data.HandCards, GameStateController.Data.AIPlayerState.Mana);
+        CFPTGameCard cardToPlay = GetCardToPlay(GameStateController.Data.HandCards, GameStateController.Data.AIPlayerState.Mana);
         if (cardToPlay != null && PlayerController != null)
         {
             if (CanPlayCard())
@@ -88,7 +88,7 @@ public class CFPTAIAttackCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
     /// Only the configured card is ever returned, and only while it is in the given cards; mana is
     /// not checked here but by CanPlayCard.
     /// </summary>
-    protected override WELREVIKGameCard GetCardToPlay(List<WELREVIKGameCard> cards, float mana)
+    protected override CFPTGameCard GetCardToPlay(List<CFPTGameCard> cards, float mana)
     {
         if (gameCard == null)
         {
@@ -100,7 +100,7 @@ public class CFPTAIAttackCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
         return gameCard != null && cards != null && cards.Contains(gameCard) ? gameCard : null;
     }
 
-    protected virtual void PlayCard(WELREVIKGameCard gameCard)
+    protected virtual void PlayCard(CFPTGameCard gameCard)
     {
         if (gameCard != null && PlayerController != null)
         {
@@ -119,7 +119,7 @@ public class CFPTAIAttackCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
         {
             // State None is taken as cards not yet played, which is what "could still play" means
             // here.
-            List<string> opponentCards = GetOpponentCards(WELREVIKGameCardState.None);
+            List<string> opponentCards = GetOpponentCards(CFPTGameCardState.None);
             if (opponentCards != null && opponentCards.Count > 0)
             {
                 foreach (string opponentCard in opponentCards)
@@ -139,19 +139,19 @@ public class CFPTAIAttackCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
     /// Returns null rather than an empty list when the opponent or its cards are missing; callers
     /// must check for null.
     /// </summary>
-    protected List<string> GetOpponentCards(WELREVIKGameCardState cardState)
+    protected List<string> GetOpponentCards(CFPTGameCardState cardState)
     {
         List<string> ret = null;
 
         if (PlayerController != null)
         {
-            WELREVIKPlayerController opponentPlayer = PlayerController.GetOpponentPlayer();
+            CFPTPlayerController opponentPlayer = PlayerController.GetOpponentPlayer();
             if(opponentPlayer != null) {
-                List<WELREVIKGameCard> cardsByState = opponentPlayer.GetCardsByState(cardState);
+                List<CFPTGameCard> cardsByState = opponentPlayer.GetCardsByState(cardState);
 
                 if (cardsByState != null && cardsByState.Count > 0) {
                     ret = new List<string> ();
-                    foreach (WELREVIKGameCard card in cardsByState)
+                    foreach (CFPTGameCard card in cardsByState)
                     {
                         if(card != null)
                         {
@@ -191,10 +191,10 @@ public class CFPTAIAttackCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
         List<string> ret = null;
         if (DangerousCards != null && DangerousCards.Count > 0)
         {
-            List<WELREVIKGameCard> knownOpponentCards = GameStateController.Data.KnownOpponentCards;
+            List<CFPTGameCard> knownOpponentCards = GameStateController.Data.KnownOpponentCards;
             if (knownOpponentCards != null && knownOpponentCards.Count > 0)
             {
-                foreach (WELREVIKGameCard card in knownOpponentCards)
+                foreach (CFPTGameCard card in knownOpponentCards)
                 {
                     if (card != null && !string.IsNullOrEmpty(card.CardId) && DangerousCards.Contains(card.CardId))
                     {
@@ -217,7 +217,7 @@ public class CFPTAIAttackCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
         return ret;
     }
 
-    protected IEnumerator WaitForEnoughMana(WELREVIKGameCard card)
+    protected IEnumerator WaitForEnoughMana(CFPTGameCard card)
     {
         // The first recheck happens one second after the first failed play attempt.
         yield return new WaitForSeconds (1f);

@@ -11,7 +11,7 @@ public class CFPTAIDefenseCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
     public List<string> DangerousCards;
     public int MaxDangerousCardsToCheck = 2;
 
-    protected WELREVIKGameCard gameCard;
+    protected CFPTGameCard gameCard;
 
     protected override bool IsValidBehaviour()
     {
@@ -51,7 +51,7 @@ public class CFPTAIDefenseCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
         return result;
     }
 
-    protected override WELREVIKGameCard GetCardToPlay(List<WELREVIKGameCard> cards, float mana)
+    protected override CFPTGameCard GetCardToPlay(List<CFPTGameCard> cards, float mana)
     {
         if (gameCard == null)
         {
@@ -68,7 +68,7 @@ public class CFPTAIDefenseCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
         {
             // Only cards in state Played count, unlike the attack behaviour, which looks at cards
             // in state None.
-            List<string> opponentCards = GetOpponentCards(WELREVIKGameCardState.Played);
+            List<string> opponentCards = GetOpponentCards(CFPTGameCardState.Played);
             if (opponentCards != null && opponentCards.Count > 0)
             {
                 foreach (string opponentCard in opponentCards)
@@ -84,19 +84,19 @@ public class CFPTAIDefenseCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
         return ret;
     }
 
-    protected List<string> GetOpponentCards(WELREVIKGameCardState cardState)
+    protected List<string> GetOpponentCards(CFPTGameCardState cardState)
     {
         List<string> ret = null;
 
         if (PlayerController != null)
         {
-            WELREVIKPlayerController opponentPlayer = PlayerController.GetOpponentPlayer();
+            CFPTPlayerController opponentPlayer = PlayerController.GetOpponentPlayer();
             if(opponentPlayer != null) {
-                List<WELREVIKGameCard> cardsByState = opponentPlayer.GetCardsByState(cardState);
+                List<CFPTGameCard> cardsByState = opponentPlayer.GetCardsByState(cardState);
 
                 if (cardsByState != null && cardsByState.Count > 0) {
                     ret = new List<string> ();
-                    foreach (WELREVIKGameCard card in cardsByState)
+                    foreach (CFPTGameCard card in cardsByState)
                     {
                         if(card != null)
                         {
@@ -134,10 +134,10 @@ public class CFPTAIDefenseCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
         List<string> ret = null;
         if (DangerousCards != null && DangerousCards.Count > 0)
         {
-            List<WELREVIKGameCard> knownOpponentCards = GameStateController.Data.KnownOpponentCards;
+            List<CFPTGameCard> knownOpponentCards = GameStateController.Data.KnownOpponentCards;
             if (knownOpponentCards != null && knownOpponentCards.Count > 0)
             {
-                foreach (WELREVIKGameCard card in knownOpponentCards)
+                foreach (CFPTGameCard card in knownOpponentCards)
                 {
                     if (card != null && !string.IsNullOrEmpty(card.CardId) && DangerousCards.Contains(card.CardId))
                     {

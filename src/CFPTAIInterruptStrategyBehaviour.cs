@@ -17,17 +17,17 @@ public class CFPTAIInterruptStrategyBehaviour : CFPTAIQuickStrategyBehaviour
     /// The card id must equal "interrupt" exactly. It also needs state None, enough mana and no
     /// exclusion; the first such card in hand order wins.
     /// </summary>
-    protected override WELREVIKGameCard GetCardToPlay(List<WELREVIKGameCard> cards, float mana)
+    protected override CFPTGameCard GetCardToPlay(List<CFPTGameCard> cards, float mana)
     {
-        WELREVIKGameCard ret = null;
+        CFPTGameCard ret = null;
         if(cards != null && cards.Count > 0)
         {
-            foreach (WELREVIKGameCard card in cards)
+            foreach (CFPTGameCard card in cards)
             {
                 if (card != null &&
                     !string.IsNullOrEmpty(card.CardId) &&
                     card.CardId.Equals("interrupt") &&
-                    card.State == WELREVIKGameCardState.None &&
+                    card.State == CFPTGameCardState.None &&
                     card.LevelData != null && card.LevelData.Cost <= mana)
                 {
                     if(ExcludedCards == null || !ExcludedCards.Contains(card.CardId))

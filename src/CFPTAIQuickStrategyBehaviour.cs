@@ -15,7 +15,7 @@ public class CFPTAIQuickStrategyBehaviour : CFPTAIStrategyBehaviour
 
     public List<string> ExcludedCards;
 
-    public WELREVIKFloatRange FinishExtraTimeRange;
+    public CFPTFloatRange FinishExtraTimeRange;
 
     public override bool CheckPreCondition()
     {
@@ -32,7 +32,7 @@ public class CFPTAIQuickStrategyBehaviour : CFPTAIStrategyBehaviour
         // Guards against a second play while the previous card's delayed finish is still pending.
         if (!IsWaitingForFinish)
         {
-            WELREVIKGameCard cardToPlay = GetCardToPlay(GameStateController.Data.HandCards, GameStateController.Data.AIPlayerState.Mana);
+            CFPTGameCard cardToPlay = GetCardToPlay(GameStateController.Data.HandCards, GameStateController.Data.AIPlayerState.Mana);
             if (cardToPlay != null && PlayerController != null)
             {
                 PlayerController.PlayCard(cardToPlay.CardId, 0f);
@@ -57,16 +57,16 @@ public class CFPTAIQuickStrategyBehaviour : CFPTAIStrategyBehaviour
     /// <summary>
     /// Hand order decides which card is chosen; a card with null LevelData is skipped, not failed.
     /// </summary>
-    protected virtual WELREVIKGameCard GetCardToPlay(List<WELREVIKGameCard> cards, float mana)
+    protected virtual CFPTGameCard GetCardToPlay(List<CFPTGameCard> cards, float mana)
     {
-        WELREVIKGameCard ret = null;
+        CFPTGameCard ret = null;
         if (cards != null && cards.Count > 0)
         {
-            foreach (WELREVIKGameCard card in cards)
+            foreach (CFPTGameCard card in cards)
             {
                 if (card != null &&
                     !string.IsNullOrEmpty(card.CardId) &&
-                    card.State == WELREVIKGameCardState.None &&
+                    card.State == CFPTGameCardState.None &&
                     card.LevelData != null && card.LevelData.Cost <= mana)
                 {
                     if(ExcludedCards == null || !ExcludedCards.Contains(card.CardId))

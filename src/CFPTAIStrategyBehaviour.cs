@@ -28,10 +28,10 @@ public abstract class CFPTAIStrategyBehaviour : DBGameObject<CFPTAIStrategyBehav
         set;
     }
 
-    public WELREVIKPlayerController PlayerController;
+    public CFPTPlayerController PlayerController;
 
     // ranges are in percentage, 0.0 - 1.0
-    public WELREVIKFloatRange HealthRangeToApplyBehaviour;
+    public CFPTFloatRange HealthRangeToApplyBehaviour;
 
     public bool IsCancellable
     {

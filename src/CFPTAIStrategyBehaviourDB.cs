@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Creates an editor asset holding all behaviour data entries, looked up by id.
 /// </summary>
-[CreateAssetMenu(fileName = "CFPTAIStrategyBehaviourDB", menuName = "WELREVIKAssets/CFPTAIStrategyBehaviourDB", order = 1)]
+[CreateAssetMenu(fileName = "CFPTAIStrategyBehaviourDB", menuName = "CFPTAssets/CFPTAIStrategyBehaviourDB", order = 1)]
 /**
  * CFPTAIStrategyBehaviourDB.
  * <summary>

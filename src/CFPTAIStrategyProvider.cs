@@ -34,7 +34,7 @@ public class CFPTAIStrategyProviderImpl : Provider {
 	}
 
 	public CFPTAIStrategyData GetStrategyData(string id) {
-		return Singleton<WELREVIKDataManagerImpl>.Instance.GetAIStrategy (id);
+		return Singleton<CFPTDataManagerImpl>.Instance.GetAIStrategy (id);
 	}
 
 
@@ -56,6 +56,6 @@ public class CFPTAIStrategyProviderImpl : Provider {
 	}
 
 	public CFPTAIStrategyBehaviourData GetStrategyBehaviourData(string id) {
-		return Singleton<WELREVIKDataManagerImpl>.Instance.GetAIStrategyBehaviour (id);
+		return Singleton<CFPTDataManagerImpl>.Instance.GetAIStrategyBehaviour (id);
 	}
 }

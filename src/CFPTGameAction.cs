@@ -1,4 +1,3 @@
-using RSG;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

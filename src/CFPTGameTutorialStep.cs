@@ -220,7 +220,7 @@ public class CFPTGameTutorialStep : DBGameObject<CFPTTutorialStepData>
             CFPTPlayerController playerController =  Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.GetPlayerController(PlayerControllerId.Player02);
             if(playerController != null && playerController is CFPTAIPlayerController)
             {
-                CFPTAIController aiController = (playerController as CFPTAIPlayerController).AIController;
+                CFPTAIStrategyController aiController = (playerController as CFPTAIPlayerController).AIController;
                 if (aiController != null) {
                     aiController.Activate(!pause);
                 }

@@ -30,9 +30,9 @@ public class CFPTNetworkPlayerControllerOld : Photon.MonoBehaviour
     protected void Update()
     {
         //IF ESTHE MAIN CLIENT UPDATE HIS OWN PROPS
-        if (IsJoined && PhotonNetwork.isMasterClient && CFPTGameManagerImpl.Instance.CurrentGameMode.IsStarted &&
-            CFPTGameManagerImpl.Instance.CurrentGameMode.PlayerControllers != null &&
-            CFPTGameManagerImpl.Instance.CurrentGameMode.PlayerControllers.Count >= 2)
+        if (IsJoined && PhotonNetwork.isMasterClient && Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.IsStarted &&
+            Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.PlayerControllers != null &&
+            Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.PlayerControllers.Count >= 2)
         {
             if (currentUpdateTime < maxUpdateTime)
             {
@@ -138,9 +138,9 @@ public class CFPTNetworkPlayerControllerOld : Photon.MonoBehaviour
         if (!PhotonNetwork.isMasterClient)
         {
             float timeOffset = (float)(PhotonNetwork.ServerTimestamp - timeStamp) / 1000f;
-            CFPTGameTimeManagerImpl.Instance.Init(false);
-            CFPTGameTimeManagerImpl.Instance.ChangeCurrentTime(timeOffset);
-            CFPTGameTimeManagerImpl.Instance.StartActions();
+            Singleton<CFPTGameTimeManagerImpl>.Instance.Init(false);
+            Singleton<CFPTGameTimeManagerImpl>.Instance.ChangeCurrentTime(timeOffset);
+            Singleton<CFPTGameTimeManagerImpl>.Instance.StartActions();
         }
 
         if (PlayerController == null)
@@ -170,7 +170,7 @@ public class CFPTNetworkPlayerControllerOld : Photon.MonoBehaviour
         }
         if (PlayerController != null)
         {
-            if (playerDead == CFPTGameManagerImpl.Instance.CurrentGameMode.GetUserPlayerId())
+            if (playerDead == Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.GetUserPlayerId())
             {
                 PlayerController.Die();
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TFlow;
 using UnityEngine;
 
 /// <summary>
@@ -146,8 +145,8 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
         base.InitActions(forceInit);
 
         // The limits are read from the current game mode each init, after base.InitActions.
-        MaxSimultaneousCards = CFPTGameManagerImpl.Instance.CurrentGameMode.MaxSimultaneousCards;
-        MaxSimultaneousCreatures = CFPTGameManagerImpl.Instance.CurrentGameMode.MaxSimultaneousCreatures;
+        MaxSimultaneousCards = Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.MaxSimultaneousCards;
+        MaxSimultaneousCreatures = Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.MaxSimultaneousCreatures;
     }
 
     /// <summary>
@@ -177,24 +176,24 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
     /// </summary>
     protected override void LoadPlayerData()
     {
-        PlayerControllerId id = CFPTGameManagerImpl.Instance.CurrentGameMode.GetUserPlayerId();
+        PlayerControllerId id = Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.GetUserPlayerId();
         // Only the local user's controller loads from the player manager, and only when
         // ApplyDBData is set. The manager is initialized on demand, and its data is cloned before
         // use.
         if (Id == id && ApplyDBData)
         {
-            if (!CFPTPlayerManagerImpl.Instance.IsInitialized)
+            if (!Singleton<CFPTPlayerManagerImpl>.Instance.IsInitialized)
             {
-                CFPTPlayerManagerImpl.Instance.Init(false);
+                Singleton<CFPTPlayerManagerImpl>.Instance.Init(false);
             }
 
-            PlayerData = CFPTPlayerManagerImpl.Instance.Player.Clone();
+            PlayerData = Singleton<CFPTPlayerManagerImpl>.Instance.Player.Clone();
         }
 
         if (PlayerData != null && Data != null)
         {
             // Load player level data
-            CFPTPlayerLevelData levelData = CFPTPlayerManagerImpl.Instance.GetPlayerLevelData(PlayerData.Level);
+            CFPTPlayerLevelData levelData = Singleton<CFPTPlayerManagerImpl>.Instance.GetPlayerLevelData(PlayerData.Level);
 
             Data.InitialData = PlayerData.InitialControllerData;
             Data.MaxData = PlayerData.MaxControllerData;
@@ -248,7 +247,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
     /// <returns></returns>
     public ExitGames.Client.Photon.Hashtable GetCustomProperties()
     {
-        return CFPTPlayerManagerImpl.Instance.GetCustomProperties();
+        return Singleton<CFPTPlayerManagerImpl>.Instance.GetCustomProperties();
     }
 
     /// <summary>
@@ -345,14 +344,14 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
         // The flag makes Win run once. It also needs a started game mode, so wins outside a
         // running match are ignored.
         if (!playerWin &&
-            CFPTGameManagerImpl.Instance.CurrentGameMode != null &&
-            CFPTGameManagerImpl.Instance.CurrentGameMode.IsStarted)
+            Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode != null &&
+            Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.IsStarted)
         {
             playerWin = true;
             IsAlive = true;
             // false is passed for hitPlayer, since the match is ending.
             InterruptAllCards(false);
-            CFPTAnalyticsManagerImpl.Instance.TrackGameWon();
+            Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackGameWon();
 
             // Listeners run before FinishGameMode, so they still see the match as started.
             if (OnPlayerWin != null)
@@ -360,7 +359,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
                 OnPlayerWin(this);
             }
 
-            CFPTGameManagerImpl.Instance.CurrentGameMode.FinishGameMode();
+            Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.FinishGameMode();
         }
     }
 
@@ -372,21 +371,21 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
         // The flag makes Die run once. Health is forced to 0 even if damage had not brought it
         // there.
         if (!playerLose &&
-            CFPTGameManagerImpl.Instance.CurrentGameMode != null &&
-            CFPTGameManagerImpl.Instance.CurrentGameMode.IsStarted)
+            Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode != null &&
+            Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.IsStarted)
         {
             playerLose = true;
             IsAlive = false;
             Data.CurrentData.Health = 0;
             InterruptAllCards(false);
-            CFPTAnalyticsManagerImpl.Instance.TrackGameLost();
+            Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackGameLost();
 
             if (OnPlayerDead != null)
             {
                 OnPlayerDead(this);
             }
 
-            CFPTGameManagerImpl.Instance.CurrentGameMode.FinishGameMode();
+            Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.FinishGameMode();
         }
     }
 
@@ -403,7 +402,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
     {
         // The card comes from the provider, not the hand, and is always force-played, so no hand
         // or mana checks apply.
-        CFPTGameCard playCard = CFPTGameCardProviderImpl.Instance.GetCard(cardId, this);
+        CFPTGameCard playCard = Singleton<CFPTGameCardProviderImpl>.Instance.GetCard(cardId, this);
 
         // These three card ids keep their own rtt; every other outside card takes the passed rtt.
         bool isExceptionCard = playCard.CardId.Equals("interrupt") || playCard.CardId.Equals("lighningBolt") || playCard.CardId.Equals("magicShield");
@@ -605,7 +604,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
         // Syncs player and computer controllers
         List<CFPTPlayerController> opponentPlayers = new List<CFPTPlayerController>();
 
-        Dictionary<int, CFPTPlayerController> playerControllers = CFPTGameManagerImpl.Instance.CurrentGameMode.PlayerControllers;
+        Dictionary<int, CFPTPlayerController> playerControllers = Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.PlayerControllers;
         // Opponents are every controller whose dictionary key differs from this Id cast to int.
         int playerId = (int)Id;
         foreach (int key in playerControllers.Keys)
@@ -691,7 +690,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
     {
         // CancelSelfSpells lifts the simultaneous-card limit. The count is taken before PlayCard
         // interrupts the played cards.
-        bool cancelSelfSpells = CFPTGameManagerImpl.Instance.CurrentGameMode.CancelSelfSpells;
+        bool cancelSelfSpells = Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.CancelSelfSpells;
 
         return IsAlive &&
                IsGameRunning &&
@@ -1084,7 +1083,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
                 Data.Hand.Cards = new List<string>();
             }
 
-            bool tutorial = !CFPTTutorialManagerImpl.Instance.AllTutorialsCompleted();
+            bool tutorial = !Singleton<CFPTTutorialManagerImpl>.Instance.AllTutorialsCompleted();
             // Only the first fill during an unfinished tutorial run gets a scripted pile. With 0
             // completed tutorials the pile is one set of four cards, with 1–3 it is another, and
             // with more it is the normal random fill.
@@ -1314,7 +1313,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
     /// </summary>
     protected void AddNewCardToDrawPile()
     {
-        CFPTGameCard gameCard = CFPTGameCardProviderImpl.Instance.GetNewCard(this);
+        CFPTGameCard gameCard = Singleton<CFPTGameCardProviderImpl>.Instance.GetNewCard(this);
         if (gameCard != null)
         {
             DrawPile.Add(gameCard);
@@ -1329,7 +1328,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
     /// </summary>
     protected void AddCardToDrawPile(string cardId)
     {
-        CFPTGameCard gameCard = CFPTGameCardProviderImpl.Instance.GetCard(cardId, this);
+        CFPTGameCard gameCard = Singleton<CFPTGameCardProviderImpl>.Instance.GetCard(cardId, this);
         if (gameCard != null)
         {
             DrawPile.Add(gameCard);

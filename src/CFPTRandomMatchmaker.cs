@@ -5,7 +5,7 @@ public class CFPTRandomMatchmaker : PunBehaviour
 {
     public void Connect()
     {
-        CFPTGameManagerImpl.Instance.Init(true);
+        Singleton<CFPTGameManagerImpl>.Instance.Init(true);
         PhotonNetwork.ConnectUsingSettings("0.1");
         PhotonNetwork.sendRate = 6;
         PhotonNetwork.sendRateOnSerialize = 6;

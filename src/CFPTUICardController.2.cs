@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SweetSugar.Scripts.System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -53,16 +52,16 @@ public class CFPTUICardStatsListController : UIController
 
         if (!string.IsNullOrEmpty(CardId))
         {
-            CFPTCardData cardData = CFPTCardManagerImpl.Instance.GetCardData(CardId);
+            CFPTCardData cardData = Singleton<CFPTCardManagerImpl>.Instance.GetCardData(CardId);
             if (cardData != null)
             {
-                CFPTPlayerCardData playerCardData = CFPTPlayerManagerImpl.Instance.GetPlayerCard(CardId);
+                CFPTPlayerCardData playerCardData = Singleton<CFPTPlayerManagerImpl>.Instance.GetPlayerCard(CardId);
                 if (playerCardData != null)
                 {
-                    CFPTCardLevelData currentCardLevelData = CFPTCardManagerImpl.Instance.GetCardLevelData(cardData.Id, playerCardData.Level);
+                    CFPTCardLevelData currentCardLevelData = Singleton<CFPTCardManagerImpl>.Instance.GetCardLevelData(cardData.Id, playerCardData.Level);
                     // At the lowest stored level this asks for level minus one. When that lookup
                     // returns null, the whole comparison is skipped, so no row shows a change.
-                    CFPTCardLevelData previousCardLevelData = CFPTCardManagerImpl.Instance.GetCardLevelData(cardData.Id, playerCardData.Level - 1);
+                    CFPTCardLevelData previousCardLevelData = Singleton<CFPTCardManagerImpl>.Instance.GetCardLevelData(cardData.Id, playerCardData.Level - 1);
 
                     if (currentCardLevelData != null)
                     {
@@ -338,7 +337,7 @@ public class CFPTUICardUpgradeController : UIController
         base.Refresh();
 
         // The button and the price counter are shown or hidden together, based on the same check.
-        bool cardUpgradable = CFPTCardManagerImpl.Instance.IsCardUpgradable(CardId);
+        bool cardUpgradable = Singleton<CFPTCardManagerImpl>.Instance.IsCardUpgradable(CardId);
         
         if(UpgradeButton != null)
         {
@@ -383,14 +382,14 @@ public class CFPTUICardUpgradeController : UIController
         {
             if(PriceData != null)
             {
-                CFPTStoreManagerImpl.Instance.BuyCardUpgrade(CardId, PriceData);
+                Singleton<CFPTStoreManagerImpl>.Instance.BuyCardUpgrade(CardId, PriceData);
             }
         }
     }
 
     protected void LoadData()
     {
-        PriceData = CFPTStoreManagerImpl.Instance.GetCurrentCardLevelUpgradePriceData(CardId);
+        PriceData = Singleton<CFPTStoreManagerImpl>.Instance.GetCurrentCardLevelUpgradePriceData(CardId);
     }
 }
 
@@ -416,7 +415,7 @@ public class CFPTUICardUpgradePopUp : UIPopUpController
         // the sound plays.
         Init();
 
-        CFPTSoundManagerImpl.Instance.TriggerSoundEvent("CardUpgrade", gameObject);
+        Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent("CardUpgrade", gameObject);
     }
 
     protected override void LoadControllers()
@@ -427,7 +426,7 @@ public class CFPTUICardUpgradePopUp : UIPopUpController
         {
             // Refresh depends on cardData. With no CardId it stays unset, and Refresh changes
             // nothing.
-            cardData = CFPTCardManagerImpl.Instance.GetCardData(CardId);
+            cardData = Singleton<CFPTCardManagerImpl>.Instance.GetCardData(CardId);
         }
     }
 
@@ -454,7 +453,7 @@ public class CFPTUICardUpgradePopUp : UIPopUpController
             if(CardImage != null)
             {
                 // Always uses sprite index 0, whatever the card's level.
-                CardImage.overrideSprite = CFPTCardManagerImpl.Instance.GetCardSprite(cardData.Id, 0);
+                CardImage.overrideSprite = Singleton<CFPTCardManagerImpl>.Instance.GetCardSprite(cardData.Id, 0);
             }
 
             if(CardNameText != null)
@@ -464,7 +463,7 @@ public class CFPTUICardUpgradePopUp : UIPopUpController
 
             if(CardLevelText != null)
             {
-                CFPTPlayerCardData playerCardData = CFPTPlayerManagerImpl.Instance.GetPlayerCard(cardData.Id);
+                CFPTPlayerCardData playerCardData = Singleton<CFPTPlayerManagerImpl>.Instance.GetPlayerCard(cardData.Id);
                 if(playerCardData != null)
                 {
                     // The stored level counts from zero, so 1 is added for display. Example: a

@@ -1,4 +1,3 @@
-using CFPT.CardFightPro;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using CFPT.CardFightPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -51,7 +50,7 @@ public class CFPTUICardCostController : UIController
             // cost of 4 gives a fill of 0.75.
             if (IsActivated && currentResource >= 0 && cardCost > 0)
             {
-                CostImage.overrideSprite = CFPTCardManagerImpl.Instance.GetCardSprite(GameCard.CardId, GameCard.LevelData.Level);
+                CostImage.overrideSprite = Singleton<CFPTCardManagerImpl>.Instance.GetCardSprite(GameCard.CardId, GameCard.LevelData.Level);
                 CostImage.fillAmount = currentResource / cardCost;
             }
         }
@@ -95,9 +94,9 @@ public class CFPTUICardCostController : UIController
     protected void UpdateActivatedState()
     {
         // The fill is shown only while the player's mana is still below the cost and the card is
-        // in the Deck or Destroyed state. Once the mana reaches the cost the image is hidden.
+        // not yet played (None) or Destroyed. Once the mana reaches the cost the image is hidden.
         if (cardCost > 0 && currentResource >= 0 && currentResource < cardCost
-                   && GameCard != null && (GameCard.State == CFPTGameCardState.Deck || GameCard.State == CFPTGameCardState.Destroyed))
+                   && GameCard != null && (GameCard.State == CFPTGameCardState.None || GameCard.State == CFPTGameCardState.Destroyed))
         {
             Activate(true);
         }

@@ -1,4 +1,3 @@
-using CFPT.CardFightPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,7 +13,7 @@ public class CFPTUICardDropEffectController : UIController
     /// <summary>
     /// The fade is paused while a game mode exists but has not been started.
     /// </summary>
-    public bool IsPaused { get { return CFPTGameManagerImpl.Instance.CurrentGameMode && !CFPTGameManagerImpl.Instance.CurrentGameMode.IsStarted; } }
+    public bool IsPaused { get { return Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode && !Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.IsStarted; } }
 
     protected float effectTime;
     protected float currentEffectTime;
@@ -40,7 +39,7 @@ public class CFPTUICardDropEffectController : UIController
         base.InitControllers();
         if (CardImage != null)
         {
-            CardImage.overrideSprite = CFPTCardManagerImpl.Instance.GetCardSprite(GameCard.CardId, GameCard.LevelData.Level);
+            CardImage.overrideSprite = Singleton<CFPTCardManagerImpl>.Instance.GetCardSprite(GameCard.CardId, GameCard.LevelData.Level);
         }
         IsActive = true;
     }

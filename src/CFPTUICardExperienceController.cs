@@ -1,4 +1,3 @@
-using CFPT.CardFightPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -70,17 +69,17 @@ public class CFPTUICardExperienceController : UIController
 
         if (UpgradeIndicator != null)
         {
-            UpgradeIndicator.gameObject.SetActive(activate && CFPTCardManagerImpl.Instance.IsCardUpgradable(CardId));
+            UpgradeIndicator.gameObject.SetActive(activate && Singleton<CFPTCardManagerImpl>.Instance.IsCardUpgradable(CardId));
         }
     }
 
     protected void LoadData()
     {
-        playerCardData = CFPTPlayerManagerImpl.Instance.GetPlayerCard(CardId);
+        playerCardData = Singleton<CFPTPlayerManagerImpl>.Instance.GetPlayerCard(CardId);
 
         if (playerCardData != null)
         {
-            cardLevelData = CFPTCardManagerImpl.Instance.GetCardLevelData(playerCardData.Id, playerCardData.Level);
+            cardLevelData = Singleton<CFPTCardManagerImpl>.Instance.GetCardLevelData(playerCardData.Id, playerCardData.Level);
         }
         else
         {

@@ -1,4 +1,3 @@
-using CFPT.CardFightPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -58,7 +57,7 @@ public class CFPTUICardInfoPopUpController : UIPopUpController
 
         if (!string.IsNullOrEmpty(CardId) && CardStatsInfoContent != null)
         {
-            CFPTCardDescriptionData cardDescriptionData = CFPTDataManagerImpl.Instance.GetCardDescription(CardId);
+            CFPTCardDescriptionData cardDescriptionData = Singleton<CFPTDataManagerImpl>.Instance.GetCardDescription(CardId);
             if (cardDescriptionData != null)
             {
                 // The prefab path comes from the card's description data. If the path does not

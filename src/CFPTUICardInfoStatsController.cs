@@ -1,4 +1,3 @@
-using CFPT.CardFightPro;
 using UnityEngine.UI;
 
 /// <summary>
@@ -45,7 +44,7 @@ public class CFPTUICardInfoStatsController : UIController
     {
         base.LoadControllers();
         // CanUpgradeCard is read once at load time and is read again only after an upgrade event.
-        CanUpgradeCard = CFPTPlayerManagerImpl.Instance.CanUpgradeCard(CardId);
+        CanUpgradeCard = Singleton<CFPTPlayerManagerImpl>.Instance.CanUpgradeCard(CardId);
     }
 
     protected override void InitControllers()
@@ -88,7 +87,7 @@ public class CFPTUICardInfoStatsController : UIController
     /// </summary>
     protected void CFPTPlayerManagerImpl_OnCardUpgrade(string CardId)
     {
-        CanUpgradeCard = CFPTPlayerManagerImpl.Instance.CanUpgradeCard(CardId);
+        CanUpgradeCard = Singleton<CFPTPlayerManagerImpl>.Instance.CanUpgradeCard(CardId);
         Refresh();
     }
 }

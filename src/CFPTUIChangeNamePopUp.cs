@@ -25,7 +25,7 @@ public class CFPTUIChangeNamePopUp : UIPopUpController
 
         if(TextName != null)
         {
-            TextName.text = CFPTPlayerManagerImpl.Instance.Player.Nickname;
+            TextName.text = Singleton<CFPTPlayerManagerImpl>.Instance.Player.Nickname;
         }
     }
 
@@ -36,8 +36,8 @@ public class CFPTUIChangeNamePopUp : UIPopUpController
         // closes it.
         if(!string.IsNullOrEmpty(TextName.text))
         {
-            CFPTPlayerManagerImpl.Instance.Player.Nickname = TextName.text;
-            CFPTPlayerManagerImpl.Instance.SavePlayerData();
+            Singleton<CFPTPlayerManagerImpl>.Instance.Player.Nickname = TextName.text;
+            Singleton<CFPTPlayerManagerImpl>.Instance.SavePlayerData();
             Close();
         }
     }

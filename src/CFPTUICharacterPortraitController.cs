@@ -36,7 +36,7 @@ public class CFPTUICharacterPortraitController : UIController
         {
             // LoadControllers does not call the base implementation here, so only the character
             // data is loaded.
-            characterData = CFPTCharacterManagerImpl.Instance.GetCharacterData(CharacterId);
+            characterData = Singleton<CFPTCharacterManagerImpl>.Instance.GetCharacterData(CharacterId);
         }
     }
 
@@ -113,7 +113,7 @@ public class CFPTUICharacterPortraitController : UIController
             {
                 portraitState = CFPTCharacterPortraitState.Locked;
 
-                List<string> ownedCharactersIds = CFPTCharacterManagerImpl.Instance.GetOwnedCharacters();
+                List<string> ownedCharactersIds = Singleton<CFPTCharacterManagerImpl>.Instance.GetOwnedCharacters();
                 if (ownedCharactersIds != null)
                 {
                     if (ownedCharactersIds.Count > 0)
@@ -122,7 +122,7 @@ public class CFPTUICharacterPortraitController : UIController
                     }
                 }
 
-                if (CFPTPlayerManagerImpl.Instance.Player.Setup.Character.Equals(characterData.Id))
+                if (Singleton<CFPTPlayerManagerImpl>.Instance.Player.Setup.Character.Equals(characterData.Id))
                 {
                     portraitState = CFPTCharacterPortraitState.Equipped;
                     // Equipped portraits raise the selection event themselves on every refresh, so

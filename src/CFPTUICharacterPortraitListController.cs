@@ -50,8 +50,8 @@ public class CFPTUICharacterPortraitListController : UIController
         }
         else
         {
-            OwnedCharacters = CFPTCharacterManagerImpl.Instance.GetOwnedCharacters();
-            NotOwnedCharacters = CFPTCharacterManagerImpl.Instance.GetNotOwnedCharacters();
+            OwnedCharacters = Singleton<CFPTCharacterManagerImpl>.Instance.GetOwnedCharacters();
+            NotOwnedCharacters = Singleton<CFPTCharacterManagerImpl>.Instance.GetNotOwnedCharacters();
 
             FillList();
         }

@@ -94,7 +94,7 @@ public class CFPTUICharacterSelectionInfoController : UIController
         // the hero the player is using.
         if (string.IsNullOrEmpty(SelectedCharacterId))
         {
-            SelectedCharacterId = CFPTPlayerManagerImpl.Instance.Player.Setup.Character;
+            SelectedCharacterId = Singleton<CFPTPlayerManagerImpl>.Instance.Player.Setup.Character;
         }
 
         Refresh();
@@ -112,7 +112,7 @@ public class CFPTUICharacterSelectionInfoController : UIController
 
         if (!string.IsNullOrEmpty(SelectedCharacterId))
         {
-            CFPTCharacterData characterData = CFPTCharacterManagerImpl.Instance.GetCharacterData(SelectedCharacterId);
+            CFPTCharacterData characterData = Singleton<CFPTCharacterManagerImpl>.Instance.GetCharacterData(SelectedCharacterId);
             if (characterData != null)
             {
                 if (CharacterName != null)
@@ -125,7 +125,7 @@ public class CFPTUICharacterSelectionInfoController : UIController
                     CharacterBio.text = characterData.Biography;
                 }
 
-                CFPTStoreItemData storeItem = CFPTStoreManagerImpl.Instance.GetStoreItemData(SelectedCharacterId);
+                CFPTStoreItemData storeItem = Singleton<CFPTStoreManagerImpl>.Instance.GetStoreItemData(SelectedCharacterId);
                 if (PurchaseButton != null)
                 {
                     // The purchase button shows only for a locked character; cost and coin type
@@ -164,7 +164,7 @@ public class CFPTUICharacterSelectionInfoController : UIController
         // equipped id sets Equipped, otherwise the state from the last portrait selection stays.
         if (!string.IsNullOrEmpty(SelectedCharacterId))
         {
-            List<string> ownedCharacters = CFPTCharacterManagerImpl.Instance.GetOwnedCharacters();
+            List<string> ownedCharacters = Singleton<CFPTCharacterManagerImpl>.Instance.GetOwnedCharacters();
             if (ownedCharacters != null && ownedCharacters.Count > 0)
             {
                 if (ownedCharacters.Contains(SelectedCharacterId))
@@ -175,7 +175,7 @@ public class CFPTUICharacterSelectionInfoController : UIController
 
             // The equipped check runs after the ownership check so Equipped wins over Unlocked for
             // the same character.
-            if (CFPTPlayerManagerImpl.Instance.Player.Setup.Character.Equals(SelectedCharacterId))
+            if (Singleton<CFPTPlayerManagerImpl>.Instance.Player.Setup.Character.Equals(SelectedCharacterId))
             {
                 CharacterPortraitState = CFPTCharacterPortraitState.Equipped;
             }
@@ -191,12 +191,12 @@ public class CFPTUICharacterSelectionInfoController : UIController
     {
         if (!string.IsNullOrEmpty(SelectedCharacterId))
         {
-            CFPTStoreItemData storeItemData = CFPTStoreManagerImpl.Instance.GetStoreItemData(SelectedCharacterId);
+            CFPTStoreItemData storeItemData = Singleton<CFPTStoreManagerImpl>.Instance.GetStoreItemData(SelectedCharacterId);
             if (storeItemData != null)
             {
                 // The panel is not refreshed here; the pop-up refreshes when the store raises its
                 // purchase event.
-                CFPTStoreManagerImpl.Instance.TryPurchaseItem(storeItemData);
+                Singleton<CFPTStoreManagerImpl>.Instance.TryPurchaseItem(storeItemData);
             }
             else
             {
@@ -214,11 +214,11 @@ public class CFPTUICharacterSelectionInfoController : UIController
         {
             // Analytics is told the old and new character before the setup is overwritten,
             // otherwise both ids would be the same.
-            CFPTAnalyticsManagerImpl.Instance.TrackCharacterChanged(
-                CFPTPlayerManagerImpl.Instance.Player.Setup.Character,
+            Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackCharacterChanged(
+                Singleton<CFPTPlayerManagerImpl>.Instance.Player.Setup.Character,
                 SelectedCharacterId);
-            CFPTPlayerManagerImpl.Instance.Player.Setup.Character = SelectedCharacterId;
-            CFPTPlayerManagerImpl.Instance.SavePlayerData();
+            Singleton<CFPTPlayerManagerImpl>.Instance.Player.Setup.Character = SelectedCharacterId;
+            Singleton<CFPTPlayerManagerImpl>.Instance.SavePlayerData();
 
             if (EquipButton != null)
             {

@@ -60,7 +60,7 @@ public class CFPTUICharacterStateController : UIController
             // previous sprite otherwise stays.
             if (this.StateImage != null && !string.IsNullOrEmpty(GameCard.CardData.CardThumbnaillResourcesPath))
             {
-                this.StateImage.overrideSprite = CFPTCardManagerImpl.Instance.GetCardThumbnaillSprite(GameCard.CardId);
+                this.StateImage.overrideSprite = Singleton<CFPTCardManagerImpl>.Instance.GetCardThumbnaillSprite(GameCard.CardId);
             }
 
             this.ShowStateBackground(GameCard);

@@ -88,7 +88,7 @@ public class CFPTUICharacterTurnTableController : Controller
             CharacterContainer.SetActive(true);
         }
 
-        ChangeCharacterTo(CFPTPlayerManagerImpl.Instance.Player.Setup.Character);
+        ChangeCharacterTo(Singleton<CFPTPlayerManagerImpl>.Instance.Player.Setup.Character);
     }
     #endregion
 
@@ -171,8 +171,8 @@ public class CFPTUICharacterTurnTableController : Controller
     {
         // The character manager is initialised first so character data is available even if this
         // runs before other screens.
-        CFPTCharacterManagerImpl.Instance.Init(true);
-        CFPTCharacterData characterData = CFPTCharacterManagerImpl.Instance.GetCharacterData(characterId);
+        Singleton<CFPTCharacterManagerImpl>.Instance.Init(true);
+        CFPTCharacterData characterData = Singleton<CFPTCharacterManagerImpl>.Instance.GetCharacterData(characterId);
         if (characterData != null)
         {
             string resPath = characterData.GameCharacterResourcePath;

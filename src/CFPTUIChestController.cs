@@ -85,7 +85,7 @@ public class CFPTUIChestController : UIController
 
         if (this.PlayerChest != null)
         {
-            ChestData = CFPTChestManagerImpl.Instance.GetChestData(PlayerChest.ChestId);
+            ChestData = Singleton<CFPTChestManagerImpl>.Instance.GetChestData(PlayerChest.ChestId);
         }
 
         Refresh();
@@ -137,7 +137,7 @@ public class CFPTUIChestController : UIController
         // Chest data is looked up here, but nothing is redrawn until Refresh or Init is called.
         if (PlayerChest != null)
         {
-            ChestData = CFPTChestManagerImpl.Instance.GetChestData(PlayerChest.ChestId);
+            ChestData = Singleton<CFPTChestManagerImpl>.Instance.GetChestData(PlayerChest.ChestId);
         }
         else
         {
@@ -160,7 +160,7 @@ public class CFPTUIChestController : UIController
             // Locked is the default; a chest becomes Opening if it is the one currently opening by
             // reward id, or ReadyToStartOpen if no chest is opening at all.
             ChestState = CFPTChestState.Locked;
-            CFPTPlayerChestData openingChest = CFPTPlayerManagerImpl.Instance.GetPlayerOpeningChest();
+            CFPTPlayerChestData openingChest = Singleton<CFPTPlayerManagerImpl>.Instance.GetPlayerOpeningChest();
             if (openingChest != null && openingChest.RewardId.Equals(PlayerChest.RewardId))
             {
                 ChestState = CFPTChestState.Opening;
@@ -171,7 +171,7 @@ public class CFPTUIChestController : UIController
             }
 
             // A finished timer overrides every other state, so the chest becomes Unlocked.
-            if (CFPTChestManagerImpl.Instance.IsChestReadyToOpen(PlayerChest))
+            if (Singleton<CFPTChestManagerImpl>.Instance.IsChestReadyToOpen(PlayerChest))
             {
                 ChestState = CFPTChestState.Unlocked;
             }
@@ -209,14 +209,14 @@ public class CFPTUIChestController : UIController
                     }
                     break;
                 case CFPTChestState.Unlocked:
-                    List<CFPTChestItem> rewards = CFPTChestManagerImpl.Instance.GetChestLoot(ChestData);
+                    List<CFPTChestItem> rewards = Singleton<CFPTChestManagerImpl>.Instance.GetChestLoot(ChestData);
                     // Loot is applied and the chest removed only when the loot list is not empty;
                     // an empty roll leaves the chest in the inventory.
                     if (rewards != null && rewards.Count > 0)
                     {
-                        CFPTChestManagerImpl.Instance.ApplyChestLoot(ChestData.Id, rewards);
-                        CFPTChestManagerImpl.Instance.RemoveChestFromInventory(PlayerChest);
-                        CFPTAnalyticsManagerImpl.Instance.TrackOpenChest(ChestData);
+                        Singleton<CFPTChestManagerImpl>.Instance.ApplyChestLoot(ChestData.Id, rewards);
+                        Singleton<CFPTChestManagerImpl>.Instance.RemoveChestFromInventory(PlayerChest);
+                        Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackOpenChest(ChestData);
                     }
                     break;
             }

@@ -32,7 +32,7 @@ public class CFPTUIChestInfoController : UIController
     protected override void LoadControllers()
     {
         if (this.playerChestData != null)
-            chestData = CFPTChestManagerImpl.Instance.GetChestData(playerChestData.ChestId);
+            chestData = Singleton<CFPTChestManagerImpl>.Instance.GetChestData(playerChestData.ChestId);
     }
 
     protected override void InitControllers()
@@ -80,7 +80,7 @@ public class CFPTUIChestInfoController : UIController
             // start opening, the gem button only when it cannot.
             if (OpenByTimeButton != null)
             {
-                OpenByTimeButton.gameObject.SetActive(CFPTChestManagerImpl.Instance.CanStartToOpenChest());
+                OpenByTimeButton.gameObject.SetActive(Singleton<CFPTChestManagerImpl>.Instance.CanStartToOpenChest());
 
                 OpenByTimeButton.SetType(CFPTUICounterType.Text);
                 OpenByTimeButton.SetValue(this.chestData.TimeString);
@@ -89,12 +89,12 @@ public class CFPTUIChestInfoController : UIController
 
             if (OpenNowButton != null)
             {
-                OpenNowButton.gameObject.SetActive(!CFPTChestManagerImpl.Instance.CanStartToOpenChest());
+                OpenNowButton.gameObject.SetActive(!Singleton<CFPTChestManagerImpl>.Instance.CanStartToOpenChest());
 
                 OpenNowButton.SetType(CFPTUICounterType.HardCoin);
                 // The price comes from the chest manager with the player chest passed in, so it
                 // can differ from the definition's fixed price.
-                OpenNowButton.SetValue(CFPTChestManagerImpl.Instance.GetChestPrice(this.chestData, this.playerChestData).ToString());
+                OpenNowButton.SetValue(Singleton<CFPTChestManagerImpl>.Instance.GetChestPrice(this.chestData, this.playerChestData).ToString());
                 OpenNowButton.Refresh();
             }
         }
@@ -110,11 +110,11 @@ public class CFPTUIChestInfoController : UIController
     /// </summary>
     public void OpenNow()
     {
-        if ((chestData != null) && CFPTStoreManagerImpl.Instance.CanPurchaseChest(chestData) && (this.playerChestData != null))
+        if ((chestData != null) && Singleton<CFPTStoreManagerImpl>.Instance.CanPurchaseChest(chestData) && (this.playerChestData != null))
         {
             // The amount deducted is PriceToOpenChest, not the GetChestPrice value shown on the
             // button, so the two can disagree.
-            CFPTPlayerManagerImpl.Instance.Player.Economy.HardCoins -= chestData.PriceToOpenChest;
+            Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.HardCoins -= chestData.PriceToOpenChest;
 
             if (OnChestPurchased != null)
                 OnChestPurchased(this.playerChestData, this.chestData);
@@ -130,9 +130,9 @@ public class CFPTUIChestInfoController : UIController
     public void OpenByTime()
     {
         if ((this.chestData != null) && (this.playerChestData != null))
-            if (CFPTChestManagerImpl.Instance.CanStartToOpenChest())
+            if (Singleton<CFPTChestManagerImpl>.Instance.CanStartToOpenChest())
             {
-                CFPTChestManagerImpl.Instance.StartToOpenChest(this.playerChestData);
+                Singleton<CFPTChestManagerImpl>.Instance.StartToOpenChest(this.playerChestData);
                 if (OnChestStartToOpen != null)
                     OnChestStartToOpen();
             }

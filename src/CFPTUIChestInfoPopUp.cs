@@ -112,7 +112,7 @@ public class CFPTUIChestInfoPopUp : UIPopUpController
     {
         Close();
 
-        CFPTChestManagerImpl.Instance.OpenPlayerChest(playerChestData, chestData);
+        Singleton<CFPTChestManagerImpl>.Instance.OpenPlayerChest(playerChestData, chestData);
     }
     #endregion
 }

@@ -62,7 +62,7 @@ public class CFPTUIChestSlotsController : UIController
 
     protected CFPTPlayerChestData GetPlayerChestBySlot(int slotNumber)
     {
-        return CFPTPlayerManagerImpl.Instance.GetPlayerChestBySlot(slotNumber);
+        return Singleton<CFPTPlayerManagerImpl>.Instance.GetPlayerChestBySlot(slotNumber);
     }
     #endregion
 }

@@ -44,7 +44,7 @@ public class CFPTUIChestStateController : UIController
             {
                 PriceController.SetType(CFPTUICounterType.HardCoin);
                 // The value is set without refreshing the counter here.
-                PriceController.SetValue(CFPTChestManagerImpl.Instance.GetChestPrice(chestData, playerChestData).ToString());
+                PriceController.SetValue(Singleton<CFPTChestManagerImpl>.Instance.GetChestPrice(chestData, playerChestData).ToString());
             }
         }
     }

@@ -56,10 +56,10 @@ public class CFPTUIChestTimerTextController : CFPTUITimerTextBase
     {
         if (playerChestData != null)
         {
-            CFPTChestData chestData = CFPTChestManagerImpl.Instance.GetChestData(playerChestData.ChestId);
+            CFPTChestData chestData = Singleton<CFPTChestManagerImpl>.Instance.GetChestData(playerChestData.ChestId);
             if (chestData != null)
             {
-                int newPrice = CFPTChestManagerImpl.Instance.GetChestPrice(chestData, playerChestData);
+                int newPrice = Singleton<CFPTChestManagerImpl>.Instance.GetChestPrice(chestData, playerChestData);
                 UpdatePrice(newPrice);
             }
         }

@@ -60,7 +60,7 @@ public class CFPTUICreatureAttackCastController : CFPTUICardAttackCastController
         if (GameCard != null && GameCard.CardData != null && GameCard.CardData.Category == CFPTCardCategory.Creature
             && !string.IsNullOrEmpty(GameCard.CardId))
         {
-            var lCreatures = CFPTCreatureManagerImpl.Instance.GetGameCreaturesFromScene();
+            var lCreatures = Singleton<CFPTCreatureManagerImpl>.Instance.GetGameCreaturesFromScene();
             if (lCreatures != null && lCreatures.Count > 0)
             {
                 foreach (var lCreature in lCreatures)

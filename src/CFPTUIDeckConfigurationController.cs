@@ -64,7 +64,7 @@ public class CFPTUIDeckConfigurationController : CFPTUIInventoryCardsController
     {
         base.GetCardsIds();
 
-        currentDeckData = CFPTPlayerManagerImpl.Instance.GetSelectedDeckData();
+        currentDeckData = Singleton<CFPTPlayerManagerImpl>.Instance.GetSelectedDeckData();
         // An empty or missing deck keeps the ids from the base class.
         if (currentDeckData != null && (currentDeckData.Cards != null) && (currentDeckData.Cards.Count > 0))
             cardIds = currentDeckData.Cards;
@@ -112,8 +112,8 @@ public class CFPTUIDeckConfigurationController : CFPTUIInventoryCardsController
             }
 
             // Always saved to deck index 0, whichever deck was selected.
-            CFPTPlayerManagerImpl.Instance.SetDeckConfiguration(0, cardIds);
-            CFPTAnalyticsManagerImpl.Instance.TrackCardChanged(cardForReplace, cardToReplaceId);
+            Singleton<CFPTPlayerManagerImpl>.Instance.SetDeckConfiguration(0, cardIds);
+            Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackCardChanged(cardForReplace, cardToReplaceId);
         }
     }
 

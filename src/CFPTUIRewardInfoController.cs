@@ -138,7 +138,7 @@ public class CFPTUIRewardInfoController : UIController
     {
 		if (RewardData != null) 
 		{			
-			CFPTPlayerChestData playerChestData = CFPTPlayerManagerImpl.Instance.GetPlayerChest(RewardData.RewardId);
+			CFPTPlayerChestData playerChestData = Singleton<CFPTPlayerManagerImpl>.Instance.GetPlayerChest(RewardData.RewardId);
 			SetPlayerChestData(playerChestData);
 		}
     }

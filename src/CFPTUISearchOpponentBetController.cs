@@ -28,7 +28,7 @@ public class CFPTUISearchOpponentBetController : UIController
         string selectedArena = PlayerPrefs.GetString("selectedArenaId");
         if (!string.IsNullOrEmpty(selectedArena))
         {
-            arenaData = CFPTDataManagerImpl.Instance.GetArena(selectedArena);
+            arenaData = Singleton<CFPTDataManagerImpl>.Instance.GetArena(selectedArena);
         }
     }
 
@@ -38,7 +38,7 @@ public class CFPTUISearchOpponentBetController : UIController
         betCount = 0;
         totalBet = arenaData.ArenaPrizeData.Coins;
         Refresh();
-        CFPTSoundManagerImpl.Instance.TriggerSoundEvent("UiMultiplayerFound", gameObject);
+        Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent("UiMultiplayerFound", gameObject);
     }
 
     public override void Refresh()
@@ -58,7 +58,7 @@ public class CFPTUISearchOpponentBetController : UIController
             BetText.text = "0";
         }
 
-        CFPTSoundManagerImpl.Instance.TriggerSoundEvent("UiMultiplayerCoins", gameObject);
+        Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent("UiMultiplayerCoins", gameObject);
 
         yield return new WaitForSeconds(2f);
 

@@ -42,7 +42,7 @@ public class CFPTUISearchOpponentPlayerController : UIController
     {
         base.LoadControllers();
         //RANDOM USER CHARACTERS
-        List<CFPTCharacterData> charsData = CFPTDataManagerImpl.Instance.GetCharacters();
+        List<CFPTCharacterData> charsData = Singleton<CFPTDataManagerImpl>.Instance.GetCharacters();
         if (charsData != null && charsData.Count > 0)
         {
             charactersData = new List<CFPTCharacterData>();
@@ -52,7 +52,7 @@ public class CFPTUISearchOpponentPlayerController : UIController
         {
             //REMOVE CURRENT USER CHARACTER
             string curCharId = "characterCatWizard";
-            CFPTCharacterData curCharacterData = CFPTDataManagerImpl.Instance.GetCharacter(curCharId);
+            CFPTCharacterData curCharacterData = Singleton<CFPTDataManagerImpl>.Instance.GetCharacter(curCharId);
             if(curCharacterData != null && charactersData.Contains(curCharacterData))
             {
                 charactersData.Remove(curCharacterData);
@@ -73,7 +73,7 @@ public class CFPTUISearchOpponentPlayerController : UIController
         base.Refresh();
         if (currentCharacterData != null)
         {
-            CFPTSoundManagerImpl.Instance.TriggerSoundEvent("UiMultiplayerSearching", gameObject);
+            Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent("UiMultiplayerSearching", gameObject);
 
             if (CharacterThumbnailImage != null)
             {
@@ -111,15 +111,15 @@ public class CFPTUISearchOpponentPlayerController : UIController
 
     public void AIConnected()
     {
-        CFPTDataManagerImpl.Instance.Init(false);
-        string randomName = CFPTDataManagerImpl.Instance.GetRandomPlayerName();
-        string randomCharacter = CFPTGameManagerImpl.Instance.CurrentGameMode.GetRandomCharacter();
+        Singleton<CFPTDataManagerImpl>.Instance.Init(false);
+        string randomName = Singleton<CFPTDataManagerImpl>.Instance.GetRandomPlayerName();
+        string randomCharacter = Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.GetRandomCharacter();
 
         isSearchingOpponent = false;
         OpponentFound = true;
         playerName = randomName;
-        currentCharacterData = CFPTCharacterManagerImpl.Instance.GetCharacterData(randomCharacter);
-        CFPTGameManagerImpl.Instance.CurrentGameMode.SetNewAIPlayerData(playerName, randomCharacter);
+        currentCharacterData = Singleton<CFPTCharacterManagerImpl>.Instance.GetCharacterData(randomCharacter);
+        Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.SetNewAIPlayerData(playerName, randomCharacter);
         Refresh();
     }
 
@@ -141,7 +141,7 @@ public class CFPTUISearchOpponentPlayerController : UIController
                         isSearchingOpponent = false;
                         OpponentFound = true;
                         string character = opponentData.Setup.Character;
-                        currentCharacterData = CFPTCharacterManagerImpl.Instance.GetCharacterData(!string.IsNullOrEmpty(character) ? character : "Assassins");
+                        currentCharacterData = Singleton<CFPTCharacterManagerImpl>.Instance.GetCharacterData(!string.IsNullOrEmpty(character) ? character : "Assassins");
                         playerName = opponentData.Nickname;
                         Refresh();
                     }

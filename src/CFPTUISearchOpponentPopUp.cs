@@ -72,27 +72,27 @@ public class CFPTUISearchOpponentPopUp : UIPopUpController
         string arenaId = PlayerPrefs.GetString("selectedArenaId", string.Empty);
         if (!string.IsNullOrEmpty(arenaId))
         {
-            CFPTArenaManagerImpl.Instance.Init(false);
-            CFPTPlayerManagerImpl.Instance.Init(false);
-            CFPTArenaData arenaData = CFPTArenaManagerImpl.Instance.GetArenaData(arenaId);
+            Singleton<CFPTArenaManagerImpl>.Instance.Init(false);
+            Singleton<CFPTPlayerManagerImpl>.Instance.Init(false);
+            CFPTArenaData arenaData = Singleton<CFPTArenaManagerImpl>.Instance.GetArenaData(arenaId);
             if (arenaData != null)
             {
-                CFPTPlayerManagerImpl.Instance.Player.Economy.SoftCoins += arenaData.AccesRequirementData.CoinsRegistrationFee;
-                CFPTPlayerManagerImpl.Instance.Player.Points += arenaData.AccesRequirementData.PointsRegistrationFee;
+                Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins += arenaData.AccesRequirementData.CoinsRegistrationFee;
+                Singleton<CFPTPlayerManagerImpl>.Instance.Player.Points += arenaData.AccesRequirementData.PointsRegistrationFee;
             }
-            CFPTPlayerManagerImpl.Instance.SavePlayerData();
+            Singleton<CFPTPlayerManagerImpl>.Instance.SavePlayerData();
         }
     }
 
     protected void GoToSingle()
     {
-        CFPTGameManagerImpl.Instance.CurrentGameMode.FinishGameMode();
+        Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.FinishGameMode();
         CFPTLoadingManager.Instance.SwitchScene(2, true);
     }
 
     protected void GoToMainMenu()
     {
-        CFPTGameManagerImpl.Instance.CurrentGameMode.FinishGameMode();
+        Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.FinishGameMode();
         CFPTLoadingManager.Instance.SwitchScene(1, true);
     }
 
@@ -104,7 +104,7 @@ public class CFPTUISearchOpponentPopUp : UIPopUpController
     {
         if (!IsStartingGame)
         {
-            CFPTSoundManagerImpl.Instance.TriggerSoundEvent("UiMultiplayerCancel", gameObject);
+            Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent("UiMultiplayerCancel", gameObject);
             CFPTGameMatchmaker matchmaker = FindObjectOfType<CFPTGameMatchmaker>();
             if (matchmaker != null)
             {
@@ -133,7 +133,7 @@ public class CFPTUISearchOpponentPopUp : UIPopUpController
 
     protected void HandheldOnCancelMatchmaking(bool goToSingle)
     {
-        bool disableAI = CFPTConfigManagerImpl.Instance.ConfigData.DisableAI;
+        bool disableAI = Singleton<CFPTConfigManagerImpl>.Instance.ConfigData.DisableAI;
         if (goToSingle && !disableAI)
         {
             if (SearchOpponentPlayerController != null)

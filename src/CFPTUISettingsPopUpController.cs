@@ -68,7 +68,7 @@ public class CFPTUISettingsPopUpController : UIPopUpController
     {
         bool isActive = false;
 
-        CFPTPlayerSettingsData settingsData = CFPTPlayerManagerImpl.Instance.GetSettingsData();
+        CFPTPlayerSettingsData settingsData = Singleton<CFPTPlayerManagerImpl>.Instance.GetSettingsData();
 
         if (settingsData != null)
         {
@@ -82,7 +82,7 @@ public class CFPTUISettingsPopUpController : UIPopUpController
     {
         bool isActive = false;
 
-        CFPTPlayerSettingsData settingsData = CFPTPlayerManagerImpl.Instance.GetSettingsData();
+        CFPTPlayerSettingsData settingsData = Singleton<CFPTPlayerManagerImpl>.Instance.GetSettingsData();
 
         if (settingsData != null)
         {
@@ -98,30 +98,30 @@ public class CFPTUISettingsPopUpController : UIPopUpController
     /// </summary>
     protected void SaveMusicSetting(bool enabled)
     {
-        CFPTPlayerSettingsData settingsData = CFPTPlayerManagerImpl.Instance.GetSettingsData();
+        CFPTPlayerSettingsData settingsData = Singleton<CFPTPlayerManagerImpl>.Instance.GetSettingsData();
 
         if (settingsData != null)
         {
             settingsData.Music = enabled;
         }
 
-        CFPTSoundManagerImpl.Instance.MuteMusic(enabled);
+        Singleton<CFPTSoundManagerImpl>.Instance.MuteMusic(enabled);
 
-        CFPTPlayerManagerImpl.Instance.SavePlayerData();
+        Singleton<CFPTPlayerManagerImpl>.Instance.SavePlayerData();
     }
 
     protected void SaveFxSetting(bool enabled)
     {
-        CFPTPlayerSettingsData settingsData = CFPTPlayerManagerImpl.Instance.GetSettingsData();
+        CFPTPlayerSettingsData settingsData = Singleton<CFPTPlayerManagerImpl>.Instance.GetSettingsData();
 
         if (settingsData != null)
         {
             settingsData.Fx = enabled;
         }
 
-        CFPTSoundManagerImpl.Instance.MuteFx(enabled);
+        Singleton<CFPTSoundManagerImpl>.Instance.MuteFx(enabled);
 
-        CFPTPlayerManagerImpl.Instance.SavePlayerData();
+        Singleton<CFPTPlayerManagerImpl>.Instance.SavePlayerData();
     }
     #endregion
 }

@@ -38,7 +38,7 @@ public class CFPTUIStoreItemController : UIController
         // With an empty ItemId the item data stays null and Refresh leaves the view unchanged.
         if (!string.IsNullOrEmpty(this.ItemId))
         {
-            this.ItemData = CFPTStoreManagerImpl.Instance.GetStoreItemData(this.ItemId);
+            this.ItemData = Singleton<CFPTStoreManagerImpl>.Instance.GetStoreItemData(this.ItemId);
         }
 
         Refresh();

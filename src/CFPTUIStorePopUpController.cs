@@ -65,11 +65,11 @@ public class CFPTUIStorePopUpController : UIPopUpController
     /// </summary>
     public void PurchaseItem(string itemId)
     {
-        CFPTStoreItemData itemData = CFPTStoreManagerImpl.Instance.GetStoreItemData(itemId);
+        CFPTStoreItemData itemData = Singleton<CFPTStoreManagerImpl>.Instance.GetStoreItemData(itemId);
 
         if (itemData != null)
         {
-            CFPTStoreManagerImpl.Instance.TryPurchaseItem(itemData);
+            Singleton<CFPTStoreManagerImpl>.Instance.TryPurchaseItem(itemData);
         }
         else
         {

@@ -54,11 +54,11 @@ public class CFPTUIStoreSectionController : UIController
                 {
                     // Null controllers and unknown ids are neither initialised nor counted as
                     // purchased, so such an entry keeps the section visible.
-                    CFPTStoreItemData itemData = CFPTStoreManagerImpl.Instance.GetStoreItemData(storeItemController.ItemId);
+                    CFPTStoreItemData itemData = Singleton<CFPTStoreManagerImpl>.Instance.GetStoreItemData(storeItemController.ItemId);
 
                     if (itemData != null)
                     {
-                        if (CFPTStoreManagerImpl.Instance.IsItemAlreadyPurchased(itemData))
+                        if (Singleton<CFPTStoreManagerImpl>.Instance.IsItemAlreadyPurchased(itemData))
                         {
                             storeItemController.gameObject.SetActive(false);
                             purchasedItems++;

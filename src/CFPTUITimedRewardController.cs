@@ -77,7 +77,7 @@ public class CFPTUITimedRewardController : UIController
 
     protected void UpdateContentState()
     {
-        bool active = !CFPTRewardManagerImpl.Instance.CanGiveReward();
+        bool active = !Singleton<CFPTRewardManagerImpl>.Instance.CanGiveReward();
 
         if (TimerContent != null)
         {
@@ -115,7 +115,7 @@ public class CFPTUITimedRewardController : UIController
     {
         string timerText = null;
 
-        int currentSeconds = CFPTPlayerManagerImpl.Instance.GetTimeLeftForNextReward();
+        int currentSeconds = Singleton<CFPTPlayerManagerImpl>.Instance.GetTimeLeftForNextReward();
 
         if (currentSeconds <= 0)
         {
@@ -137,9 +137,9 @@ public class CFPTUITimedRewardController : UIController
 
     public void Tap()
     {
-        if (CFPTRewardManagerImpl.Instance.CanGiveReward())
+        if (Singleton<CFPTRewardManagerImpl>.Instance.CanGiveReward())
         {
-			CFPTRewardManagerImpl.Instance.GiveTimedReward();
+			Singleton<CFPTRewardManagerImpl>.Instance.GiveTimedReward();
         }
         else
         {

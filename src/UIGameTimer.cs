@@ -56,7 +56,7 @@ public class UIGameTimer : UIController
         // cleared by InitControllers.
         if (IsActivated && !stopTimer)
         {
-            timeLeft = CFPTGameTimeManagerImpl.Instance.CurrentGameTime;
+            timeLeft = Singleton<CFPTGameTimeManagerImpl>.Instance.CurrentGameTime;
                        
             Refresh();
         }
@@ -67,7 +67,7 @@ public class UIGameTimer : UIController
         base.InitControllers();
 
         // The inspector value is replaced by the time manager's maximum on every init.
-        MaxTime = CFPTGameTimeManagerImpl.Instance.MaxGameTime;
+        MaxTime = Singleton<CFPTGameTimeManagerImpl>.Instance.MaxGameTime;
         timeLeft = MaxTime;
 
         minutes = UnityEngine.Mathf.Floor(timeLeft / 60);

@@ -83,12 +83,12 @@ public class UIPopUpController : UIController
 
     public void PlayCloseSound()
     {
-        CFPTSoundManagerImpl.Instance.PlayCloseSound();
+        Singleton<CFPTSoundManagerImpl>.Instance.PlayCloseSound();
     }
 
     public void PlayContinueSound()
     {
-        CFPTSoundManagerImpl.Instance.PlayContinueSound();
+        Singleton<CFPTSoundManagerImpl>.Instance.PlayContinueSound();
     }
 
     protected virtual void NotifyOnShowed()

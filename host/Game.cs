@@ -1,0 +1,165 @@
+// The start: plays Unity's part for the game's scripts. It holds the scene list, runs frames of
+// 1/30 s without sleeping and carries typed commands to the objects of the loaded scene.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace CardFightPro.Host
+{
+    public static class Game
+    {
+        public const float FrameTime = 1f / 30f;
+
+        /// <summary>Forgets everything, loads scene 0 and runs it for a frame.</summary>
+        public static void Start()
+        {
+            Engine.Reset();
+            SceneManager.SetBuildList(Scenes.List);
+            SceneManager.LoadScene(0);
+            Engine.Frame(FrameTime);
+        }
+
+        public static void Wait(float seconds)
+        {
+            int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / FrameTime));
+            for (int i = 0; i < frames && !Engine.QuitRequested; i++)
+            {
+                Engine.Frame(FrameTime);
+            }
+        }
+
+        static GameObject Target(string path)
+        {
+            GameObject target = GameObject.Find(path);
+            if (target == null)
+            {
+                throw new ArgumentException("No active object at " + path);
+            }
+            return target;
+        }
+
+        /// <summary>Runs one command line and the frame after it; returns what it prints.</summary>
+        public static string Run(string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                return "";
+            }
+            string output = "";
+            switch (words[0])
+            {
+                case "wait":
+                    Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    return "";
+                case "send":
+                    Target(words[1]).SendMessage(words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+                    break;
+                case "tap":
+                    PointerDown(Target(words[1]));
+                    break;
+                case "drag":
+                    GameObject dragged = Target(words[1]);
+                    PointerDown(dragged);
+                    Vector2 to = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                    FingerGestures.SimulateDrag(dragged, dragged.transform.position, to);
+                    break;
+                case "key":
+                    Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    break;
+                case "load":
+                    int index;
+                    if (int.TryParse(words[1], out index))
+                    {
+                        SceneManager.LoadScene(index);
+                    }
+                    else
+                    {
+                        SceneManager.LoadScene(words[1]);
+                    }
+                    break;
+                case "show":
+                    output = Show(words.Length > 1 ? words[1] : null);
+                    break;
+                case "quit":
+                    Application.Quit();
+                    return "";
+                default:
+                    return "Unknown command: " + words[0];
+            }
+            if (!Engine.QuitRequested)
+            {
+                Engine.Frame(FrameTime);
+            }
+            return output;
+        }
+
+        static void PointerDown(GameObject target)
+        {
+            foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
+            {
+                handler.OnPointerDown(new PointerEventData { pointerPress = target, position = target.transform.position });
+            }
+        }
+
+        /// <summary>The active hierarchy: names, component types, texts, fill amounts, toggles.</summary>
+        public static string Show(string path = null)
+        {
+            StringBuilder text = new StringBuilder();
+            IEnumerable<GameObject> roots = path == null
+                ? Engine.SceneObjects(false).Where(g => g.transform.parent == null)
+                : new[] { Target(path) };
+            foreach (GameObject root in roots)
+            {
+                Describe(root, 0, text);
+            }
+            return text.ToString();
+        }
+
+        static void Describe(GameObject go, int depth, StringBuilder text)
+        {
+            text.Append(' ', depth * 2).Append(go.name);
+            List<string> parts = new List<string>();
+            foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
+            {
+                parts.Add(c.GetType().Name);
+            }
+            text.Append(" [").Append(string.Join(", ", parts)).Append(']');
+            Text label = go.GetComponent<Text>();
+            if (label != null)
+            {
+                text.Append(" \"").Append(label.text).Append('"');
+            }
+            InputField input = go.GetComponent<InputField>();
+            if (input != null)
+            {
+                text.Append(" input=\"").Append(input.text).Append('"');
+            }
+            Image image = go.GetComponent<Image>();
+            if (image != null && image.fillAmount < 1f)
+            {
+                text.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+            }
+            Toggle toggle = go.GetComponent<Toggle>();
+            if (toggle != null)
+            {
+                text.Append(toggle.isOn ? " on" : " off");
+            }
+            text.Append('\n');
+            foreach (Transform child in go.transform)
+            {
+                if (child.gameObject.activeSelf)
+                {
+                    Describe(child.gameObject, depth + 1, text);
+                }
+            }
+        }
+    }
+}

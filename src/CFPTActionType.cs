@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of card action (CFPTActionData.Type).
+/// </summary>
+public enum CFPTActionType
+{
+    Damage
+}

@@ -1,0 +1,80 @@
+using UnityEngine;
+
+/// <summary>
+/// Builds scene instances from prefabs loaded by the resource path stored in the scenario data.
+/// </summary>
+public class CFPTGameScenarioFactory : MonoBehaviour
+{
+    public virtual void Init(bool forceInit = false)
+    {
+    }
+
+    #region ScenarioCreation
+
+    public static CFPTGameScenario CreateGameScenario(string scenariodId)
+    {
+        CFPTGameScenario result = null;
+
+        CFPTGameScenario gameScenario = GetGameScenarioPrefab(scenariodId);
+
+        if (gameScenario != null)
+        {
+            // The instance is renamed to the scenario id so it can be identified in the scene
+            // hierarchy.
+            result = Instantiate(gameScenario);
+            result.name = scenariodId;
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Writes Id and ScenarioData onto the loaded prefab asset itself, so every later instance is
+    /// created with both fields already set.
+    /// </summary>
+    public static CFPTGameScenario GetGameScenarioPrefab(string scenariodId)
+    {
+        CFPTGameScenario result = null;
+
+        CFPTScenarioData scenarioData = Singleton<CFPTDataManagerImpl>.Instance.GetScenario(scenariodId);
+
+        if (scenarioData != null && !string.IsNullOrEmpty(scenarioData.ResourcePath))
+        {
+            result = Resources.Load<CFPTGameScenario>(scenarioData.ResourcePath);
+
+            if (result != null)
+            {
+                result.Id = scenariodId;
+                result.ScenarioData = scenarioData;
+            }
+            else
+            {
+                Debug.LogError("[CFPTGameScenarioFactory] Fallo al cargar el escenario desde Resources!!!");
+            }
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// Data without an id yields null, and so does a prefab that fails to load.
+    /// </summary>
+    public virtual CFPTGameScenario InstantiateGameScenario(CFPTScenarioData data)
+    {
+        CFPTGameScenario result = null;
+
+        if (data != null && !string.IsNullOrEmpty(data.Id))
+        {
+            result = GetGameScenarioPrefab(data.Id);
+
+            if (result != null)
+            {
+                result = Instantiate(result);
+            }
+        }
+
+        return result;
+    }
+
+    #endregion
+}

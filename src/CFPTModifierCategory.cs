@@ -1,0 +1,7 @@
+/// <summary>
+/// Category of a modifier (CFPTModifierData.Category).
+/// </summary>
+public enum CFPTModifierCategory
+{
+    None
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of modifier (CFPTModifierData.Type).
+/// </summary>
+public enum CFPTModifierType
+{
+    None
+}

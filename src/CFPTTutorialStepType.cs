@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of tutorial step (CFPTTutorialStepData.Type).
+/// </summary>
+public enum CFPTTutorialStepType
+{
+    None
+}

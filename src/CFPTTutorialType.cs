@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of tutorial (CFPTTutorialData.Type).
+/// </summary>
+public enum CFPTTutorialType
+{
+    None
+}

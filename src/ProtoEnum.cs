@@ -1,0 +1,12 @@
+/// <summary>
+/// Prototypes the UIPTMenu can open.
+/// </summary>
+public enum ProtoEnum
+{
+    CardFighter,
+    CardFighterMP,
+    TetrisAttack,
+    CATSHeroes,
+    Ballz,
+    BallzSP
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of skill (CFPTSkillsData.Type).
+/// </summary>
+public enum SkillType
+{
+    None
+}

@@ -1,8 +1,0 @@
-using UnityEngine;
-
-/// <summary>
-/// Static access point for the single action manager instance.
-/// </summary>
-public class WELREVIKActionManager : Singleton<WELREVIKActionManagerImpl>
-{
-}

@@ -1,8 +1,0 @@
-using UnityEngine;
-
-/// <summary>
-/// Static access point for the single scenario manager instance.
-/// </summary>
-public class WELREVIKScenarioManager : Singleton<WELREVIKScenarioManagerImpl>
-{
-}
