@@ -2,6 +2,8 @@
 // classes with their fields set, using prefabs from Assets/Resources for views.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace CardFightPro.Host
 {
@@ -16,12 +18,54 @@ namespace CardFightPro.Host
             new KeyValuePair<string, Action>("PTMenu", PrototypeMenu),
         };
 
+        /// <summary>A prefab from Assets/Resources placed in the scene under its own name.</summary>
+        static T Place<T>(string path, string name = null) where T : Component
+        {
+            GameObject prefab = Resources.Load<GameObject>(path);
+            if (prefab == null)
+            {
+                throw new InvalidOperationException("Missing prefab Assets/Resources/" + path + ".json");
+            }
+            GameObject placed = Object.Instantiate(prefab);
+            placed.name = name ?? prefab.name;
+            return placed.GetComponent<T>();
+        }
+
+        static T Add<T>(string name) where T : Component
+        {
+            return new GameObject(name).AddComponent<T>();
+        }
+
         static void Splash()
         {
+            Add<CFPTSplashGameMode>("SplashGameMode");
         }
 
         static void MainMenu()
         {
+            Camera camera = Add<Camera>("Main Camera");
+            camera.tag = "MainCamera";
+            CFPTDataManagerImpl dataManager = Place<CFPTDataManagerImpl>("Managers/CFPTDataManager");
+            CFPTPlayerManagerImpl playerManager = Add<CFPTPlayerManagerImpl>("CFPTPlayerManager");
+            CFPTCardManagerImpl cardManager = Add<CFPTCardManagerImpl>("CFPTCardManager");
+            CFPTRewardManagerImpl rewardManager = Add<CFPTRewardManagerImpl>("CFPTRewardManager");
+            CFPTChestManagerImpl chestManager = Add<CFPTChestManagerImpl>("CFPTChestManager");
+            CFPTArenaManagerImpl arenaManager = Add<CFPTArenaManagerImpl>("CFPTArenaManager");
+            CFPTCharacterManagerImpl characterManager = Add<CFPTCharacterManagerImpl>("CFPTCharacterManager");
+            CFPTStoreManagerImpl storeManager = Add<CFPTStoreManagerImpl>("CFPTStoreManager");
+            CFPTUIMainMenuController menu = Place<CFPTUIMainMenuController>("CardFighter/UI/CFPTUIMainMenu");
+
+            // The game mode comes last: its Awake initialises everything above.
+            CFPTMainMenuGameMode mode = Add<CFPTMainMenuGameMode>("MainMenuGameMode");
+            mode.DataManager = dataManager;
+            mode.PlayerManager = playerManager;
+            mode.CardManager = cardManager;
+            mode.RewardManager = rewardManager;
+            mode.ChestManager = chestManager;
+            mode.ArenaManager = arenaManager;
+            mode.CharacterManager = characterManager;
+            mode.StoreManager = storeManager;
+            mode.UIMainMenuController = menu;
         }
 
         static void Battle()

@@ -49,9 +49,10 @@ namespace UnityEngine.StandIn
         /// <summary>Forgets every object, scene, timer and setting: a fresh start of the player.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray())
+            building = assetLoading = 0;
+            foreach (GameObject go in objects.Where(g => !g.destroyed && g.transform.parent == null).ToArray())
             {
-                go.destroyed = true;
+                DestroyNow(go);
             }
             objects.Clear();
             pendingDestroy.Clear();

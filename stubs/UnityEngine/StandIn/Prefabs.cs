@@ -34,7 +34,19 @@ namespace UnityEngine.StandIn
         static GameObject Create(JsonElement json, Transform parent, List<KeyValuePair<Component, JsonElement>> fills)
         {
             JsonElement value;
-            GameObject go = new GameObject(json.TryGetProperty("name", out value) ? value.GetString() : "GameObject");
+            GameObject go;
+            if (json.TryGetProperty("prefab", out value))
+            {
+                go = Clone(Resources.Load<GameObject>(value.GetString()), new Dictionary<Object, Object>());
+            }
+            else
+            {
+                go = new GameObject("GameObject");
+            }
+            if (json.TryGetProperty("name", out value))
+            {
+                go.name = value.GetString();
+            }
             if (json.TryGetProperty("active", out value))
             {
                 go.active = value.GetBoolean();
@@ -132,19 +144,7 @@ namespace UnityEngine.StandIn
             GameObject clone = null;
             Engine.Build(() =>
             {
-                clone = CloneTree(source, map);
-                foreach (KeyValuePair<Object, Object> pair in map.ToArray())
-                {
-                    Component from = pair.Key as Component;
-                    if (from != null)
-                    {
-                        Serialization.CopyFields(from, pair.Value, o => o != null && map.ContainsKey(o) ? map[o] : o);
-                        if (from is Behaviour)
-                        {
-                            ((Behaviour)pair.Value).enabled = ((Behaviour)from).enabled;
-                        }
-                    }
-                }
+                clone = Clone(source, map);
                 clone.name = source.name + "(Clone)";
                 if (parent != null)
                 {
@@ -157,6 +157,25 @@ namespace UnityEngine.StandIn
                 }
             });
             return map[original];
+        }
+
+        /// <summary>A copy of the tree with its components' serialized fields; map pairs originals with copies.</summary>
+        static GameObject Clone(GameObject source, Dictionary<Object, Object> map)
+        {
+            GameObject clone = CloneTree(source, map);
+            foreach (KeyValuePair<Object, Object> pair in map.ToArray())
+            {
+                Component from = pair.Key as Component;
+                if (from != null)
+                {
+                    Serialization.CopyFields(from, pair.Value, o => o != null && map.ContainsKey(o) ? map[o] : o);
+                    if (from is Behaviour)
+                    {
+                        ((Behaviour)pair.Value).enabled = ((Behaviour)from).enabled;
+                    }
+                }
+            }
+            return clone;
         }
 
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)

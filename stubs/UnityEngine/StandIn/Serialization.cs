@@ -115,7 +115,10 @@ namespace UnityEngine.StandIn
             }
         }
 
-        /// <summary>Sets target's serialized fields from a JSON object; absent keys keep their value.</summary>
+        /// <summary>
+        /// Sets target's serialized fields from a JSON object; absent keys keep their value. A
+        /// component's "type" key names its class in a prefab, so it never fills a field.
+        /// </summary>
         public static void Fill(object target, JsonElement json, Func<JsonElement, Type, object> reference, int depth = 0)
         {
             if (json.ValueKind != JsonValueKind.Object)
@@ -125,7 +128,7 @@ namespace UnityEngine.StandIn
             foreach (FieldInfo field in Fields(target.GetType()))
             {
                 JsonElement value;
-                if (json.TryGetProperty(field.Name, out value))
+                if (json.TryGetProperty(field.Name, out value) && !(target is Component && field.Name == "type"))
                 {
                     field.SetValue(target, Read(value, field.FieldType, field.GetValue(target), reference, depth));
                 }
