@@ -38,7 +38,9 @@ namespace CardFightPro.Host
 
         static void Splash()
         {
-            Add<CFPTSplashGameMode>("SplashGameMode");
+            CFPTBlockGameController block = Add<CFPTBlockGameController>("BlockGameController");
+            block.BlockGamePopUp = Place<CFPTUIBlockGamePopUpController>("CardFighter/UI/CFPTUIBlockGamePopUp");
+            Add<CFPTSplashGameMode>("SplashGameMode").BlockGameController = block;
         }
 
         static void MainMenu()

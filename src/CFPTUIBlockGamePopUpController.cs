@@ -3,6 +3,20 @@ using UnityEngine.UI;
 
 public class CFPTUIBlockGamePopUpController : UIPopUpController
 {
+    public Text MessageText;
+
+    /// <summary>
+    /// Shows the config's block message.
+    /// </summary>
+    protected override void ShowActions()
+    {
+        base.ShowActions();
+        if (MessageText != null)
+        {
+            MessageText.text = Singleton<CFPTConfigManagerImpl>.Instance.ConfigData.BlockDialogMessage;
+        }
+    }
+
     /// <summary>
     /// Blocking notice. With no URL configured, the web-page action falls back to quitting.
     /// </summary>

@@ -4,6 +4,7 @@ using System.IO;
 using CardFightPro.Host;
 using UnityEngine;
 using UnityEngine.StandIn;
+using Xunit;
 
 namespace CardFightPro.Tests
 {
@@ -43,6 +44,30 @@ namespace CardFightPro.Tests
                 output += Game.Run(line);
             }
             return output;
+        }
+
+        /// <summary>
+        /// What the config-server replacement serves at /cow/config.json (null: nothing, an
+        /// error answer). .ci/run starts it on the folder CONFIG_SERVER_DIR names.
+        /// </summary>
+        protected static void Serve(string configJson)
+        {
+            string folder = Environment.GetEnvironmentVariable("CONFIG_SERVER_DIR");
+            if (folder == null)
+            {
+                Assert.True(configJson == null, "The config-server replacement is not running (see README).");
+                return;
+            }
+            string file = Path.Combine(folder, "cow", "config.json");
+            if (configJson == null)
+            {
+                File.Delete(file);
+            }
+            else
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, configJson);
+            }
         }
 
         /// <summary>Starts the game and waits until the main menu is up.</summary>

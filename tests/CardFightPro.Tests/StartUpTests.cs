@@ -12,6 +12,7 @@ namespace CardFightPro.Tests
         [Fact]
         public void SplashFallsBackToLocalConfigAndReachesTheMenuThroughTheLoadingView()
         {
+            Serve(null);
             StartToMenu();
 
             Assert.Contains("Warning: [CFPTConfigManagerImpl] Using local data.", Log);
