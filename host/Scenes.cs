@@ -56,6 +56,7 @@ namespace CardFightPro.Host
             CFPTCharacterManagerImpl characterManager = Add<CFPTCharacterManagerImpl>("CFPTCharacterManager");
             CFPTStoreManagerImpl storeManager = Add<CFPTStoreManagerImpl>("CFPTStoreManager");
             CFPTUIMainMenuController menu = Place<CFPTUIMainMenuController>("CardFighter/UI/CFPTUIMainMenu");
+            storeManager.ConfirmPopUpController = menu.MessagePopUp;
 
             // The game mode comes last: its Awake initialises everything above.
             CFPTMainMenuGameMode mode = Add<CFPTMainMenuGameMode>("MainMenuGameMode");

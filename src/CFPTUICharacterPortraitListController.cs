@@ -147,7 +147,7 @@ public class CFPTUICharacterPortraitListController : UIController
     {
         foreach (CFPTUICharacterPortraitController character in Characters)
         {
-            if (character != null) { character.Init(); }
+            if (character != null) { character.Init(true); }
         }
     }
 

@@ -37,7 +37,7 @@ public class CFPTUIConfirmPopUpController : UIPopUpController
     {
         base.ShowActions();
 
-        Init();
+        Init(true);
     }
     #endregion
 

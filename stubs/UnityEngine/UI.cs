@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI widgets and UnityEngine.EventSystems: the widgets keep plain
 // state that the host's view prints; a tap reaches an IPointerDownHandler as a pointer down.
+// Selectables are MonoBehaviours, as in Unity, so SendMessage (the host's send) reaches them.
 using System;
 using System.Collections.Generic;
 
@@ -31,7 +32,7 @@ namespace UnityEngine.UI
         public Texture texture;
     }
 
-    public class Selectable : Behaviour
+    public class Selectable : MonoBehaviour
     {
         public bool interactable = true;
     }
@@ -41,11 +42,21 @@ namespace UnityEngine.UI
     public class Toggle : Selectable
     {
         public bool isOn;
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            isOn = value;
+        }
     }
 
     public class InputField : Selectable
     {
         public string text = "";
+
+        public void SetTextWithoutNotify(string value)
+        {
+            text = value ?? "";
+        }
     }
 
     public class ScrollRect : Behaviour
