@@ -71,8 +71,39 @@ namespace CardFightPro.Host
             mode.UIMainMenuController = menu;
         }
 
+        /// <summary>What both battle scenes hold but the players and the starter.</summary>
+        static void BattleManagers(CFPTGameMode modePrefab)
+        {
+            Camera camera = Add<Camera>("Main Camera");
+            camera.tag = "MainCamera";
+            Place<CFPTDataManagerImpl>("Managers/CFPTDataManager");
+            Add<CFPTPlayerManagerImpl>("CFPTPlayerManager");
+            Add<CFPTCardManagerImpl>("CFPTCardManager");
+            Add<CFPTChestManagerImpl>("CFPTChestManager");
+            Add<CFPTRewardManagerImpl>("CFPTRewardManager");
+            Add<CFPTArenaManagerImpl>("CFPTArenaManager");
+            Add<CFPTActionManagerImpl>("CFPTActionManager");
+            Add<CFPTCreatureManagerImpl>("CFPTCreatureManager");
+            Add<CFPTGameTimeManagerImpl>("CFPTGameTimeManager");
+            Add<CFPTCharacterManagerImpl>("CFPTCharacterManager").CharacterFactory = Add<CFPTGameCharacterFactory>("CFPTGameCharacterFactory");
+            Add<CFPTScenarioManagerImpl>("CFPTScenarioManager").ScenarioFactory = Add<CFPTGameScenarioFactory>("CFPTGameScenarioFactory");
+            Add<CFPTGameCardProviderImpl>("CFPTGameCardProvider").GameCardDefaulPrefab = Resources.Load<CFPTGameCard>("CardFighter/Cards/CFPTGameCard");
+            Place<InputManager>("Prefabs/InputManager");
+            Place<CFPTHudController>("CardFighter/UI/CFPTHud", "Hud");
+
+            CFPTGameModeFactory factory = Add<CFPTGameModeFactory>("CFPTGameModeFactory");
+            factory.GameModes = new List<CFPTGameMode> { modePrefab };
+            factory.Init();
+            factory.CreateGameMode(modePrefab.Id).name = modePrefab.name;
+        }
+
         static void Battle()
         {
+            BattleManagers(Resources.Load<CFPTGameMode>("CardFighter/GameModes/CFPTGameMode"));
+            CFPTPlayerController user = Place<CFPTPlayerController>("CardFighter/Players/CFPTPlayer1");
+            CFPTPlayerController ai = Place<CFPTAIPlayerController>("CardFighter/Players/CFPTAIPlayer");
+            Object.FindObjectOfType<CFPTInputManager>().PlayerControllers = new List<CFPTPlayerController> { user, ai };
+            Add<CFPTGameStarter>("CFPTGameStarter");
         }
 
         static void MultiplayerBattle()

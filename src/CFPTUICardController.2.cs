@@ -86,7 +86,7 @@ public class CFPTUICardStatsListController : UIController
                                 HealthStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowHealth == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowHealth == true) && healthDiferential != 0.0f );
                                 // Init runs after the values and visibility are set, so the
                                 // controller initializes with the new numbers.
-                                HealthStat.Init();
+                                HealthStat.Init(true);
                             }
 
                             if (LifetimeStat != null)    
@@ -94,7 +94,7 @@ public class CFPTUICardStatsListController : UIController
                                 float lifetimeDiferential = currentCardLevelData.LifeTime - previousCardLevelData.LifeTime;
                                 LifetimeStat.SetValues(currentCardLevelData.LifeTime, lifetimeDiferential, (lifetimeDiferential > 0) ? true : false);
                                 LifetimeStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowLifetime == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowLifetime == true) && lifetimeDiferential != 0.0f );
-                                LifetimeStat.Init();
+                                LifetimeStat.Init(true);
                             }
 
                             if (DeployTimeStat != null)    
@@ -102,7 +102,7 @@ public class CFPTUICardStatsListController : UIController
                                 float deployTimeDiferential = currentCardLevelData.DeployTime - previousCardLevelData.DeployTime;
                                 DeployTimeStat.SetValues(currentCardLevelData.DeployTime, deployTimeDiferential, (deployTimeDiferential > 0) ? true : false);
                                 DeployTimeStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowDeployTime == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowDeployTime == true) && deployTimeDiferential != 0.0f );
-                                DeployTimeStat.Init();
+                                DeployTimeStat.Init(true);
                             }
 
                             if (AttackDamageStat != null)    
@@ -118,7 +118,7 @@ public class CFPTUICardStatsListController : UIController
                                 float damageActionDiferential = currentCardLevelDataDamage - previousCardLevelDataDamage;
                                 AttackDamageStat.SetValues(currentCardLevelDataDamage, damageActionDiferential, (damageActionDiferential > 0) ? true : false);
                                 AttackDamageStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowAttackDamage == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowAttackDamage == true) && damageActionDiferential != 0.0f );
-                                AttackDamageStat.Init();
+                                AttackDamageStat.Init(true);
                             }
 
                             if (AttackExtraPointsStat != null)    
@@ -128,7 +128,7 @@ public class CFPTUICardStatsListController : UIController
                                 float attackExtraActionDiferential = currentCardLevelDataAttackExtra - previousCardLevelDataAttackExtra;
                                 AttackExtraPointsStat.SetValues(currentCardLevelDataAttackExtra, attackExtraActionDiferential, (attackExtraActionDiferential > 0) ? true : false);
                                 AttackExtraPointsStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowAttackExtraPoints == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowAttackExtraPoints == true) && attackExtraActionDiferential != 0.0f );
-                                AttackExtraPointsStat.Init();
+                                AttackExtraPointsStat.Init(true);
                             }
 
                             if (AttackSpeedStat != null)    
@@ -138,7 +138,7 @@ public class CFPTUICardStatsListController : UIController
                                 float attackSpeedActionDiferential = currentCardLevelDataAttackSpeed - previousCardLevelDataAttackSpeed;
                                 AttackSpeedStat.SetValues(currentCardLevelDataAttackSpeed, attackSpeedActionDiferential, (attackSpeedActionDiferential > 0) ? true : false);
                                 AttackSpeedStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowAttackSpeed == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowAttackSpeed == true) && attackSpeedActionDiferential != 0.0f );
-                                AttackSpeedStat.Init();
+                                AttackSpeedStat.Init(true);
                             }
 
                             if (DamageOverTimeStat != null)    
@@ -150,7 +150,7 @@ public class CFPTUICardStatsListController : UIController
                                 float damageOverTimeActionDiferential = currentCardLevelDataDamageOverTimeData - previousCardLevelDataDamageOverTimeData;
                                 DamageOverTimeStat.SetValues(currentCardLevelDataDamageOverTimeData, damageOverTimeActionDiferential, (damageOverTimeActionDiferential > 0) ? true : false);
                                 DamageOverTimeStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowDamagePerSecond == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowDamagePerSecond == true) && damageOverTimeActionDiferential != 0.0f );
-                                DamageOverTimeStat.Init();
+                                DamageOverTimeStat.Init(true);
                             }
 
                             if (AddManaStat != null)    
@@ -160,7 +160,7 @@ public class CFPTUICardStatsListController : UIController
                                 float addManaOverTimeActionDiferential = currentCardLevelDataAddManaOverTimeData - previousCardLevelDataAddManaOverTimeData;
                                 AddManaStat.SetValues(currentCardLevelDataAddManaOverTimeData, addManaOverTimeActionDiferential, (addManaOverTimeActionDiferential > 0) ? true : false);
                                 AddManaStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowAddMana == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowAddMana == true) && addManaOverTimeActionDiferential != 0.0f );
-                                AddManaStat.Init();
+                                AddManaStat.Init(true);
                             }
 
                             if (ManaStealStat != null)    
@@ -170,7 +170,7 @@ public class CFPTUICardStatsListController : UIController
                                 float stealManaOverTimeActionDiferential = currentCardLevelDataStealManaOverTimeData - previousCardLevelDataStealManaOverTimeData;
                                 ManaStealStat.SetValues(currentCardLevelDataStealManaOverTimeData, stealManaOverTimeActionDiferential, (stealManaOverTimeActionDiferential > 0) ? true : false);
                                 ManaStealStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowManaSteal == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowManaSteal == true) && stealManaOverTimeActionDiferential != 0.0f );
-                                ManaStealStat.Init();
+                                ManaStealStat.Init(true);
                             }
 
                             if (HealStat != null)    
@@ -180,7 +180,7 @@ public class CFPTUICardStatsListController : UIController
                                 float addHealthOverTimeActionDiferential = currentCardLevelDataAddHealthOverTimeData - previousCardLevelDataAddHealthOverTimeData;
                                 HealStat.SetValues(currentCardLevelDataAddHealthOverTimeData, addHealthOverTimeActionDiferential, (addHealthOverTimeActionDiferential > 0) ? true : false);
                                 HealStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowHeal == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowHeal == true) && addHealthOverTimeActionDiferential != 0.0f );
-                                HealStat.Init();
+                                HealStat.Init(true);
                             }
 
                             if (HealOverTimeStat != null)    
@@ -190,7 +190,7 @@ public class CFPTUICardStatsListController : UIController
                                 float addHealthActionDiferential = currentCardLevelDataAddHealthData - previousCardLevelDataAddHealthData;
                                 HealOverTimeStat.SetValues(currentCardLevelDataAddHealthData, addHealthActionDiferential, (addHealthActionDiferential > 0) ? true : false);
                                 HealOverTimeStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowHealOverTime == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowHealOverTime == true) && addHealthActionDiferential != 0.0f );
-                                HealOverTimeStat.Init();
+                                HealOverTimeStat.Init(true);
                             }
 
                             if (DebuffLifetimeStat != null)    
@@ -200,7 +200,7 @@ public class CFPTUICardStatsListController : UIController
                                 float debuffLifetimeActionDiferential = currentCardLevelDataDebuffLifetimeData - previousCardLevelDataDebuffLifetimeData;
                                 DebuffLifetimeStat.SetValues(currentCardLevelDataDebuffLifetimeData, debuffLifetimeActionDiferential, (debuffLifetimeActionDiferential > 0) ? true : false);
                                 DebuffLifetimeStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowDebuffLifetime == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowDebuffLifetime == true) && debuffLifetimeActionDiferential != 0.0f );
-                                DebuffLifetimeStat.Init();
+                                DebuffLifetimeStat.Init(true);
                             }
 
                             if (DamageAbsortionStat != null)    
@@ -210,7 +210,7 @@ public class CFPTUICardStatsListController : UIController
                                 float damageAbsortionActionDiferential = currentCardLevelDataDamageAbsortionData - previousCardLevelDataDamageAbsortionData;
                                 DamageAbsortionStat.SetValues(currentCardLevelDataDamageAbsortionData, damageAbsortionActionDiferential, (damageAbsortionActionDiferential > 0) ? true : false);
                                 DamageAbsortionStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowDamageAbsortion == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowDamageAbsortion == true) && damageAbsortionActionDiferential != 0.0f );
-                                DamageAbsortionStat.Init();
+                                DamageAbsortionStat.Init(true);
                             }
 
                             if (StunStat != null)    
@@ -218,7 +218,7 @@ public class CFPTUICardStatsListController : UIController
                                 float stunDiferential = currentCardLevelData.LifeTime - previousCardLevelData.LifeTime;
                                 StunStat.SetValues(currentCardLevelData.LifeTime, stunDiferential, (stunDiferential > 0) ? true : false);
                                 StunStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowStun == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowStun == true) && stunDiferential != 0.0f );
-                                StunStat.Init();
+                                StunStat.Init(true);
                             }
 
                             if (FreezeStat != null)    
@@ -226,7 +226,7 @@ public class CFPTUICardStatsListController : UIController
                                 float freezeDiferential = currentCardLevelData.LifeTime - previousCardLevelData.LifeTime;
                                 FreezeStat.SetValues(currentCardLevelData.LifeTime, freezeDiferential, (freezeDiferential > 0) ? true : false);
                                 FreezeStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowFreeze == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowFreeze == true) && freezeDiferential != 0.0f );
-                                FreezeStat.Init();
+                                FreezeStat.Init(true);
                             }
 
                             if (CostStat != null)    
@@ -236,7 +236,7 @@ public class CFPTUICardStatsListController : UIController
                                 float costDiferential = currentCardLevelData.Cost - previousCardLevelData.Cost;
                                 CostStat.SetValues(currentCardLevelData.Cost, costDiferential, (costDiferential > 0) ? true : false);
                                 CostStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowCost == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowCost == true) && costDiferential != 0.0f );
-                                CostStat.Init();
+                                CostStat.Init(true);
                             }
 
                             if (CostReductionStat != null)    
@@ -246,7 +246,7 @@ public class CFPTUICardStatsListController : UIController
                                 float addCostMultiplierOnDeployActionDiferential = currentCardLevelDataAddCostMultiplierOnDeployData - previousCardLevelDataAddCostMultiplierOnDeployData;
                                 CostReductionStat.SetValues(currentCardLevelDataAddCostMultiplierOnDeployData, addCostMultiplierOnDeployActionDiferential, (addCostMultiplierOnDeployActionDiferential > 0) ? true : false);
                                 CostReductionStat.gameObject.SetActive((cardData.UpgradeDetailsData.ShowCost == true || currentCardLevelData.UpgradeByLevelDeatilsData.ShowCost == true) && addCostMultiplierOnDeployActionDiferential != 0.0f );
-                                CostReductionStat.Init();
+                                CostReductionStat.Init(true);
                             }
                         }
                     }
@@ -413,7 +413,7 @@ public class CFPTUICardUpgradePopUp : UIPopUpController
 
         // Init runs after the base show actions, so the card data and stats are filled in before
         // the sound plays.
-        Init();
+        Init(true);
 
         Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent("CardUpgrade", gameObject);
     }
@@ -440,7 +440,7 @@ public class CFPTUICardUpgradePopUp : UIPopUpController
             // The card id has to be set before Init, because the stats list reads CardId during
             // its own initialization.
             StatsListController.CardId = CardId;
-            StatsListController.Init();
+            StatsListController.Init(true);
         }
 
         Refresh();

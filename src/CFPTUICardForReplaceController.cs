@@ -19,7 +19,7 @@ public class CFPTUICardForReplaceController : UIController
         {
             // CardId has to be copied before Init so that the inner card loads the right card.
             CardController.CardId = CardId;
-            CardController.Init();
+            CardController.Init(true);
         }
 
     }

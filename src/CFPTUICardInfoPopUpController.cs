@@ -36,7 +36,7 @@ public class CFPTUICardInfoPopUpController : UIPopUpController
         base.ShowActions();
         // The pop-up is initialised on every show, so InitControllers must pair with CloseActions,
         // which destroys the stats instance.
-        Init();
+        Init(true);
     }
 
     protected override void InitControllers()
@@ -46,13 +46,13 @@ public class CFPTUICardInfoPopUpController : UIPopUpController
         if (CardController != null)
         {
             CardController.CardId = CardId;
-            CardController.Init();
+            CardController.Init(true);
         }
 
         if (CardUpgradeController != null)
         {
             CardUpgradeController.SetNewCardId(CardId);
-            CardUpgradeController.Init();
+            CardUpgradeController.Init(true);
         }
 
         if (!string.IsNullOrEmpty(CardId) && CardStatsInfoContent != null)

@@ -169,6 +169,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
+            Serialization.InitializeDefaults(instance);
             instance.name = "";
             return instance;
         }

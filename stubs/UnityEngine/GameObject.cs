@@ -89,6 +89,7 @@ namespace UnityEngine
         public Component AddComponent(Type componentType)
         {
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            Serialization.InitializeDefaults(component);
             component.gameObject = this;
             component.name = name;
             components.Add(component);

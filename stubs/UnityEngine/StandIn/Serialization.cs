@@ -68,6 +68,43 @@ namespace UnityEngine.StandIn
             return element != null && ElementType(element) == null && (IsPlain(element) || typeof(Object).IsAssignableFrom(element) || IsSerializableClass(element));
         }
 
+        /// <summary>
+        /// What Unity's serializer leaves in a new component or asset: no serialized string, list,
+        /// array or [Serializable] object is null (engine object references may be).
+        /// </summary>
+        public static void InitializeDefaults(object target, int depth = 0)
+        {
+            if (depth > MaxDepth)
+            {
+                return;
+            }
+            foreach (FieldInfo field in Fields(target.GetType()))
+            {
+                Type type = field.FieldType;
+                object value = field.GetValue(target);
+                if (value == null && !typeof(Object).IsAssignableFrom(type))
+                {
+                    if (type == typeof(string))
+                    {
+                        value = "";
+                    }
+                    else if (type.IsArray)
+                    {
+                        value = Array.CreateInstance(type.GetElementType(), 0);
+                    }
+                    else if (!type.IsPrimitive && !type.IsEnum)
+                    {
+                        value = Activator.CreateInstance(type, true);
+                    }
+                    field.SetValue(target, value);
+                }
+                if (value != null && IsSerializableClass(type) && !type.IsValueType)
+                {
+                    InitializeDefaults(value, depth + 1);
+                }
+            }
+        }
+
         /// <summary>A copy as Unity's serialization makes it; engine objects go through remap.</summary>
         public static object Clone(object value, Type type, Func<Object, Object> remap, int depth = 0)
         {

@@ -1,0 +1,137 @@
+using CardFightPro.Host;
+using UnityEngine;
+using Xunit;
+
+namespace CardFightPro.Tests
+{
+    public class CardsTests : GameTest
+    {
+        const string FirstOwned = "OwnedCards/CardsRow(Clone)/InventoryCard(Clone)";
+
+        static CFPTPlayerData Saved()
+        {
+            return JsonUtility.FromJson<CFPTPlayerData>(PlayerPrefs.GetString("PlayerData"));
+        }
+
+        static void Upgrade(string slot)
+        {
+            Run("send " + slot + " SelectCard", "send " + slot + " ShowCardInfo", "send CardInfoPopUp/Upgrade UpgradeCard");
+        }
+
+        [Fact]
+        public void UsingAnOwnedCardOnADeckCardSwapsThemSavesTheDeckAndChangesTheAverageManaCost()
+        {
+            StartToMenu();
+            Run("send MainMenu ShowDeck");
+            Assert.Contains("\"Average Mana Cost: 2.5\"", Game.Show("AverageManaCost"));
+
+            Run("send " + FirstOwned + " SelectCard", "send " + FirstOwned + " UseCard");
+            Assert.Contains("\"Meteor\"", Game.Show("CardForReplace"));
+            Run("send Slot6 SelectCard");
+
+            Assert.Equal("meteor", Saved().Inventory.OwnedDecks[0].Cards[5]);
+            Assert.Contains("\"Average Mana Cost: 3.1\"", Game.Show("AverageManaCost"));
+            Assert.Contains(Log, l => l.StartsWith("[DDNA] spellChanged") && l.Contains("\"cardIn\":\"meteor\",\"cardOut\":\"interrupt\""));
+
+            Run("send " + FirstOwned + " UseCard");
+            Assert.Contains("\"Interrupt\"", Game.Show("CardForReplace"));
+        }
+
+        [Fact]
+        public void ClosingTheReplaceViewKeepsTheDeckAndADeckCardTappedAfterIsOnlySelected()
+        {
+            StartToMenu();
+            Run("send MainMenu ShowDeck", "send " + FirstOwned + " UseCard", "send CardForReplace CloseUseCard", "send Slot6 SelectCard");
+
+            Assert.Equal("interrupt", Saved().Inventory.OwnedDecks[0].Cards[5]);
+            Assert.Null(GameObject.Find("CardForReplace"));
+            Assert.NotNull(GameObject.Find("Slot6/Selected"));
+            Assert.NotNull(GameObject.Find(FirstOwned));
+        }
+
+        [Fact]
+        public void CardInfoShowsEachSelectedCardsLevelTypeRarityDescriptionAndStats()
+        {
+            StartToMenu();
+            Run("send MainMenu ShowDeck", "send Slot4 SelectCard", "send Slot4 ShowCardInfo");
+            string info = Game.Show("CardInfoPopUp");
+            Assert.Contains("Level [Text] \"Level 1\"", info);
+            Assert.Contains("\"Type: Debuff\"", info);
+            Assert.Contains("\"Rarity: Rare\"", info);
+            Assert.Contains("\"Poisons the enemy wizard, dealing damage every second.\"", info);
+            Assert.Contains("DamagePerSecond [Text] \"2.00/s <color=#29D811FF>+0.50/s</color>\"", info);
+
+            Run("send CardInfoPopUp Close", "send Slot8 SelectCard", "send Slot8 ShowCardInfo");
+            info = Game.Show("CardInfoPopUp");
+            Assert.Contains("\"Big Guy\"", info);
+            Assert.Contains("Health [Text] \"30.00\"", info);
+        }
+
+        [Fact]
+        public void UpgradesPayRaiseTheCardAddPlayerExperienceAndTheThresholdRaisesThePlayerLevel()
+        {
+            StartToMenu();
+            Run("send MainMenu ShowDeck");
+            Upgrade("Slot1");
+            Assert.Contains("Coins [Text] \"180\"", Game.Show("MainMenu/PlayerInfo"));
+            Assert.Contains("Experience [Text] \"10/20\"", Game.Show("MainMenu/PlayerInfo"));
+            Assert.Contains("Name [Text] \"Fireball\"", Game.Show("CardUpgradePopUp"));
+
+            Run("send CardUpgradePopUp Close", "send CardInfoPopUp Close");
+            Upgrade("Slot3");
+            string upgraded = Game.Show("CardUpgradePopUp");
+            Assert.Contains("Name [Text] \"Healing Light\"", upgraded);
+            Assert.Contains("Level [Text] \"Level 2\"", upgraded);
+            Assert.Contains("Change [Text] \"+3.00\"", upgraded);
+            Assert.Contains("NewHealth [Text] \"110\"", Game.Show("LevelUpPopUp"));
+            CFPTPlayerData saved = Saved();
+            Assert.Equal(new[] { 1, 0, 160 }, new[] { saved.Level, (int)saved.Experience, saved.Economy.SoftCoins });
+            Assert.Equal(2f, saved.Inventory.GetCard("health").Experience);
+        }
+
+        [Fact]
+        public void AnUpgradeCostingMoreThanTheCoinsShowsTheMessageAndChangesNothing()
+        {
+            StartToMenu();
+            Run("send MainMenu ShowDeck");
+            Upgrade("Slot1");
+            Run("send CardUpgradePopUp Close", "send CardInfoPopUp Close");
+            Upgrade(FirstOwned);
+
+            Assert.Contains("You don't have enough coins", Game.Show("MainMenu/MessagePopUp"));
+            Assert.Equal(new[] { 0, 180 }, new[] { Saved().Inventory.GetCard("meteor").Level, Saved().Economy.SoftCoins });
+            Run("send MessagePopUp Accept");
+            Assert.Null(GameObject.Find("MessagePopUp"));
+        }
+
+        [Fact]
+        public void UpgradePriceFollowsTheCardsRarityAndThePlayersLevelOfIt()
+        {
+            StartToMenu();
+            CFPTStoreManagerImpl store = Singleton<CFPTStoreManagerImpl>.Instance;
+            Assert.Equal(20, store.GetCurrentCardLevelUpgradePriceData("fireball").SoftCoins);
+            Assert.Equal(50, store.GetCurrentCardLevelUpgradePriceData("poison").SoftCoins);
+            Assert.Equal(100, store.GetCardUpgradePriceData("lighningBolt", 0).SoftCoins);
+
+            Singleton<CFPTPlayerManagerImpl>.Instance.UpgradeCard("fireball");
+            Assert.Equal(50, store.GetCurrentCardLevelUpgradePriceData("fireball").SoftCoins);
+        }
+
+        [Fact]
+        public void ExperienceReachingTheThresholdRaisesOneLevelAndCarriesTheRest()
+        {
+            StartToMenu();
+            CFPTPlayerManagerImpl players = Singleton<CFPTPlayerManagerImpl>.Instance;
+            players.AddPlayerExperience(19);
+            Assert.Equal(0, players.Player.Level);
+            Assert.Null(GameObject.Find("LevelUpPopUp"));
+
+            players.AddPlayerExperience(1);
+            Assert.Equal(new[] { 1f, 0f }, new[] { players.Player.Level, players.Player.Experience });
+            Assert.NotNull(GameObject.Find("LevelUpPopUp"));
+
+            players.AddPlayerExperience(100);
+            Assert.Equal(new[] { 2f, 40f }, new[] { players.Player.Level, players.Player.Experience });
+        }
+    }
+}
