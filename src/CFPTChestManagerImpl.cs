@@ -69,9 +69,7 @@ public class CFPTChestManagerImpl : MonoBehaviour
     {
         if (TimerController == null)
         {
-            // The added component is not stored in TimerController, so InitActions skips the timer
-            // until it is assigned.
-            gameObject.AddComponent<CFPTChestTimerController>();
+            TimerController = gameObject.AddComponent<CFPTChestTimerController>();
         }
 
         chestOpenning = CFPTPlayerManager.Instance.Player.Inventory.ChestOpening;

@@ -43,7 +43,7 @@ public class CFPTUIChestInfoPopUp : UIPopUpController
         if ((ChestInfoController != null) && (playerChestData != null))
         {
             ChestInfoController.playerChestData = playerChestData;
-            ChestInfoController.Init();
+            ChestInfoController.Init(true);
         }
     }
     #endregion
@@ -57,7 +57,7 @@ public class CFPTUIChestInfoPopUp : UIPopUpController
     {
         base.ShowActions();
 
-        Init();
+        Init(true);
     }
     #endregion
 

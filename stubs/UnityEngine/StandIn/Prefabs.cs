@@ -74,7 +74,9 @@ namespace UnityEngine.StandIn
                         Debug.LogWarning("The referenced script (" + typeName + ") on this Behaviour is missing!");
                         continue;
                     }
-                    Component component = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponent(type);
+                    // On an embedded prefab, a component it already has takes the values as overrides.
+                    Component component = typeof(Transform).IsAssignableFrom(type) ? go.transform
+                        : json.TryGetProperty("prefab", out _) && go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
                     fills.Add(new KeyValuePair<Component, JsonElement>(component, componentJson));
                 }
             }
