@@ -109,7 +109,7 @@ namespace CardFightPro.Host
             }
         }
 
-        /// <summary>The active hierarchy: names, component types, texts, fill amounts, toggles.</summary>
+        /// <summary>The active hierarchy: names, component types, texts, fill amounts, camera depth modes, toggles.</summary>
         public static string Show(string path = null)
         {
             StringBuilder text = new StringBuilder();
@@ -146,6 +146,11 @@ namespace CardFightPro.Host
             if (image != null && image.fillAmount < 1f)
             {
                 text.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+            }
+            Camera camera = go.GetComponent<Camera>();
+            if (camera != null && camera.depthTextureMode != DepthTextureMode.None)
+            {
+                text.Append(" depth=").Append(camera.depthTextureMode);
             }
             Toggle toggle = go.GetComponent<Toggle>();
             if (toggle != null)

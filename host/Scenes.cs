@@ -47,6 +47,7 @@ namespace CardFightPro.Host
         {
             Camera camera = Add<Camera>("Main Camera");
             camera.tag = "MainCamera";
+            camera.gameObject.AddComponent<EnableCameraDepthInForward>();
             CFPTDataManagerImpl dataManager = Place<CFPTDataManagerImpl>("Managers/CFPTDataManager");
             CFPTPlayerManagerImpl playerManager = Add<CFPTPlayerManagerImpl>("CFPTPlayerManager");
             CFPTCardManagerImpl cardManager = Add<CFPTCardManagerImpl>("CFPTCardManager");
@@ -57,6 +58,13 @@ namespace CardFightPro.Host
             CFPTStoreManagerImpl storeManager = Add<CFPTStoreManagerImpl>("CFPTStoreManager");
             CFPTUIMainMenuController menu = Place<CFPTUIMainMenuController>("CardFighter/UI/CFPTUIMainMenu");
             storeManager.ConfirmPopUpController = menu.MessagePopUp;
+            foreach (CFPTUIMockup mockup in Place<Transform>("CardFighter/UI/Mockups/CFPTUIMockups").GetComponentsInChildren<CFPTUIMockup>(true))
+            {
+                mockup.MainMenu = menu;
+            }
+            Add<CFPTRewardTest>("RewardTest").arenaId = "Arena1";
+            Add<CFPTDataTest>("DataTest");
+            Add<CFPTTimeManagerImpl>("CFPTTimeManager").MinSecondsBetweenRequests = 60;
 
             // The game mode comes last: its Awake initialises everything above.
             CFPTMainMenuGameMode mode = Add<CFPTMainMenuGameMode>("MainMenuGameMode");
@@ -112,6 +120,7 @@ namespace CardFightPro.Host
 
         static void PrototypeMenu()
         {
+            Add<UIPTMenu>("PTMenu");
         }
     }
 }
