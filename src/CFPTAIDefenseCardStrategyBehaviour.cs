@@ -36,8 +36,8 @@ public class CFPTAIDefenseCardStrategyBehaviour : CFPTAIQuickStrategyBehaviour
     /// </summary>
     public override bool CheckPreCondition()
     {
-        bool result = base.CheckPreCondition();
-        if (result && CanPlayCard())
+        bool result = base.CheckPreCondition() && CanPlayCard();
+        if (result)
         {
             List<string> list = GetDangerousCards();
             // if opponent is playing the dangerous card

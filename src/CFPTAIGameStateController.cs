@@ -51,7 +51,7 @@ public class CFPTAIGameStateController
             return;
         }
 
-        Data.DeckCards = AIPlayer.Data.Hand != null ? AIPlayer.Data.Hand.Cards : new List<string>();
+        Data.DeckCards = AIPlayer.GetSelectedDeckData() != null ? AIPlayer.GetSelectedDeckData().Cards : new List<string>();
         Data.HandCards = AIPlayer.Hand;
         UpdatePlayerState(AIPlayer, Data.AIPlayerState);
 

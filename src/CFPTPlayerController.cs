@@ -519,7 +519,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
         List<CFPTGameCard> cards = Hand;
         if (cards != null && cards.Count > 0)
         {
-            foreach (CFPTGameCard card in cards)
+            foreach (CFPTGameCard card in cards.ToArray())
             {
                 if (card != null && card.State == CFPTGameCardState.Played)
                 {

@@ -142,9 +142,13 @@ namespace UnityEngine
             return Engine.FindObjects(typeof(T)).Cast<T>().ToArray();
         }
 
+        /// <summary>As in Unity, the array's element type is the type asked for, so "as T[]" works.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
-            return Engine.FindObjects(type).ToArray();
+            Object[] found = Engine.FindObjects(type).ToArray();
+            Object[] typed = (Object[])Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return typed;
         }
     }
 
