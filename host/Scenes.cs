@@ -36,6 +36,16 @@ namespace CardFightPro.Host
             return new GameObject(name).AddComponent<T>();
         }
 
+        /// <summary>
+        /// A manager the scene holds, unless one kept from an earlier scene (a singleton kept with
+        /// DontDestroyOnLoad) stands in its place: two would both answer the same static events.
+        /// </summary>
+        static T Manager<T>(string name, string prefab = null) where T : Component
+        {
+            T kept = Object.FindObjectOfType<T>();
+            return kept != null ? kept : prefab != null ? Place<T>(prefab, name) : Add<T>(name);
+        }
+
         static void Splash()
         {
             CFPTBlockGameController block = Add<CFPTBlockGameController>("BlockGameController");
@@ -48,14 +58,14 @@ namespace CardFightPro.Host
             Camera camera = Add<Camera>("Main Camera");
             camera.tag = "MainCamera";
             camera.gameObject.AddComponent<EnableCameraDepthInForward>();
-            CFPTDataManagerImpl dataManager = Place<CFPTDataManagerImpl>("Managers/CFPTDataManager");
-            CFPTPlayerManagerImpl playerManager = Add<CFPTPlayerManagerImpl>("CFPTPlayerManager");
-            CFPTCardManagerImpl cardManager = Add<CFPTCardManagerImpl>("CFPTCardManager");
-            CFPTRewardManagerImpl rewardManager = Add<CFPTRewardManagerImpl>("CFPTRewardManager");
-            CFPTChestManagerImpl chestManager = Add<CFPTChestManagerImpl>("CFPTChestManager");
-            CFPTArenaManagerImpl arenaManager = Add<CFPTArenaManagerImpl>("CFPTArenaManager");
-            CFPTCharacterManagerImpl characterManager = Add<CFPTCharacterManagerImpl>("CFPTCharacterManager");
-            CFPTStoreManagerImpl storeManager = Add<CFPTStoreManagerImpl>("CFPTStoreManager");
+            CFPTDataManagerImpl dataManager = Manager<CFPTDataManagerImpl>("CFPTDataManager", "Managers/CFPTDataManager");
+            CFPTPlayerManagerImpl playerManager = Manager<CFPTPlayerManagerImpl>("CFPTPlayerManager");
+            CFPTCardManagerImpl cardManager = Manager<CFPTCardManagerImpl>("CFPTCardManager");
+            CFPTRewardManagerImpl rewardManager = Manager<CFPTRewardManagerImpl>("CFPTRewardManager");
+            CFPTChestManagerImpl chestManager = Manager<CFPTChestManagerImpl>("CFPTChestManager");
+            CFPTArenaManagerImpl arenaManager = Manager<CFPTArenaManagerImpl>("CFPTArenaManager");
+            CFPTCharacterManagerImpl characterManager = Manager<CFPTCharacterManagerImpl>("CFPTCharacterManager");
+            CFPTStoreManagerImpl storeManager = Manager<CFPTStoreManagerImpl>("CFPTStoreManager");
             CFPTUIMainMenuController menu = Place<CFPTUIMainMenuController>("CardFighter/UI/CFPTUIMainMenu");
             storeManager.ConfirmPopUpController = menu.MessagePopUp;
             foreach (CFPTUIMockup mockup in Place<Transform>("CardFighter/UI/Mockups/CFPTUIMockups").GetComponentsInChildren<CFPTUIMockup>(true))
@@ -84,19 +94,19 @@ namespace CardFightPro.Host
         {
             Camera camera = Add<Camera>("Main Camera");
             camera.tag = "MainCamera";
-            Place<CFPTDataManagerImpl>("Managers/CFPTDataManager");
-            Add<CFPTPlayerManagerImpl>("CFPTPlayerManager");
-            Add<CFPTCardManagerImpl>("CFPTCardManager");
-            Add<CFPTChestManagerImpl>("CFPTChestManager");
-            Add<CFPTRewardManagerImpl>("CFPTRewardManager");
-            Add<CFPTArenaManagerImpl>("CFPTArenaManager");
-            Add<CFPTActionManagerImpl>("CFPTActionManager");
-            Add<CFPTCreatureManagerImpl>("CFPTCreatureManager");
-            Add<CFPTGameTimeManagerImpl>("CFPTGameTimeManager");
-            Add<CFPTCharacterManagerImpl>("CFPTCharacterManager").CharacterFactory = Add<CFPTGameCharacterFactory>("CFPTGameCharacterFactory");
-            Add<CFPTScenarioManagerImpl>("CFPTScenarioManager").ScenarioFactory = Add<CFPTGameScenarioFactory>("CFPTGameScenarioFactory");
-            Add<CFPTGameCardProviderImpl>("CFPTGameCardProvider").GameCardDefaulPrefab = Resources.Load<CFPTGameCard>("CardFighter/Cards/CFPTGameCard");
-            Place<InputManager>("Prefabs/InputManager");
+            Manager<CFPTDataManagerImpl>("CFPTDataManager", "Managers/CFPTDataManager");
+            Manager<CFPTPlayerManagerImpl>("CFPTPlayerManager");
+            Manager<CFPTCardManagerImpl>("CFPTCardManager");
+            Manager<CFPTChestManagerImpl>("CFPTChestManager");
+            Manager<CFPTRewardManagerImpl>("CFPTRewardManager");
+            Manager<CFPTArenaManagerImpl>("CFPTArenaManager");
+            Manager<CFPTActionManagerImpl>("CFPTActionManager");
+            Manager<CFPTCreatureManagerImpl>("CFPTCreatureManager");
+            Manager<CFPTGameTimeManagerImpl>("CFPTGameTimeManager");
+            Manager<CFPTCharacterManagerImpl>("CFPTCharacterManager").CharacterFactory = Add<CFPTGameCharacterFactory>("CFPTGameCharacterFactory");
+            Manager<CFPTScenarioManagerImpl>("CFPTScenarioManager").ScenarioFactory = Add<CFPTGameScenarioFactory>("CFPTGameScenarioFactory");
+            Manager<CFPTGameCardProviderImpl>("CFPTGameCardProvider").GameCardDefaulPrefab = Resources.Load<CFPTGameCard>("CardFighter/Cards/CFPTGameCard");
+            Manager<InputManager>("InputManager", "Prefabs/InputManager");
             Place<CFPTHudController>("CardFighter/UI/CFPTHud", "Hud");
 
             CFPTGameModeFactory factory = Add<CFPTGameModeFactory>("CFPTGameModeFactory");

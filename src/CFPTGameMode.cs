@@ -410,7 +410,8 @@ public class CFPTGameMode : GameMode {
 						else {
 							// setup the ai player data
 							CFPTAIPlayerData aiData = GetAIPlayerData();
-							if (aiData != null) {		
+							if (aiData != null) {
+								controller.PlayerData.Nickname = aiData.Nickname;		
 								int playerLevel = Singleton<CFPTPlayerManagerImpl>.Instance.Player.Level;
 
 								// The AI level relative to the player: 0.3 or below gives one

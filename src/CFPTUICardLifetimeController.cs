@@ -93,7 +93,7 @@ public class CFPTUICardLifetimeController : UIController
     public void SetNewGameCard(CFPTGameCard gameCard)
     {
         GameCard = gameCard;
-        Init();
+        Init(true);
     }
 
     public void SetColor(Color color)

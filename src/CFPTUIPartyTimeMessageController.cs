@@ -28,11 +28,12 @@ public class CFPTUIPartyTimeMessageController : UIPopUpController
 
     protected override void ShowActions()
     {
+        bool wasShowing = gameObject.activeSelf;
         base.ShowActions();
 
         // Only starts a new close timer when not already showing, so repeated shows do not stack
         // timers.
-        if (!IsShowed)
+        if (!wasShowing)
         {
             Refresh();
             StartCoroutine(CloseCoroutine());
