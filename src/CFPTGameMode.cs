@@ -205,7 +205,7 @@ public class CFPTGameMode : GameMode {
 	protected override void InitControllers()
 	{
 		// time manager
-		TimeManager.Init();
+		TimeManager.Init(true);
 
 		// input manager
 		if(this.InputManager != null) {

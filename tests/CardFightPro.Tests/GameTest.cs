@@ -70,6 +70,18 @@ namespace CardFightPro.Tests
             }
         }
 
+        /// <summary>
+        /// Saves the new player's profile (PlayerDB row "localPlayerId") with every tutorial of
+        /// CFPTTutorialDB completed, for tests of a player past the tutorials; call before starting.
+        /// </summary>
+        protected static void SkipTutorials()
+        {
+            CFPTPlayerData player = Resources.Load<CFPTPlayerDB>("DB/CFPTPlayerDB").DBValues.Find(p => p.Id == "localPlayerId");
+            player.Nickname = "Guest1";
+            player.CompletedTutorials = Resources.Load<CFPTTutorialDB>("DB/CFPTTutorialDB").DBValues.ConvertAll(t => t.Id);
+            PlayerPrefs.SetString("PlayerData", JsonUtility.ToJson(player));
+        }
+
         /// <summary>Starts the game and waits until the main menu is up.</summary>
         protected static void StartToMenu()
         {

@@ -14,6 +14,7 @@ namespace CardFightPro.Tests
         public MainMenuTests()
         {
             CFPTChestManagerImpl.OnChestOpened += Opened;
+            SkipTutorials();
         }
 
         void Opened(CFPTUIOpenChestPopUpController.CFPTUIOpenChestData data)

@@ -1,0 +1,186 @@
+using System.Linq;
+using CardFightPro.Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace CardFightPro.Tests
+{
+    public class BattleTests : GameTest
+    {
+        static CFPTGameMode Mode
+        {
+            get { return Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode; }
+        }
+
+        static CFPTPlayerController User
+        {
+            get { return Mode.GetPlayerController(PlayerControllerId.Player01); }
+        }
+
+        static CFPTAIPlayerController AI
+        {
+            get { return (CFPTAIPlayerController)Mode.GetPlayerController(PlayerControllerId.Player02); }
+        }
+
+        static int Coins
+        {
+            get { return Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins; }
+        }
+
+        /// <summary>From the menu's Play into a started match, the AI paused as the tutorial pauses it.</summary>
+        static void EnterBattle(string arenaId = "beginer", bool pauseAI = true)
+        {
+            SkipTutorials();
+            StartToMenu();
+            PlayerPrefs.SetString("selectedArenaId", arenaId);
+            Run("send MainMenu PlaySingle");
+            for (int i = 0; i < 100 && !(SceneManager.GetActiveScene().buildIndex == 2 && Mode != null && Mode.IsStarted); i++)
+            {
+                Game.Wait(0.1f);
+            }
+            Assert.True(Mode.IsStarted);
+            AI.AIController.Activate(!pauseAI);
+        }
+
+        [Fact]
+        public void PlaySinglePaysTheFeeADraggedHandCardIsPlayedAndAWinPaysTheArenaReward()
+        {
+            EnterBattle("Arena1");
+            Assert.Equal(190, Coins);
+            string hud = Game.Show("Hud");
+            Assert.Contains("Value [Text] \"" + User.Data.CurrentData.Health + "\"", hud);
+            Assert.Matches("^[A-Za-z]+$|^Guest[0-9]+$", AI.PlayerData.Nickname);
+
+            CFPTGameCard card = User.Hand[0];
+            float mana = User.Data.CurrentData.Mana;
+            Run("drag Hud/Player1/Hand/Card0 640 100");
+            Assert.Equal(CFPTGameCardState.None, card.State);
+            Run("drag Hud/Player1/Hand/Card0 640 600");
+            Assert.Contains("[CFPTNetworkPlayerController] PlayingCard: " + card.CardId + " -- Player01", Log);
+            Assert.InRange(User.Data.CurrentData.Mana, mana - card.LevelData.Cost, mana - card.LevelData.Cost + 0.1f);
+
+            Run("key W", "wait 6");
+            string reward = Game.Show("Hud/WinPopUp/Reward/Coins");
+            int won = int.Parse(reward.Split('"')[1]);
+            Assert.Equal(25, won);
+            Run("send Hud/WinPopUp Continue", "wait 3");
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+            Assert.Equal(190 + won, Coins);
+        }
+
+        [Fact]
+        public void PauseRestartReloadsTheBattleAndGoToMainMenuLeavesIt()
+        {
+            EnterBattle();
+            Run("wait 10", "send Hud ShowPause", "send Hud/PausePopUp Restart", "wait 4");
+            Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+            Assert.True(Singleton<CFPTGameTimeManagerImpl>.Instance.CurrentGameTime > 170f);
+
+            Run("send Hud ShowPause", "send Hud/PausePopUp GoToMainMenu", "wait 3");
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        }
+
+        [Fact]
+        public void PlayingACardPaysItsCostAndManaRegeneratesUpToItsMaximum()
+        {
+            EnterBattle();
+            CFPTGameCard card = User.Hand.First(c => c.LevelData.Cost <= User.Data.CurrentData.Mana);
+            float mana = User.Data.CurrentData.Mana;
+            User.PlayCard(card.CardId);
+            Assert.Equal(mana - card.LevelData.Cost * User.Data.CurrentData.ManaCostMultiplier, User.Data.CurrentData.Mana);
+
+            mana = User.Data.CurrentData.Mana;
+            Game.Wait(2f);
+            Assert.Equal(mana + 2f * User.Data.CurrentData.ManaRegenRate, User.Data.CurrentData.Mana, 1);
+            Game.Wait(30f);
+            Assert.Equal(User.Data.MaxData.Mana, User.Data.CurrentData.Mana);
+        }
+
+        [Fact]
+        public void DamageIsAbsorbedFirstThenArmorTakesItsPartAndACoveredHitLeavesHealth()
+        {
+            EnterBattle();
+            CFPTPlayerControllerConfigData ai = AI.Data.CurrentData;
+            float health = ai.Health;
+            ai.DamageAbsortion = 0.5f;
+            ai.Armor = 3f;
+
+            AI.ApplyDamage(null, 10f);
+            Assert.Equal(health - 2f, ai.Health);
+            AI.ApplyDamage(null, 10f, false);
+            Assert.Equal(health - 7f, ai.Health);
+            AI.ApplyDamage(null, 6f);
+            Assert.Equal(health - 7f, ai.Health);
+        }
+
+        [Fact]
+        public void AShieldCardGoesThroughItsLifeAndItsArmorIsRestoredWhenItEnds()
+        {
+            EnterBattle();
+            User.Data.CurrentData.Mana = User.Data.MaxData.Mana;
+            User.PlayOutsideCard("magicShield");
+            CFPTGameCard shield = User.GetCardsByState(CFPTGameCardState.Played).Single();
+            Assert.Equal(CFPTGameCardState.Played, shield.State);
+
+            Game.Wait(2f);
+            Assert.Equal(CFPTGameCardState.Deployed, shield.State);
+            Assert.Equal(4f, User.Data.CurrentData.Armor);
+            Game.Wait(6f);
+            Assert.Contains("[CFPTGameCard] Destroying Card: magicShield", Log);
+            Assert.Equal(0f, User.Data.CurrentData.Armor);
+        }
+
+        [Fact]
+        public void SpellsAndCreaturesTargetTheBigGuyBeforeOtherCreatures()
+        {
+            EnterBattle();
+            AI.Data.CurrentData.Mana = AI.Data.MaxData.Mana;
+            AI.PlayOutsideCard("goblin");
+            Game.Wait(4f);
+            AI.PlayOutsideCard("bigGuy");
+            Game.Wait(4f);
+            Assert.Equal(2, Singleton<CFPTCreatureManagerImpl>.Instance.GetPlayerCreatures(PlayerControllerId.Player02).Count);
+
+            User.Data.CurrentData.Mana = User.Data.MaxData.Mana;
+            User.PlayOutsideCard("fireball");
+            GameObject target = User.GetCardsByState(CFPTGameCardState.Played).Single().GetTargetGO();
+            Assert.Equal("bigGuy", target.GetComponent<CFPTGameCreature>().CardId);
+        }
+
+        [Fact]
+        public void TheAIReadsItsStateFromThePlayersAndPlaysNothingWithoutMana()
+        {
+            EnterBattle(pauseAI: false);
+            AI.Data.CurrentData.Mana = 0f;
+            AI.Data.CurrentData.ManaRegenRate = 0f;
+            int seen = Log.Count;
+            Game.Wait(3f);
+            Assert.DoesNotContain(Log.Skip(seen), l => l.EndsWith("-- Player02"));
+
+            CFPTAIGameStateData state = AI.AIController.GameStateController.Data;
+            Assert.Equal(0f, state.AIPlayerState.Mana);
+            Assert.Same(AI.Hand, state.HandCards);
+            Assert.Equal(AI.GetSelectedDeckData().Cards, state.DeckCards);
+            Assert.Equal(User.Data.CurrentData.Health, state.OpponentPlayerState.Health);
+        }
+
+        [Fact]
+        public void PartyModeStartsAtSixtySecondsAndTheClockDecidesByHealth()
+        {
+            EnterBattle();
+            CFPTGameTimeManagerImpl clock = Singleton<CFPTGameTimeManagerImpl>.Instance;
+            float regen = User.Data.CurrentData.ManaRegenRate;
+            clock.CurrentGameTime = 61f;
+            Game.Wait(2f);
+            Assert.True(Mode.IsOnPartyTime);
+            Assert.Equal(2f * regen, User.Data.CurrentData.ManaRegenRate);
+
+            AI.Data.CurrentData.Health = User.Data.CurrentData.Health - 1f;
+            clock.CurrentGameTime = 1f;
+            Game.Wait(8f);
+            Assert.True(Mode.IsGameFinished);
+            Assert.NotNull(GameObject.Find("Hud/WinPopUp"));
+        }
+    }
+}
