@@ -16,6 +16,7 @@ namespace CardFightPro.Host
             new KeyValuePair<string, Action>("CFPTScene", Battle),
             new KeyValuePair<string, Action>("CFPTMultiplayerScene", MultiplayerBattle),
             new KeyValuePair<string, Action>("PTMenu", PrototypeMenu),
+            new KeyValuePair<string, Action>("Demo2DJumpAndRun", JumpAndRunDemo),
         };
 
         /// <summary>A prefab from Assets/Resources placed in the scene under its own name.</summary>
@@ -90,11 +91,11 @@ namespace CardFightPro.Host
         }
 
         /// <summary>What both battle scenes hold but the players and the starter.</summary>
-        static void BattleManagers(CFPTGameMode modePrefab)
+        static void BattleManagers(CFPTGameMode modePrefab, string hud)
         {
             Camera camera = Add<Camera>("Main Camera");
             camera.tag = "MainCamera";
-            Manager<CFPTDataManagerImpl>("CFPTDataManager", "Managers/CFPTDataManager");
+            CFPTDataManagerImpl dataManager = Manager<CFPTDataManagerImpl>("CFPTDataManager", "Managers/CFPTDataManager");
             Manager<CFPTPlayerManagerImpl>("CFPTPlayerManager");
             Manager<CFPTCardManagerImpl>("CFPTCardManager");
             Manager<CFPTChestManagerImpl>("CFPTChestManager");
@@ -107,30 +108,57 @@ namespace CardFightPro.Host
             Manager<CFPTScenarioManagerImpl>("CFPTScenarioManager").ScenarioFactory = Add<CFPTGameScenarioFactory>("CFPTGameScenarioFactory");
             Manager<CFPTGameCardProviderImpl>("CFPTGameCardProvider").GameCardDefaulPrefab = Resources.Load<CFPTGameCard>("CardFighter/Cards/CFPTGameCard");
             Manager<InputManager>("InputManager", "Prefabs/InputManager");
-            Place<CFPTHudController>("CardFighter/UI/CFPTHud", "Hud");
+            Place<Transform>(hud, "Hud");
 
             CFPTGameModeFactory factory = Add<CFPTGameModeFactory>("CFPTGameModeFactory");
             factory.GameModes = new List<CFPTGameMode> { modePrefab };
             factory.Init();
-            factory.CreateGameMode(modePrefab.Id).name = modePrefab.name;
+            CFPTGameMode mode = factory.CreateGameMode(modePrefab.Id);
+            mode.name = modePrefab.name;
+            // Set as in the scene's inspector: the search pop-up's AI fallback reads it before the mode's Init.
+            mode.DataManager = dataManager;
         }
 
         static void Battle()
         {
-            BattleManagers(Resources.Load<CFPTGameMode>("CardFighter/GameModes/CFPTGameMode"));
+            BattleManagers(Resources.Load<CFPTGameMode>("CardFighter/GameModes/CFPTGameMode"), "CardFighter/UI/CFPTHud");
             CFPTPlayerController user = Place<CFPTPlayerController>("CardFighter/Players/CFPTPlayer1");
             CFPTPlayerController ai = Place<CFPTAIPlayerController>("CardFighter/Players/CFPTAIPlayer");
             Object.FindObjectOfType<CFPTInputManager>().PlayerControllers = new List<CFPTPlayerController> { user, ai };
             Add<CFPTGameStarter>("CFPTGameStarter");
         }
 
+        /// <summary>The players come from the Photon stand-in once the matchmaker is in a room.</summary>
         static void MultiplayerBattle()
         {
+            BattleManagers(Resources.Load<CFPTGameMode>("CardFighter/GameModes/CFPTMPGameMode"), "CardFighter/UI/CFPTMPHud");
+            Manager<CFPTMPGameManagerImpl>("CFPTMPGameManager");
+            Place<CFPTUISearchOpponentPopUp>("CardFighter/UI/CFPTUISearchOpponentPopUp");
+            MatchmakerStarter();
+        }
+
+        static void MatchmakerStarter()
+        {
+            CFPTGameStarter starter = Add<CFPTGameStarter>("CFPTGameStarter");
+            starter.GameMatchMaker = starter.gameObject.AddComponent<CFPTGameMatchmaker>();
         }
 
         static void PrototypeMenu()
         {
             Add<UIPTMenu>("PTMenu");
+        }
+
+        /// <summary>
+        /// Photon's jump-and-run demo: the master client of the matchmaker's room spawns the boxes.
+        /// The matchmaker brings the player's data and controller, which reads the game mode.
+        /// </summary>
+        static void JumpAndRunDemo()
+        {
+            Manager<CFPTDataManagerImpl>("CFPTDataManager", "Managers/CFPTDataManager");
+            Manager<CFPTPlayerManagerImpl>("CFPTPlayerManager");
+            Add<CFPTGameMode>("CFPTGameMode");
+            Add<Demo2DJumpAndRun>("Demo2DJumpAndRun");
+            MatchmakerStarter();
         }
     }
 }

@@ -31,17 +31,19 @@ namespace UnityEngine.StandIn
             });
         }
 
-        static GameObject Create(JsonElement json, Transform parent, List<KeyValuePair<Component, JsonElement>> fills)
+        /// <summary>existing: an object inside an embedded prefab that json overrides, as a nested prefab's objects take overrides in Unity.</summary>
+        static GameObject Create(JsonElement json, Transform parent, List<KeyValuePair<Component, JsonElement>> fills, GameObject existing = null)
         {
             JsonElement value;
             GameObject go;
+            bool embedded = existing != null || json.TryGetProperty("prefab", out _);
             if (json.TryGetProperty("prefab", out value))
             {
                 go = Clone(Resources.Load<GameObject>(value.GetString()), new Dictionary<Object, Object>());
             }
             else
             {
-                go = new GameObject("GameObject");
+                go = existing ?? new GameObject("GameObject");
             }
             if (json.TryGetProperty("name", out value))
             {
@@ -59,7 +61,7 @@ namespace UnityEngine.StandIn
             {
                 go.layer = value.GetInt32();
             }
-            if (parent != null)
+            if (parent != null && existing == null)
             {
                 go.transform.SetParent(parent, false);
             }
@@ -76,7 +78,7 @@ namespace UnityEngine.StandIn
                     }
                     // On an embedded prefab, a component it already has takes the values as overrides.
                     Component component = typeof(Transform).IsAssignableFrom(type) ? go.transform
-                        : json.TryGetProperty("prefab", out _) && go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
+                        : embedded && go.GetComponent(type) != null ? go.GetComponent(type) : go.AddComponent(type);
                     fills.Add(new KeyValuePair<Component, JsonElement>(component, componentJson));
                 }
             }
@@ -84,7 +86,10 @@ namespace UnityEngine.StandIn
             {
                 foreach (JsonElement child in value.EnumerateArray())
                 {
-                    Create(child, go.transform, fills);
+                    // Inside an embedded prefab, a child named like one of its objects overrides that object.
+                    JsonElement name;
+                    Transform same = embedded && !child.TryGetProperty("prefab", out _) && child.TryGetProperty("name", out name) ? go.transform.Find(name.GetString()) : null;
+                    Create(child, go.transform, fills, same == null ? null : same.gameObject);
                 }
             }
             return go;
