@@ -50,10 +50,7 @@ public class CFPTStoreManagerImpl : Manager
 
     protected virtual void LoadData()
     {
-        if (AllStoreItems == null)
-        {
-            AllStoreItems = new Dictionary<string, CFPTStoreItemData>();
-        }
+        AllStoreItems = new Dictionary<string, CFPTStoreItemData>();
 
         //GET ALL STORE DATABASES
         List<CFPTStoreItemData> storeItems = Singleton<CFPTDataManagerImpl>.Instance.GetStoreItems();
@@ -63,8 +60,7 @@ public class CFPTStoreManagerImpl : Manager
             {
                 if (itemData != null)
                 {
-                    // Add throws on a duplicate id. Loading again without clearing throws on the
-                    // ids already loaded.
+                    // Add throws on a duplicate id.
                     AllStoreItems.Add(itemData.Id, itemData);
                 }
             }

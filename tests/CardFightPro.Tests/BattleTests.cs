@@ -28,11 +28,15 @@ namespace CardFightPro.Tests
             get { return Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins; }
         }
 
-        /// <summary>From the menu's Play into a started match, the AI paused as the tutorial pauses it.</summary>
+        /// <summary>
+        /// From the menu's Play into a started match, the AI paused as the tutorial pauses it. The
+        /// store is visited first, so that coming back re-initialises the kept store manager.
+        /// </summary>
         static void EnterBattle(string arenaId = "beginer", bool pauseAI = true)
         {
             SkipTutorials();
             StartToMenu();
+            Run("send MainMenu ShowStore", "send MainMenu/Store Close");
             PlayerPrefs.SetString("selectedArenaId", arenaId);
             Run("send MainMenu PlaySingle");
             for (int i = 0; i < 100 && !(SceneManager.GetActiveScene().buildIndex == 2 && Mode != null && Mode.IsStarted); i++)
@@ -67,6 +71,7 @@ namespace CardFightPro.Tests
             Run("send Hud/WinPopUp Continue", "wait 3");
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
             Assert.Equal(190 + won, Coins);
+            Assert.Contains("Coins [Text] \"" + (190 + won) + "\"", Game.Show("MainMenu/PlayerInfo"));
         }
 
         [Fact]
