@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using UnityEngine;
-using UnityEngine.StandIn;
 
 public class PhotonView : MonoBehaviour
 {
@@ -108,7 +107,6 @@ public class PhotonView : MonoBehaviour
                 {
                     ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 }
-                Engine.Exceptions.Add(e.InnerException);
                 Debug.LogException(e.InnerException);
                 continue;
             }

@@ -69,7 +69,7 @@ namespace UnityEngine
                 position = worldPosition;
                 rotation = worldRotation;
             }
-            Engine.ParentChanged(gameObject, wasActive);
+            Engine.ActiveChanged(gameObject, wasActive);
         }
 
         public int GetSiblingIndex()

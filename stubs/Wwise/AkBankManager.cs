@@ -31,7 +31,6 @@ public static class AkBankManager
             }
             catch (Exception e)
             {
-                Engine.Exceptions.Add(e);
                 Debug.LogException(e);
             }
         });

@@ -67,7 +67,6 @@ namespace UnityEngine.StandIn
                 }
                 catch (Exception e)
                 {
-                    Engine.Exceptions.Add(e);
                     Debug.LogException(e);
                     Finish(r);
                     return;
@@ -116,10 +115,6 @@ namespace UnityEngine.StandIn
             if (waiting is AsyncOperation)
             {
                 return ((AsyncOperation)waiting).isDone;
-            }
-            if (waiting is CustomYieldInstruction)
-            {
-                return !((CustomYieldInstruction)waiting).keepWaiting;
             }
             return true;
         }

@@ -29,8 +29,6 @@ namespace UnityEngine.StandIn
         /// <summary>Every line Debug writes, with its level, for whoever listens (the tests).</summary>
         public static event Action<LogType, string> Logged;
         public static readonly List<string> OpenedUrls = new List<string>();
-        /// <summary>Exceptions thrown by the scripts' messages, logged and swallowed as Unity does.</summary>
-        public static readonly List<Exception> Exceptions = new List<Exception>();
         public static bool QuitRequested { get; private set; }
         public static bool Silent { get; set; }
         /// <summary>Raised at the end of Reset, for stand-ins that keep state of their own (Photon's client).</summary>
@@ -64,7 +62,6 @@ namespace UnityEngine.StandIn
             inFrame = false;
             QuitRequested = false;
             OpenedUrls.Clear();
-            Exceptions.Clear();
             Time.scaledTime = Time.realTime = Time.lastDelta = 0f;
             Time.frames = 0;
             Time.timeScale = 1f;
@@ -221,11 +218,6 @@ namespace UnityEngine.StandIn
                     }
                 }
             }
-        }
-
-        internal static void ParentChanged(GameObject go, bool wasActive)
-        {
-            ActiveChanged(go, wasActive);
         }
 
         /// <summary>Objects of the loaded scenes, roots in creation order, each followed by its children.</summary>

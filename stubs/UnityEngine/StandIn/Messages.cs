@@ -94,7 +94,6 @@ namespace UnityEngine.StandIn
             }
             catch (TargetInvocationException e)
             {
-                Engine.Exceptions.Add(e.InnerException);
                 Debug.LogException(e.InnerException);
                 return null;
             }
