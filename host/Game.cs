@@ -10,6 +10,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace CardFightPro.Host
 {
@@ -35,9 +36,24 @@ namespace CardFightPro.Host
             }
         }
 
+        /// <summary>
+        /// GameObject.Find, but a segment NAME#N picks the N-th (from 0) active sibling of that name.
+        /// </summary>
         static GameObject Target(string path)
         {
-            GameObject target = GameObject.Find(path);
+            string[] parts = path.Split('/');
+            int chosen = Array.FindIndex(parts, p => p.Contains('#'));
+            GameObject target = chosen != 0 ? GameObject.Find(chosen < 0 ? path : string.Join("/", parts, 0, chosen)) : null;
+            for (int i = Math.Max(chosen, 0); chosen >= 0 && i < parts.Length && (target != null || i == 0); i++)
+            {
+                string[] name = parts[i].Split('#');
+                IEnumerable<Transform> siblings = target != null
+                    ? target.transform.Cast<Transform>()
+                    : Engine.SceneObjects(false).Where(g => g.transform.parent == null).Select(g => g.transform);
+                Transform next = siblings.Where(t => t.name == name[0] && t.gameObject.activeSelf)
+                    .Skip(name.Length > 1 ? int.Parse(name[1], CultureInfo.InvariantCulture) : 0).FirstOrDefault();
+                target = next != null ? next.gameObject : null;
+            }
             if (target == null)
             {
                 throw new ArgumentException("No active object at " + path);
@@ -68,8 +84,20 @@ namespace CardFightPro.Host
                 case "drag":
                     GameObject dragged = Target(words[1]);
                     PointerDown(dragged);
-                    Vector2 to = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
-                    FingerGestures.SimulateDrag(dragged, dragged.transform.position, to);
+                    FingerGestures.SimulateDrag(dragged, dragged.transform.position, Point(words, 2));
+                    break;
+                case "swipe":
+                    InputManager swiped = Object.FindObjectOfType<InputManager>();
+                    if (swiped == null)
+                    {
+                        throw new ArgumentException("No InputManager in the scene");
+                    }
+                    FingerGestures.SimulateSwipe(swiped.gameObject, Point(words, 1), Point(words, 3));
+                    break;
+                case "hold":
+                    GameObject held = Target(words[1]);
+                    PointerDown(held);
+                    FingerGestures.SimulateLongPress(held, held.transform.position);
                     break;
                 case "key":
                     Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
@@ -101,6 +129,11 @@ namespace CardFightPro.Host
             return output;
         }
 
+        static Vector2 Point(string[] words, int first)
+        {
+            return new Vector2(float.Parse(words[first], CultureInfo.InvariantCulture), float.Parse(words[first + 1], CultureInfo.InvariantCulture));
+        }
+
         static void PointerDown(GameObject target)
         {
             foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>())
@@ -109,7 +142,7 @@ namespace CardFightPro.Host
             }
         }
 
-        /// <summary>The active hierarchy: names, component types, texts, fill amounts, camera depth modes, toggles.</summary>
+        /// <summary>The active hierarchy: names, component types, texts, fill amounts, camera depth modes, toggles, animator triggers.</summary>
         public static string Show(string path = null)
         {
             StringBuilder text = new StringBuilder();
@@ -156,6 +189,11 @@ namespace CardFightPro.Host
             if (toggle != null)
             {
                 text.Append(toggle.isOn ? " on" : " off");
+            }
+            Animator animator = go.GetComponent<Animator>();
+            if (animator != null && animator.Triggers.Count > 0)
+            {
+                text.Append(" triggers=").Append(string.Join(",", animator.Triggers));
             }
             text.Append('\n');
             foreach (Transform child in go.transform)

@@ -1,7 +1,8 @@
 // Stand-in for FingerGestures (global namespace): its Finger type, and the host's way in. There is
-// no touch screen to recognise gestures from, so the host delivers a drag or a tap to a named
-// object as FingerGestures does: messages OnDrag(DragGesture) / OnTap(TapGesture) sent to the
-// object under the finger, which is also the recognizer's message target.
+// no touch screen to recognise gestures from, so the host delivers a drag or a long press to a
+// named object as FingerGestures does: messages OnDrag(DragGesture) / OnLongPress(LongPressGesture)
+// sent to the object under the finger, which is also the recognizer's message target; a swipe
+// goes to the object holding the swipe recognizer as OnSwipe(SwipeGesture).
 using UnityEngine;
 
 public static class FingerGestures
@@ -47,17 +48,27 @@ public static class FingerGestures
         Send(target, "OnDrag", gesture);
     }
 
-    /// <summary>A one-finger tap on target at a screen point: one OnTap message, recognised (Ended).</summary>
-    public static void SimulateTap(GameObject target, Vector2 at)
+    /// <summary>
+    /// A one-finger swipe from one screen point to another, recognised at once: one OnSwipe
+    /// message to target, the swipe recognizer's object. Nothing is selected (null Selection).
+    /// </summary>
+    public static void SimulateSwipe(GameObject target, Vector2 from, Vector2 to)
     {
-        if (target == null)
-        {
-            return;
-        }
-        TapGesture gesture = new TapGesture();
+        SwipeGesture gesture = new SwipeGesture();
+        Begin(gesture, target, from);
+        gesture.Selection = null;
+        gesture.Position = to;
+        gesture.State = GestureRecognitionState.Ended;
+        Send(target, "OnSwipe", gesture);
+    }
+
+    /// <summary>A one-finger long press on target at a screen point: one OnLongPress message, recognised (Ended).</summary>
+    public static void SimulateLongPress(GameObject target, Vector2 at)
+    {
+        LongPressGesture gesture = new LongPressGesture();
         Begin(gesture, target, at);
         gesture.State = GestureRecognitionState.Ended;
-        Send(target, "OnTap", gesture);
+        Send(target, "OnLongPress", gesture);
     }
 
     static void Begin(Gesture gesture, GameObject target, Vector2 at)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using CardFightPro.Host;
 using UnityEngine;
@@ -72,6 +73,35 @@ namespace CardFightPro.Tests
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
             Assert.Equal(190 + won, Coins);
             Assert.Contains("Coins [Text] \"" + (190 + won) + "\"", Game.Show("MainMenu/PlayerInfo"));
+        }
+
+        [Fact]
+        public void ASwipeDownOverAHandCardDiscardsItAndOneAwayFromEveryCardDiscardsNone()
+        {
+            EnterBattle();
+            CFPTGameCard card = User.Hand[0];
+            CFPTGameCard next = User.DrawPile[0];
+            float x = GameObject.Find("Hud/Player1/Hand/Card0").transform.position.x;
+            Run("swipe " + x + " 100 " + x + " 20");
+            Assert.DoesNotContain(card, User.Hand);
+            Assert.Same(next, User.Hand[0]);
+
+            List<CFPTGameCard> hand = new List<CFPTGameCard>(User.Hand);
+            Run("swipe 1260 100 1260 20");
+            Assert.Equal(hand, User.Hand);
+        }
+
+        [Fact]
+        public void ALongPressShowsTheCardsDetailsFromItsTableAndADragHidesThem()
+        {
+            EnterBattle();
+            CFPTGameCard card = User.Hand[1];
+            Run("hold Hud/Player1/Hand/Card1");
+            Assert.Contains("Value [Text] \"" + card.LevelData.DeployTime + "\"", Game.Show("Hud/Player1/Hand/Card1/Details/DeployTime"));
+            Assert.Null(GameObject.Find("Hud/Player1/Hand/Card0/Details"));
+
+            Run("drag Hud/Player1/Hand/Card2 640 100");
+            Assert.Null(GameObject.Find("Hud/Player1/Hand/Card1/Details"));
         }
 
         [Fact]

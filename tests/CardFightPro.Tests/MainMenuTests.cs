@@ -61,8 +61,11 @@ namespace CardFightPro.Tests
             Assert.Contains("Fee [CFPTUIStaticCounterController, Text] \"10\"", Game.Show("MainMenu/ArenaSelector/Arena"));
             Assert.Equal("Arena1", PlayerPrefs.GetString("selectedArenaId"));
 
-            Run("send MainMenu ShowArenaList");
+            Run("send MainMenu ShowArenaList", "send MainMenu/ArenaListPopUp/Arenas/Arena(Clone)#0 SelectArena");
             Assert.Equal(4, Game.Show("MainMenu/ArenaListPopUp").Split("Arena(Clone)").Length - 1);
+            Assert.Equal("beginer", PlayerPrefs.GetString("selectedArenaId"));
+            Run("send MainMenu/ArenaListPopUp/Arenas/Arena(Clone)#1 SelectArena");
+            Assert.Equal("Arena1", PlayerPrefs.GetString("selectedArenaId"));
         }
 
         [Fact]
