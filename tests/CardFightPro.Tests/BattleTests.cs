@@ -56,6 +56,7 @@ namespace CardFightPro.Tests
             string hud = Game.Show("Hud");
             Assert.Contains("Value [Text] \"" + User.Data.CurrentData.Health + "\"", hud);
             Assert.Matches("^[A-Za-z]+$|^Guest[0-9]+$", AI.PlayerData.Nickname);
+            Assert.InRange(AI.Data.CurrentData.Mana, 4f, 5f);
 
             CFPTGameCard card = User.Hand[0];
             float mana = User.Data.CurrentData.Mana;
@@ -66,6 +67,8 @@ namespace CardFightPro.Tests
             Assert.InRange(User.Data.CurrentData.Mana, mana - card.LevelData.Cost, mana - card.LevelData.Cost + 0.1f);
 
             Run("key W", "wait 6");
+            Assert.Contains(Log, l => l.Contains("PlayMusicWin"));
+            Assert.DoesNotContain(Log, l => l.Contains("PlayMusicLose"));
             string reward = Game.Show("Hud/WinPopUp/Reward/Coins");
             int won = int.Parse(reward.Split('"')[1]);
             Assert.Equal(25, won);

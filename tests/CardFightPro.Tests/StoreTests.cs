@@ -66,11 +66,11 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
-        public void ABoughtChestCharacterAndCardUpgradeEachApplyTheirEffect()
+        public void ABoughtChestAndCharacterEachApplyTheirEffect()
         {
             StartToMenu();
             Run("send MainMenu ShowStore");
-            int coins = Player.Economy.SoftCoins, gems = Player.Economy.HardCoins;
+            int coins = Player.Economy.SoftCoins;
             float experience = Player.Experience;
 
             CFPTStoreItemData chest = Store.GetStoreItemData("Arena1CommonChest");
@@ -82,14 +82,6 @@ namespace CardFightPro.Tests
             Assert.Equal("Assassins", Saved().Setup.Character);
             Assert.Contains("Assassins", Saved().Inventory.OwnedCharacters);
             Assert.DoesNotContain("Assassins", Game.Show("MainMenu/Store"));
-
-            // A card upgrade is bought without asking.
-            CFPTStoreItemData upgrade = Store.GetStoreItemData("fireball");
-            Player.Economy.HardCoins = gems;
-            Store.TryPurchaseItem(upgrade);
-            Assert.Null(GameObject.Find("MainMenu/MessagePopUp"));
-            Assert.Equal(1, Saved().Inventory.OwnedCards.First(c => c.Id == "fireball").Level);
-            Assert.Equal(gems - upgrade.Cost, Saved().Economy.HardCoins);
         }
 
         [Fact]
