@@ -100,7 +100,9 @@ namespace CardFightPro.Tests
             EnterBattle();
             CFPTGameCard card = User.Hand[1];
             Run("hold Hud/Player1/Hand/Card1");
-            Assert.Contains("Value [Text] \"" + card.LevelData.DeployTime + "\"", Game.Show("Hud/Player1/Hand/Card1/Details/DeployTime"));
+            bool spell = card.CardData.ShortDetailsData.ShowDeployTime;
+            string value = spell ? card.LevelData.DeployTime.ToString() : card.LevelData.Health.ToString();
+            Assert.Contains("Value [Text] \"" + value + "\"", Game.Show("Hud/Player1/Hand/Card1/Details/" + (spell ? "DeployTime" : "Health")));
             Assert.Null(GameObject.Find("Hud/Player1/Hand/Card0/Details"));
 
             Run("drag Hud/Player1/Hand/Card2 640 100");
