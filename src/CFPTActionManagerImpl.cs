@@ -283,90 +283,29 @@ public class CFPTActionManagerImpl : MonoBehaviour
     /// </summary>
     public virtual List<CFPTGameAction> GetDeployActions(CFPTGameCard gameCard)
     {
-        List<CFPTGameAction> result = null;
-
-        List<CFPTGameAction> gameActions = GetActions(gameCard);
-
-        if (gameActions != null && gameActions.Count > 0)
-        {
-            result = new List<CFPTGameAction>();
-
-            foreach (CFPTGameAction gameAction in gameActions)
-            {
-                if (IsDeployAction(gameAction))
-                {
-                    result.Add(gameAction);
-                }
-            }
-        }
-
-        return result;
+        return GetActions(gameCard, IsDeployAction);
     }
 
     public virtual List<CFPTGameAction> GetDestroyActions(CFPTGameCard gameCard)
     {
-        List<CFPTGameAction> result = null;
-
-        List<CFPTGameAction> gameActions = GetActions(gameCard);
-
-        if (gameActions != null && gameActions.Count > 0)
-        {
-            result = new List<CFPTGameAction>();
-
-            foreach (CFPTGameAction gameAction in gameActions)
-            {
-                if (IsDestroyAction(gameAction))
-                {
-                    result.Add(gameAction);
-                }
-            }
-        }
-
-        return result;
+        return GetActions(gameCard, IsDestroyAction);
     }
 
     public virtual List<CFPTGameAction> GetLifetimeActions(CFPTGameCard gameCard)
     {
-        List<CFPTGameAction> result = null;
-
-        List<CFPTGameAction> gameActions = GetActions(gameCard);
-
-        if (gameActions != null && gameActions.Count > 0)
-        {
-            result = new List<CFPTGameAction>();
-
-            foreach (CFPTGameAction gameAction in gameActions)
-            {
-                if (IsLifetimeAction(gameAction))
-                {
-                    result.Add(gameAction);
-                }
-            }
-        }
-
-        return result;
+        return GetActions(gameCard, IsLifetimeAction);
     }
 
     public virtual List<CFPTGameAction> GetAttackActions(CFPTGameCard gameCard)
     {
-        List<CFPTGameAction> result = null;
+        return GetActions(gameCard, IsAttackAction);
+    }
 
+    protected virtual List<CFPTGameAction> GetActions(CFPTGameCard gameCard, Predicate<CFPTGameAction> match)
+    {
         List<CFPTGameAction> gameActions = GetActions(gameCard);
 
-        if (gameActions != null && gameActions.Count > 0)
-        {
-            result = new List<CFPTGameAction>();
-
-            foreach (CFPTGameAction gameAction in gameActions)
-            {
-                if (IsAttackAction(gameAction))
-                {
-                    result.Add(gameAction);
-                }
-            }
-        }
-
-        return result;
+        return (gameActions != null && gameActions.Count > 0) ? gameActions.FindAll(match) : null;
     }
     
     #endregion
@@ -399,6 +338,17 @@ public class CFPTActionManagerImpl : MonoBehaviour
         return gameAction != null && gameAction.ActionData != null 
                && gameAction.ActionData.Trigger == CFPTActionTrigger.OnAttack;
     }
+
+    protected virtual void StartActions(List<CFPTGameAction> gameActions)
+    {
+        if (gameActions != null)
+        {
+            foreach (CFPTGameAction gameAction in gameActions)
+            {
+                gameAction.StartAction();
+            }
+        }
+    }
     #endregion
 
     #region Events
@@ -408,25 +358,8 @@ public class CFPTActionManagerImpl : MonoBehaviour
     /// </summary>
     protected virtual void CFPTGameCard_OnGameCardDeployed(CFPTGameCard gameCard)
     {
-        List<CFPTGameAction> deployActions = GetDeployActions(gameCard);
-
-        if (deployActions != null && deployActions.Count > 0)
-        {
-            foreach (CFPTGameAction deployAction in deployActions)
-            {
-                deployAction.StartAction();
-            }
-        }
-        
-        List<CFPTGameAction> lifetimeActions = GetLifetimeActions(gameCard);
-
-        if (lifetimeActions != null && lifetimeActions.Count > 0)
-        {
-            foreach (CFPTGameAction lifetimeAction in lifetimeActions)
-            {
-                lifetimeAction.StartAction();
-            }
-        }
+        StartActions(GetDeployActions(gameCard));
+        StartActions(GetLifetimeActions(gameCard));
     }
 
     protected virtual void CFPTGameCard_OnGameCardOverTimeUpdate(CFPTGameCard gameCard)
@@ -449,15 +382,7 @@ public class CFPTActionManagerImpl : MonoBehaviour
 
     protected virtual void CFPTGameCard_OnGameCardAttack(CFPTGameCard gameCard)
     {
-        List<CFPTGameAction> attackActions = GetAttackActions(gameCard);
-
-        if (attackActions != null && attackActions.Count > 0)
-        {
-            foreach (CFPTGameAction attackAction in attackActions)
-            {
-                attackAction.StartAction();
-            }
-        }
+        StartActions(GetAttackActions(gameCard));
     }
 
     protected virtual void CFPTGameCard_OnGameCardDestroyed(CFPTGameCard gameCard, bool destroyedByInterruption)
@@ -465,15 +390,7 @@ public class CFPTActionManagerImpl : MonoBehaviour
         // A card destroyed by interruption never fires its destroy actions.
         if (!destroyedByInterruption)
         {
-            List<CFPTGameAction> destroyActions = GetDestroyActions(gameCard);
-
-            if (destroyActions != null && destroyActions.Count > 0)
-            {
-                foreach (CFPTGameAction actionToStart in destroyActions)
-                {
-                    actionToStart.StartAction();
-                }
-            }
+            StartActions(GetDestroyActions(gameCard));
         }
     }
     
