@@ -283,29 +283,90 @@ public class CFPTActionManagerImpl : MonoBehaviour
     /// </summary>
     public virtual List<CFPTGameAction> GetDeployActions(CFPTGameCard gameCard)
     {
-        return GetActions(gameCard, IsDeployAction);
+        List<CFPTGameAction> result = null;
+
+        List<CFPTGameAction> gameActions = GetActions(gameCard);
+
+        if (gameActions != null && gameActions.Count > 0)
+        {
+            result = new List<CFPTGameAction>();
+
+            foreach (CFPTGameAction gameAction in gameActions)
+            {
+                if (IsDeployAction(gameAction))
+                {
+                    result.Add(gameAction);
+                }
+            }
+        }
+
+        return result;
     }
 
     public virtual List<CFPTGameAction> GetDestroyActions(CFPTGameCard gameCard)
     {
-        return GetActions(gameCard, IsDestroyAction);
+        List<CFPTGameAction> result = null;
+
+        List<CFPTGameAction> gameActions = GetActions(gameCard);
+
+        if (gameActions != null && gameActions.Count > 0)
+        {
+            result = new List<CFPTGameAction>();
+
+            foreach (CFPTGameAction gameAction in gameActions)
+            {
+                if (IsDestroyAction(gameAction))
+                {
+                    result.Add(gameAction);
+                }
+            }
+        }
+
+        return result;
     }
 
     public virtual List<CFPTGameAction> GetLifetimeActions(CFPTGameCard gameCard)
     {
-        return GetActions(gameCard, IsLifetimeAction);
+        List<CFPTGameAction> result = null;
+
+        List<CFPTGameAction> gameActions = GetActions(gameCard);
+
+        if (gameActions != null && gameActions.Count > 0)
+        {
+            result = new List<CFPTGameAction>();
+
+            foreach (CFPTGameAction gameAction in gameActions)
+            {
+                if (IsLifetimeAction(gameAction))
+                {
+                    result.Add(gameAction);
+                }
+            }
+        }
+
+        return result;
     }
 
     public virtual List<CFPTGameAction> GetAttackActions(CFPTGameCard gameCard)
     {
-        return GetActions(gameCard, IsAttackAction);
-    }
+        List<CFPTGameAction> result = null;
 
-    protected virtual List<CFPTGameAction> GetActions(CFPTGameCard gameCard, Predicate<CFPTGameAction> match)
-    {
         List<CFPTGameAction> gameActions = GetActions(gameCard);
 
-        return (gameActions != null && gameActions.Count > 0) ? gameActions.FindAll(match) : null;
+        if (gameActions != null && gameActions.Count > 0)
+        {
+            result = new List<CFPTGameAction>();
+
+            foreach (CFPTGameAction gameAction in gameActions)
+            {
+                if (IsAttackAction(gameAction))
+                {
+                    result.Add(gameAction);
+                }
+            }
+        }
+
+        return result;
     }
     
     #endregion
@@ -338,17 +399,6 @@ public class CFPTActionManagerImpl : MonoBehaviour
         return gameAction != null && gameAction.ActionData != null 
                && gameAction.ActionData.Trigger == CFPTActionTrigger.OnAttack;
     }
-
-    protected virtual void StartActions(List<CFPTGameAction> gameActions)
-    {
-        if (gameActions != null)
-        {
-            foreach (CFPTGameAction gameAction in gameActions)
-            {
-                gameAction.StartAction();
-            }
-        }
-    }
     #endregion
 
     #region Events
@@ -358,8 +408,25 @@ public class CFPTActionManagerImpl : MonoBehaviour
     /// </summary>
     protected virtual void CFPTGameCard_OnGameCardDeployed(CFPTGameCard gameCard)
     {
-        StartActions(GetDeployActions(gameCard));
-        StartActions(GetLifetimeActions(gameCard));
+        List<CFPTGameAction> deployActions = GetDeployActions(gameCard);
+
+        if (deployActions != null && deployActions.Count > 0)
+        {
+            foreach (CFPTGameAction deployAction in deployActions)
+            {
+                deployAction.StartAction();
+            }
+        }
+        
+        List<CFPTGameAction> lifetimeActions = GetLifetimeActions(gameCard);
+
+        if (lifetimeActions != null && lifetimeActions.Count > 0)
+        {
+            foreach (CFPTGameAction lifetimeAction in lifetimeActions)
+            {
+                lifetimeAction.StartAction();
+            }
+        }
     }
 
     protected virtual void CFPTGameCard_OnGameCardOverTimeUpdate(CFPTGameCard gameCard)
@@ -382,7 +449,15 @@ public class CFPTActionManagerImpl : MonoBehaviour
 
     protected virtual void CFPTGameCard_OnGameCardAttack(CFPTGameCard gameCard)
     {
-        StartActions(GetAttackActions(gameCard));
+        List<CFPTGameAction> attackActions = GetAttackActions(gameCard);
+
+        if (attackActions != null && attackActions.Count > 0)
+        {
+            foreach (CFPTGameAction attackAction in attackActions)
+            {
+                attackAction.StartAction();
+            }
+        }
     }
 
     protected virtual void CFPTGameCard_OnGameCardDestroyed(CFPTGameCard gameCard, bool destroyedByInterruption)
@@ -390,7 +465,15 @@ public class CFPTActionManagerImpl : MonoBehaviour
         // A card destroyed by interruption never fires its destroy actions.
         if (!destroyedByInterruption)
         {
-            StartActions(GetDestroyActions(gameCard));
+            List<CFPTGameAction> destroyActions = GetDestroyActions(gameCard);
+
+            if (destroyActions != null && destroyActions.Count > 0)
+            {
+                foreach (CFPTGameAction actionToStart in destroyActions)
+                {
+                    actionToStart.StartAction();
+                }
+            }
         }
     }
     
