@@ -50,6 +50,16 @@ public class CFPTAIStrategyController : DBGameObject<CFPTAIStrategyData> {
         InitControllers ();
     }
 
+    protected virtual void OnEnable() {
+        CFPTAIStrategyBehaviour.OnExecuted += CFPTAIStrategyBehaviour_OnExecuted;
+        CFPTAIStrategyBehaviour.OnFinished += CFPTAIStrategyBehaviour_OnFinished;
+    }
+
+    protected virtual void OnDisable() {
+        CFPTAIStrategyBehaviour.OnExecuted -= CFPTAIStrategyBehaviour_OnExecuted;
+        CFPTAIStrategyBehaviour.OnFinished -= CFPTAIStrategyBehaviour_OnFinished;
+    }
+
     protected void Update() {
         if (IsInitialized && IsStarted && !IsPaused && IsActivated) {
             UpdateActions (Time.deltaTime);
@@ -197,6 +207,18 @@ public class CFPTAIStrategyController : DBGameObject<CFPTAIStrategyData> {
         }
 
         return ret;
+    }
+
+    protected void CFPTAIStrategyBehaviour_OnExecuted(CFPTAIStrategyBehaviour behaviour) {
+        if (Behaviours != null && Behaviours.Contains(behaviour)) {
+            ActiveBehaviour = behaviour;
+        }
+    }
+
+    protected void CFPTAIStrategyBehaviour_OnFinished(CFPTAIStrategyBehaviour behaviour) {
+        if (behaviour == ActiveBehaviour) {
+            ActiveBehaviour = null;
+        }
     }
 
     protected CFPTAIStrategyBehaviour GetAIStrategyBehaviour(string behaviourId) {

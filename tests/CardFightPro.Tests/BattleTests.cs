@@ -206,6 +206,26 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void TheAIPlaysNoOtherCardWhileItsInterruptDeploysAndPlaysAgainOnceItHasFinished()
+        {
+            EnterBattle();
+            for (int i = 0; i < 100 && AI.Hand.TrueForAll(c => c.CardId != "interrupt"); i++)
+            {
+                AI.Data.CurrentData.Mana = AI.Data.MaxData.Mana;
+                AI.DiscardCard(AI.Hand[0].CardId, true);
+            }
+            AI.Data.CurrentData.Mana = AI.Data.MaxData.Mana;
+            User.PlayOutsideCard("bigGuy");
+            int seen = Log.Count;
+            AI.AIController.Activate(true);
+
+            Game.Wait(1.2f);
+            Assert.Equal(new[] { "[CFPTNetworkPlayerController] PlayingCard: interrupt -- Player02" }, Log.Skip(seen).Where(l => l.Contains("PlayingCard")));
+            Game.Wait(2f);
+            Assert.NotEmpty(Log.Skip(seen).Where(l => l.Contains("PlayingCard")).Skip(1));
+        }
+
+        [Fact]
         public void PartyModeStartsAtSixtySecondsAndTheClockDecidesByHealth()
         {
             EnterBattle();
