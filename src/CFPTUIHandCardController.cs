@@ -212,9 +212,9 @@ public class CFPTUIHandCardController : CFPTUICardController
             // Corner 0 is bottom-left and corner 2 is top-right, so their difference gives the
             // rect size in world units.
             var r = new Rect(v[0], v[2] - v[0]);
-            // DropLimits marks the area that rejects a drop, so a card dropped inside it is not
-            // played; for example, releasing over the hand strip keeps the card.
-            isCorrect = !r.Contains(position);
+            // A card is played only when released inside DropLimits, e.g. the board above the
+            // hand strip.
+            isCorrect = r.Contains(position);
         }
 
         return isCorrect;
