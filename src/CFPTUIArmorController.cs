@@ -55,8 +55,10 @@ public class CFPTUIArmorController : CFPTUIPlayerBaseController {
     {
         base.Refresh();
 
-        // PlayerController is not null-checked here, unlike in Init.
-        CurrentArmor = PlayerController.Data.CurrentData.Armor;
+        if (PlayerController != null)
+        {
+            CurrentArmor = PlayerController.Data.CurrentData.Armor;
+        }
 
         if (ArmorIndicator != null)
         {

@@ -141,7 +141,7 @@ public class CFPTUIHealthController : CFPTUIPlayerBaseController
     {
         if (IsInitialized)
         {
-            if (IsActivated)
+            if (IsActivated && PlayerController != null)
             {
                 CurrentHealth = PlayerController.Data.CurrentData.Health;
                 if (CurrentHealth < 0)
@@ -209,7 +209,7 @@ public class CFPTUIHealthController : CFPTUIPlayerBaseController
     {
         // Rounds up, so a player with 0.2 health still shows 1 rather than 0.
         string current = Mathf.CeilToInt(CurrentHealth).ToString();
-        string max = Mathf.FloorToInt(PlayerController.Data.MaxData.Health).ToString();
+        string max = Mathf.FloorToInt(MaxHealth).ToString();
         return string.Format("{0}", current);
     }
 }

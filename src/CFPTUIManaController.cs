@@ -105,7 +105,7 @@ public class CFPTUIManaController : CFPTUIPlayerBaseController
     /// </summary>
     protected virtual void Update()
     {
-        if (IsActivated && IsInitialized)
+        if (IsActivated && IsInitialized && PlayerController != null)
         {
             // Mana is read from the player data every frame and clamped at zero, so the bar and
             // the counter never show a negative value.
@@ -152,7 +152,7 @@ public class CFPTUIManaController : CFPTUIPlayerBaseController
             Counter.text = Mathf.FloorToInt(CurrentMana).ToString();
         }
 
-        if (RegenCounter != null)
+        if (RegenCounter != null && PlayerController != null)
         {
             // Formatted to one decimal with "N1", so a rate of 0.35 shows about "+0.4 /s"
             // depending on culture.
