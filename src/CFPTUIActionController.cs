@@ -68,7 +68,7 @@ public class CFPTUIActionController : CFPTUICardController
 
             if (CardName != null)
             {
-                CardName.color = new Color(CardImage.color.r, CardImage.color.g, CardImage.color.b, ratio);
+                CardName.color = new Color(CardName.color.r, CardName.color.g, CardName.color.b, ratio);
             }
         }
     }
@@ -88,7 +88,7 @@ public class CFPTUIActionController : CFPTUICardController
 
         if (CardName != null)
         {
-            CardName.color = new Color(CardImage.color.r, CardImage.color.g, CardImage.color.b, 0f);
+            CardName.color = new Color(CardName.color.r, CardName.color.g, CardName.color.b, 0f);
         }
 
         Refresh();

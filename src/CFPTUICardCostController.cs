@@ -35,12 +35,12 @@ public class CFPTUICardCostController : UIController
 
         UpdateCurrentResource();
 
-        UpdateActivatedState();
-
         if (GameCard != null && GameCard.LevelData != null)
         {
             cardCost = GameCard.CurrentCost;
         }
+
+        UpdateActivatedState();
 
         if (CostImage != null)
         {

@@ -95,8 +95,8 @@ public class CFPTUICardHealthController : UIController
     {
         if (HealthBarBackImage != null)
         {
-            float fill = 0;
-            float currentFill = 0;
+            float fill = HealthBarImage != null ? HealthBarImage.fillAmount : 0;
+            float currentFill = HealthBarBackImage.fillAmount;
             if (currentFill > fill)
             {
                 currentFill += (fill - currentFill) * Time.deltaTime * BarBackSpeed;

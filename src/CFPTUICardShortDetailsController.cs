@@ -130,8 +130,8 @@ public class CFPTUICardShortDetailsController : UIController {
             {
                 if (Speed != null)
                 {
-                    Speed.SetValue(creature.CreatureData.AttackRange.ToString());
-                    Speed.gameObject.SetActive(cardData.ShortDetailsData.ShowRange);
+                    Speed.SetValue(creature.CreatureData.MoveSpeed.ToString());
+                    Speed.gameObject.SetActive(cardData.ShortDetailsData.ShowSpeed);
                     Speed.Refresh();
                 }
                 if (Range != null)

@@ -40,9 +40,8 @@ public class CFPTUICharacterStatesController : UIController
     {
         base.LoadControllers();
 
-        // Count is never negative, so the scene search only runs when no list is assigned in the
-        // inspector.
-        if (CharacterStates == null || CharacterStates.Count < 0)
+        // The scene search runs when the inspector's list is missing or empty.
+        if (CharacterStates == null || CharacterStates.Count == 0)
         {
             // The search finds every state controller in the scene, including ones belonging to
             // other players' displays.

@@ -3,6 +3,7 @@ using System.Linq;
 using CardFightPro.Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace CardFightPro.Tests
@@ -107,6 +108,81 @@ namespace CardFightPro.Tests
 
             Run("drag Hud/Player1/Hand/Card2 640 100");
             Assert.Null(GameObject.Find("Hud/Player1/Hand/Card1/Details"));
+        }
+
+        [Fact]
+        public void ShortDetailsShowACreaturesMoveSpeedUnderItsSpeedFlag()
+        {
+            EnterBattle();
+            CFPTUICardShortDetailsController details = new GameObject("Details").AddComponent<CFPTUICardShortDetailsController>();
+            details.Speed = new GameObject("Speed").AddComponent<CFPTUIStaticCounterController>();
+            details.Speed.CounterText = details.Speed.gameObject.AddComponent<Text>();
+            details.CardId = "goblin";
+            details.Init(true);
+            CFPTCreatureData goblin = Singleton<CFPTCreatureManagerImpl>.Instance.GetCardCreatureData("goblin");
+            Assert.Equal(goblin.MoveSpeed.ToString(), details.Speed.CounterText.text);
+            Assert.False(details.Speed.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void APlayedCardsSlotFadesInItsNameInTheNamesOwnColour()
+        {
+            EnterBattle();
+            List<CFPTUIActionController> slots = GameObject.Find("Hud/Player1").GetComponent<CFPTUIPlayerController>().ActionsControllerV1.Actions;
+            slots.ForEach(s => s.CardName.color = Color.red);
+            User.PlayOutsideCard("fireball");
+            Game.Wait(0.2f);
+            Color name = slots.Single(s => s.IsActivated).CardName.color;
+            Assert.Equal(new[] { 1f, 0f, 0f }, new[] { name.r, name.g, name.b });
+            Assert.InRange(name.a, 0.1f, 0.9f);
+        }
+
+        [Fact]
+        public void ABuffCardShowsInAStateSlotFoundInTheSceneWhenTheListIsEmpty()
+        {
+            EnterBattle();
+            CFPTUICharacterStateController slot = new GameObject("State").AddComponent<CFPTUICharacterStateController>();
+            CFPTUICharacterStatesController states = new GameObject("States").AddComponent<CFPTUICharacterStatesController>();
+            states.CharacterStates = new List<CFPTUICharacterStateController>();
+            states.PlayerController = User;
+            states.Init();
+            User.PlayOutsideCard("addMana");
+            Game.Wait(2f);
+            Assert.True(slot.IsActivated);
+            Assert.Equal("addMana", slot.GameCard.CardId);
+        }
+
+        [Fact]
+        public void HudPanelsInitialisedWithNoPlayerUpdateWithoutFailing()
+        {
+            CFPTUIArmorController armor = new GameObject("Armor").AddComponent<CFPTUIArmorController>();
+            armor.ArmorIndicator = armor.gameObject.AddComponent<Text>();
+            CFPTUIManaController mana = new GameObject("Mana").AddComponent<CFPTUIManaController>();
+            mana.RegenCounter = mana.gameObject.AddComponent<Text>();
+            CFPTUIHealthController health = new GameObject("Health").AddComponent<CFPTUIHealthController>();
+            health.Counter = health.gameObject.AddComponent<Text>();
+            armor.Init();
+            mana.Init();
+            health.Init();
+            Game.Wait(0.1f);
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
+            Assert.Equal("0 / 0", armor.ArmorIndicator.text);
+        }
+
+        [Fact]
+        public void ACardHealthViewsBackBarTrailsItsHealthBarDownAndSnapsUp()
+        {
+            CFPTUICardHealthController view = new GameObject("CardHealth").AddComponent<CFPTUICardHealthController>();
+            view.HealthBarImage = new GameObject("Bar").AddComponent<Image>();
+            view.HealthBarBackImage = new GameObject("Back").AddComponent<Image>();
+            view.HealthBarImage.fillAmount = 0.5f;
+            view.HealthBarBackImage.fillAmount = 1f;
+            view.Init();
+            Game.Wait(0.5f);
+            Assert.InRange(view.HealthBarBackImage.fillAmount, 0.6f, 0.95f);
+            view.HealthBarImage.fillAmount = 0.95f;
+            Game.Wait(0.1f);
+            Assert.Equal(0.95f, view.HealthBarBackImage.fillAmount);
         }
 
         [Fact]
