@@ -204,18 +204,36 @@ public class CFPTUIMainMenuController : UIPopUpController
 
             if (arenaData != null)
             {
-                // Unlike PlayMulti, this path does not check the balance first, so coins can go
-                // below zero when the fee is larger than what the player has.
-                Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins -= arenaData.AccesRequirementData.CoinsRegistrationFee;
-                // The points fee is subtracted by passing it as a negative amount to
-                // AddPlayerArenaPoints.
-                Singleton<CFPTPlayerManagerImpl>.Instance.AddPlayerArenaPoints(arenaId, -arenaData.AccesRequirementData.PointsRegistrationFee);
+                // As in PlayMulti, the fee is taken only when the player has the coins for it.
+                if (Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins >= arenaData.AccesRequirementData.CoinsRegistrationFee)
+                {
+                    Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins -= arenaData.AccesRequirementData.CoinsRegistrationFee;
+                    // The points fee is subtracted by passing it as a negative amount to
+                    // AddPlayerArenaPoints.
+                    Singleton<CFPTPlayerManagerImpl>.Instance.AddPlayerArenaPoints(arenaId, -arenaData.AccesRequirementData.PointsRegistrationFee);
 
-                Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackGameStartIntent();
+                    Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackGameStartIntent();
 
-                // The single-player match loads scene index 2, and the multiplayer match loads
-                // index 3.
-                Singleton<CFPTLoadingManager>.Instance.SwitchScene(2, true);
+                    // The single-player match loads scene index 2, and the multiplayer match loads
+                    // index 3.
+                    Singleton<CFPTLoadingManager>.Instance.SwitchScene(2, true);
+                }
+                else
+                {
+                    if (MessagePopUp != null)
+                    {
+                        CFPTUIConfirmMessageData confirmMessageData = new CFPTUIConfirmMessageData();
+                        confirmMessageData.Message = "You don\'t have enough coins to pay the fee.";
+
+                        confirmMessageData.CounterType = CFPTUICounterType.SoftCoin;
+                        confirmMessageData.CounterValue = arenaData.AccesRequirementData.CoinsRegistrationFee.ToString();
+                        confirmMessageData.ShowCounter = true;
+
+                        MessagePopUp.SetDialogConfig(confirmMessageData, true, false, false, false, true);
+                        MessagePopUp.SetId(arenaData.Id);
+                        MessagePopUp.Show();
+                    }
+                }
             }
         }
         else

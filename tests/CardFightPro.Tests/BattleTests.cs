@@ -79,6 +79,19 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void PlaySingleWithFewerCoinsThanTheFeeShowsTheMessageTakesNothingAndStaysInTheMenu()
+        {
+            SkipTutorials();
+            StartToMenu();
+            Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins = 5;
+            PlayerPrefs.SetString("selectedArenaId", "Arena1");
+            Run("send MainMenu PlaySingle", "wait 2");
+            Assert.Equal(5, Coins);
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+            Assert.Contains("You don't have enough coins to pay the fee.", Game.Show("MainMenu/MessagePopUp"));
+        }
+
+        [Fact]
         public void ASwipeDownOverAHandCardDiscardsItAndOneAwayFromEveryCardDiscardsNone()
         {
             EnterBattle();
