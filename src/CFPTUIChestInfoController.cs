@@ -110,11 +110,11 @@ public class CFPTUIChestInfoController : UIController
     /// </summary>
     public void OpenNow()
     {
-        if ((chestData != null) && Singleton<CFPTStoreManagerImpl>.Instance.CanPurchaseChest(chestData) && (this.playerChestData != null))
+        // The price checked and deducted is the GetChestPrice value shown on the button.
+        int price = Singleton<CFPTChestManagerImpl>.Instance.GetChestPrice(this.chestData, this.playerChestData);
+        if ((chestData != null) && price <= Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.HardCoins && (this.playerChestData != null))
         {
-            // The amount deducted is PriceToOpenChest, not the GetChestPrice value shown on the
-            // button, so the two can disagree.
-            Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.HardCoins -= chestData.PriceToOpenChest;
+            Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.HardCoins -= price;
 
             if (OnChestPurchased != null)
                 OnChestPurchased(this.playerChestData, this.chestData);

@@ -85,6 +85,8 @@ public class CFPTUIOpenChestPopUpController : UIPopUpController
 
     public Animator TapAnimator;
     public Animator ChestAnimator;
+    // The inspector's ChestAnimator, which each show starts from again.
+    protected Animator DefaultChestAnimator;
 
     public CFPTUIOpenChestCardController CardController;
     public CFPTUIStaticCounterController ChestContentCountController;
@@ -155,6 +157,11 @@ public class CFPTUIOpenChestPopUpController : UIPopUpController
             ChestContentCountController = GameObjecUtils.GetComponentInHierarchy<CFPTUIStaticCounterController>(gameObject, false, false);
         }
 
+        if (DefaultChestAnimator == null)
+        {
+            DefaultChestAnimator = ChestAnimator;
+        }
+
         if (OpenedState != null)
         {
             OpenedState.SetActive(false);
@@ -183,6 +190,7 @@ public class CFPTUIOpenChestPopUpController : UIPopUpController
         {
             // Reset state
             CurrentState = CFPTUIChestState.ReadyToOpen;
+            ChestAnimator = DefaultChestAnimator;
 
             // Instantiate chest game object
             CurrentChest = LoadChest();
@@ -358,7 +366,12 @@ public class CFPTUIOpenChestPopUpController : UIPopUpController
                     ChestAnimator = null;
                 }
 
-                ChangeStateTo(CFPTUIChestState.Opened);
+                // Entering Opened resets the card and count, so a tap during a card reveal,
+                // already in Opened, does not enter it again.
+                if (!CardOpening || CurrentState != CFPTUIChestState.Opened)
+                {
+                    ChangeStateTo(CFPTUIChestState.Opened);
+                }
 
                 // A tap during a card reveal only ends its animation; the next tap moves to the
                 // following item.
@@ -450,6 +463,8 @@ public class CFPTUIOpenChestPopUpController : UIPopUpController
                 else
                 {
                     loadedGameObject = new GameObject("_ChestTest");
+                    // The caller clones the placeholder; the placeholder itself goes at the end of the frame.
+                    Destroy(loadedGameObject);
                 }
             }
         }
@@ -556,8 +571,11 @@ public class CFPTUIOpenChestPopUpController : UIPopUpController
         {
             Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent("ChestDone", gameObject);
             // Hands the whole item list to the done view so it can show every reward together.
-            DoneState.openChestData = Data;
-            DoneState.Init(true);
+            if (DoneState != null)
+            {
+                DoneState.openChestData = Data;
+                DoneState.Init(true);
+            }
         }
     }
 

@@ -124,12 +124,12 @@ public class CFPTUITimedRewardController : UIController
         else
         {
             // Adds the seconds to DateTime's zero value to format them as a time of day, e.g. 3725
-            // seconds gives 01:02:05 in the long time format; durations of a day or more wrap
-            // around.
+            // seconds gives 01:02:05 in the HH:mm:ss format, whatever the culture; durations of a
+            // day or more wrap around.
             System.DateTime time = new System.DateTime();
             time = time.AddSeconds(currentSeconds);
 
-            timerText = time.ToLongTimeString();
+            timerText = time.ToString("HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         return timerText;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using CardFightPro.Host;
 using UnityEngine;
@@ -135,6 +136,22 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void OpenNowOnTheOpeningChestChecksAndChargesThePriceShownForItsTimeLeft()
+        {
+            StartToMenu();
+            Run("send MainMenu/ChestSlots/Slot1 OpenChest", "send MainMenu/ChestInfoPopUp/Info OpenByTime");
+            // 6 s of the chest's 10 s have passed: 3 of its 5 gems are off the price.
+            Singleton<CFPTPlayerManagerImpl>.Instance.Player.Inventory.ChestOpening.OpeningTime = DateTime.Now.AddSeconds(-6).ToString("o");
+            Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.HardCoins = 3;
+            Run("send MainMenu/ChestSlots/Slot1 OpenChest");
+            Assert.Contains("OpenNow [CFPTUIStaticCounterController, Text] \"2\"", Game.Show("MainMenu/ChestInfoPopUp"));
+
+            Run("send MainMenu/ChestInfoPopUp/Info OpenNow");
+            Assert.NotNull(GameObject.Find("MainMenu/OpenChest"));
+            Assert.Equal(3 - 2 + Sum(loot, CFPTChestItemType.HardCoin), Saved().Economy.HardCoins);
+        }
+
+        [Fact]
         public void AnOpenedChestGoesToTheProfileAndThePopUpShowsOneItemATapThenTheSummaryThenCloses()
         {
             StartToMenu();
@@ -163,6 +180,23 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void AnOpenChestPopUpWithoutADoneViewStillReachesDoneAndCloses()
+        {
+            StartToMenu();
+            Run("send MainMenu/ChestSlots/Slot0 OpenChest");
+            GameObject.Find("MainMenu/OpenChest").GetComponent<CFPTUIOpenChestPopUpController>().DoneState = null;
+            Run("wait 5");
+            for (int i = 0; i < loot.Count; i++)
+            {
+                Run("wait 1.1", "send MainMenu/OpenChest ChestTap");
+            }
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
+
+            Run("send MainMenu/OpenChest ChestTap");
+            Assert.Null(GameObject.Find("MainMenu/OpenChest"));
+        }
+
+        [Fact]
         public void TheTimedRewardWhenDueGivesTheArenaPrizeAndChestThenCountsDown()
         {
             StartToMenu();
@@ -177,6 +211,11 @@ namespace CardFightPro.Tests
             Assert.InRange(DateTime.Now - DateTime.FromFileTime(after.LastRewardTime), TimeSpan.Zero, TimeSpan.FromSeconds(5));
             Assert.NotNull(GameObject.Find("MainMenu/OpenChest"));
             Assert.Matches("Timer \\[Text\\] \"00:0[01]:[0-9]{2}\"", Game.Show("MainMenu/TimedReward"));
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            string twelveHour = Run("wait 1.1", "show MainMenu/TimedReward");
+            CultureInfo.CurrentCulture = culture;
+            Assert.Matches("Timer \\[Text\\] \"00:0[01]:[0-9]{2}\"", twelveHour);
 
             Run("send MainMenu/TimedReward Tap");
             Assert.Equal(after.Economy.SoftCoins, Saved().Economy.SoftCoins);
