@@ -19,5 +19,6 @@ public enum CFPTCardStat
     Cost,
     CostMultiplier,
     Stun,
-    Freeze
+    Freeze,
+    CancelNextSpell
 }

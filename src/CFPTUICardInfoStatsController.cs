@@ -74,6 +74,7 @@ public class CFPTUICardInfoStatsController : UIController
         if (HealText != null) HealText.text = CFPTUIUpdateCardStatController.GetHealText(CardId, CanUpgradeCard);
         if (HealOverTimeText != null) HealOverTimeText.text = CFPTUIUpdateCardStatController.GetHealOverTimeText(CardId, CanUpgradeCard);
         if (DebuffLifetimeText != null) DebuffLifetimeText.text = CFPTUIUpdateCardStatController.GetDebuffLifetimeMultiplierText(CardId, CanUpgradeCard);
+        if (CancelNextSpellText != null) CancelNextSpellText.text = CFPTUIUpdateCardStatController.GetCancelNextSpellText(CardId, CanUpgradeCard);
         if (DamageAbsortionText != null) DamageAbsortionText.text = CFPTUIUpdateCardStatController.GetDamageAbsortionText(CardId, CanUpgradeCard);
         if (StunText != null) StunText.text = CFPTUIUpdateCardStatController.GetStunText(CardId, CanUpgradeCard);
         if (FreezeText != null) FreezeText.text = CFPTUIUpdateCardStatController.GetFreezeText(CardId, CanUpgradeCard);
@@ -82,12 +83,12 @@ public class CFPTUICardInfoStatsController : UIController
     }
 
     /// <summary>
-    /// The parameter hides the CardId field, so the upgrade check uses the upgraded card's id,
-    /// while Refresh still formats this panel's own CardId.
+    /// The parameter hides the CardId field, so this.CardId names the panel's own card: whichever
+    /// card was upgraded, the upgrade check is made for this panel's card.
     /// </summary>
     protected void CFPTPlayerManagerImpl_OnCardUpgrade(string CardId)
     {
-        CanUpgradeCard = Singleton<CFPTPlayerManagerImpl>.Instance.CanUpgradeCard(CardId);
+        CanUpgradeCard = Singleton<CFPTPlayerManagerImpl>.Instance.CanUpgradeCard(this.CardId);
         Refresh();
     }
 }

@@ -111,8 +111,8 @@ public class CFPTUIDeckConfigurationController : CFPTUIInventoryCardsController
                 }
             }
 
-            // Always saved to deck index 0, whichever deck was selected.
-            Singleton<CFPTPlayerManagerImpl>.Instance.SetDeckConfiguration(0, cardIds);
+            // Saved at the index of the selected deck that cardIds came from.
+            Singleton<CFPTPlayerManagerImpl>.Instance.SetDeckConfiguration(Singleton<CFPTPlayerManagerImpl>.Instance.Player.Inventory.OwnedDecks.IndexOf(currentDeckData), cardIds);
             Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackCardChanged(cardForReplace, cardToReplaceId);
         }
     }
@@ -153,7 +153,7 @@ public class CFPTUIDeckConfigurationController : CFPTUIInventoryCardsController
                     totalCards++;
                 }
 
-            float average = totalAmount / totalCards;
+            float average = totalCards > 0 ? totalAmount / totalCards : 0;
             manaCostText += average.ToString("N1");
         }
 

@@ -68,6 +68,11 @@ public class CFPTUIInventoryPopUpController : UIPopUpController
             OwnedCardsController.gameObject.SetActive(true);
         }
 
+        if (OwnedCardsTitleContent != null)
+        {
+            OwnedCardsTitleContent.SetActive(true);
+        }
+
         if (CardsNotFoundController != null)
         {
             CardsNotFoundController.Init(true);

@@ -38,8 +38,7 @@ public class CFPTUIUpdateCardStatController
             if (cardData != null && playerCardData != null)
             {
                 CFPTCardLevelData cardLevelData         = Singleton<CFPTCardManagerImpl>.Instance.GetCardLevelData(cardData.Id, playerCardData.Level);
-                // May be null at the last level; the direct-field stats then show a zero delta,
-                // and the action-based stats subtract their whole current value.
+                // May be null at the last level; every stat then shows a zero delta.
                 CFPTCardLevelData cardNextLevelData     = Singleton<CFPTCardManagerImpl>.Instance.GetCardLevelData(cardData.Id, playerCardData.Level + 1);
 
                 if (cardLevelData != null)
@@ -71,49 +70,54 @@ public class CFPTUIUpdateCardStatController
                             // Several action ids are summed into one figure, for example 10 on
                             // deploy plus 5 on destroy shows as 15.00.
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "damageOnDeploy", "damageOnDestroy", "blowfish", "damageOnAttack", "damageWithRangeOnDeploy", "damageWithRangeOnDestroy" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "damageOnDeploy", "damageOnDestroy", "blowfish", "damageOnAttack", "damageWithRangeOnDeploy", "damageWithRangeOnDestroy" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "damageOnDeploy", "damageOnDestroy", "blowfish", "damageOnAttack", "damageWithRangeOnDeploy", "damageWithRangeOnDestroy" }) - amount;
                             format = (upgradeText && upgradeAmount != 0f) ? DEFAULT_UPGRADE_FORMAT : DEFAULT_FORMAT;
                             break;
                         case CFPTCardStat.AttackExtraPoints:
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "addAttackExtraPointsOnDeploy" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addAttackExtraPointsOnDeploy" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addAttackExtraPointsOnDeploy" }) - amount;
                             format = (upgradeText && upgradeAmount != 0f) ? DEFAULT_UPGRADE_FORMAT : DEFAULT_FORMAT;
                             break;
                         case CFPTCardStat.AttackSpeed:
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "addAttackSpeedOnDeploy" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addAttackSpeedOnDeploy" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addAttackSpeedOnDeploy" }) - amount;
                             format = (upgradeText && upgradeAmount != 0f) ? TIME_UPGRADE_FORMAT : TIME_FORMAT;
                             break;
                         case CFPTCardStat.DamagePerSecond:
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "poison", "damageOverTime", "damageWithRangeOverTime", "vampOnAttack" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "poison", "damageOverTime", "damageWithRangeOverTime", "vampOnAttack" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "poison", "damageOverTime", "damageWithRangeOverTime", "vampOnAttack" }) - amount;
                             format = (upgradeText && upgradeAmount != 0f) ? DOT_UPGRADE_FORMAT : DOT_FORMAT;
                             break;
                         case CFPTCardStat.ManaRegenRate:
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "addManaOverTime", "addManaRegenOnDeploy" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addManaOverTime", "addManaRegenOnDeploy" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addManaOverTime", "addManaRegenOnDeploy" }) - amount;
                             format = (upgradeText && upgradeAmount != 0f) ? DOT_UPGRADE_FORMAT : DOT_FORMAT;
                             break;
                         case CFPTCardStat.ManaSteal:
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "stealManaOverTime", "removeOpponentManaOverTime" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "stealManaOverTime", "removeOpponentManaOverTime" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "stealManaOverTime", "removeOpponentManaOverTime" }) - amount;
                             format = (upgradeText && upgradeAmount != 0f) ? DOT_UPGRADE_FORMAT : DOT_FORMAT;
+                            break;
+                        case CFPTCardStat.CancelNextSpell:
+                            amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "cancelNextSpellOnDeploy", "cancelNextSpellOnDestroy", "cancelNextSpellOverTime" });
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "cancelNextSpellOnDeploy", "cancelNextSpellOnDestroy", "cancelNextSpellOverTime" }) - amount;
+                            format = (upgradeText && upgradeAmount != 0f) ? DEFAULT_UPGRADE_FORMAT : DEFAULT_FORMAT;
                             break;
                         case CFPTCardStat.Heal:
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "addHealthOnDeploy", "addHealthOnDestroy" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addHealthOnDeploy", "addHealthOnDestroy" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addHealthOnDeploy", "addHealthOnDestroy" }) - amount;
                             format = (upgradeText && upgradeAmount != 0f) ? DEFAULT_UPGRADE_FORMAT : DEFAULT_FORMAT;
                             break;
                         case CFPTCardStat.HealOverTime:
                             // The action id vampOnAttack is counted here and also in
                             // DamagePerSecond, so it shows in both stats.
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "addHealthOverTime", "vampOnAttack" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addHealthOverTime", "vampOnAttack" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addHealthOverTime", "vampOnAttack" }) - amount;
                             format = (upgradeText && upgradeAmount != 0f) ? DOT_UPGRADE_FORMAT : DOT_FORMAT;
                             break;
                         case CFPTCardStat.DebuffLifetimeMultiplier:
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "addDebuffLifeTimeMultiplierOnDeploy" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addDebuffLifeTimeMultiplierOnDeploy" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addDebuffLifeTimeMultiplierOnDeploy" }) - amount;
                             // Multiplier actions are stored as fractions and shown as percentages:
                             // 0.25 becomes 25.00% and a delta of 0.05 becomes +5.00.
                             amount              = amount * 100;
@@ -122,7 +126,7 @@ public class CFPTUIUpdateCardStatController
                             break;
                         case CFPTCardStat.DamageAbsortion:
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "damageAbsortionOnDeploy" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "damageAbsortionOnDeploy" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "damageAbsortionOnDeploy" }) - amount;
                             amount              = amount * 100;
                             upgradeAmount       = upgradeAmount * 100;
                             format = (upgradeText && upgradeAmount != 0f) ? PERCENTAGE_UPGRADE_FORMAT : PERCENTAGE_FORMAT;
@@ -134,7 +138,7 @@ public class CFPTUIUpdateCardStatController
                             break;
                         case CFPTCardStat.CostMultiplier:
                             amount              = GetLevelActionsDataAmount(cardLevelData,      new List<string>() { "addCostMultiplierOnDeploy" });
-                            upgradeAmount       = GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addCostMultiplierOnDeploy" }) - amount;
+                            upgradeAmount       = cardNextLevelData == null ? 0 : GetLevelActionsDataAmount(cardNextLevelData,  new List<string>() { "addCostMultiplierOnDeploy" }) - amount;
                             amount              = amount * 100;
                             upgradeAmount       = upgradeAmount * 100;
                             format = (upgradeText && upgradeAmount != 0f) ? PERCENTAGE_UPGRADE_FORMAT : PERCENTAGE_FORMAT;
@@ -208,6 +212,11 @@ public class CFPTUIUpdateCardStatController
     public static string GetManaStealText(string cardId, bool upgradeText)
     {
         return GetStatText(cardId, CFPTCardStat.ManaSteal, upgradeText);
+    }
+
+    public static string GetCancelNextSpellText(string cardId, bool upgradeText)
+    {
+        return GetStatText(cardId, CFPTCardStat.CancelNextSpell, upgradeText);
     }
 
     public static string GetHealText(string cardId, bool upgradeText)

@@ -1,5 +1,6 @@
 using CardFightPro.Host;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace CardFightPro.Tests
@@ -38,6 +39,22 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void EditingTheSelectedSecondDeckSavesThatDeckAndLeavesTheFirst()
+        {
+            StartToMenu();
+            CFPTPlayerData player = Singleton<CFPTPlayerManagerImpl>.Instance.Player;
+            CFPTDeckData second = new CFPTDeckData();
+            second.Id = "deck02";
+            second.Cards.AddRange(player.Inventory.OwnedDecks[0].Cards);
+            player.Inventory.OwnedDecks.Add(second);
+            player.Setup.Deck = "deck02";
+            Run("send MainMenu ShowDeck", "send " + FirstOwned + " SelectCard", "send " + FirstOwned + " UseCard", "send Slot6 SelectCard");
+
+            Assert.Equal("interrupt", Saved().Inventory.OwnedDecks[0].Cards[5]);
+            Assert.Equal("meteor", Saved().Inventory.OwnedDecks[1].Cards[5]);
+        }
+
+        [Fact]
         public void ClosingTheReplaceViewKeepsTheDeckAndADeckCardTappedAfterIsOnlySelected()
         {
             StartToMenu();
@@ -65,6 +82,24 @@ namespace CardFightPro.Tests
             info = Game.Show("CardInfoPopUp");
             Assert.Contains("\"Big Guy\"", info);
             Assert.Contains("Health [Text] \"30.00\"", info);
+
+            // At the last level there is no next level, so no change is shown.
+            Singleton<CFPTPlayerManagerImpl>.Instance.GetPlayerCard("fireball").Level = 4;
+            Assert.Equal("18.00", CFPTUIUpdateCardStatController.GetDamageText("fireball", true));
+        }
+
+        [Fact]
+        public void TheStatsPanelKeepsItsOwnCardsUpgradePreviewWhenAnotherCardIsUpgradedAndSetsItsCancelNextSpellText()
+        {
+            StartToMenu();
+            Run("send MainMenu ShowDeck", "send Slot4 SelectCard", "send Slot4 ShowCardInfo");
+            CFPTUICardInfoStatsController stats = GameObject.Find("CardInfoPopUp/Stats/CardInfoStats(Clone)").GetComponent<CFPTUICardInfoStatsController>();
+            stats.CancelNextSpellText = new GameObject("CancelNextSpell").AddComponent<Text>();
+            stats.CancelNextSpellText.text = "placeholder";
+
+            Singleton<CFPTPlayerManagerImpl>.Instance.UpgradeCard("fireball");
+            Assert.Contains("DamagePerSecond [Text] \"2.00/s <color=#29D811FF>+0.50/s</color>\"", Game.Show("CardInfoPopUp"));
+            Assert.Equal("0.00", stats.CancelNextSpellText.text);
         }
 
         [Fact]
