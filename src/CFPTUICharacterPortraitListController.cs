@@ -70,11 +70,20 @@ public class CFPTUICharacterPortraitListController : UIController
     {
         base.Refresh();
 
-        // Only portraits in Characters are refreshed. Instantiated portraits are tracked
-        // separately and are not refreshed here.
+        // The portraits in Characters are refreshed, or else the instantiated ones.
         if (Characters != null && Characters.Count > 0)
         {
             foreach(CFPTUICharacterPortraitController character in Characters)
+            {
+                if (character != null)
+                {
+                    character.Refresh();
+                }
+            }
+        }
+        else if (portraitsInstaciated != null)
+        {
+            foreach (CFPTUICharacterPortraitController character in portraitsInstaciated)
             {
                 if (character != null)
                 {
@@ -152,14 +161,21 @@ public class CFPTUICharacterPortraitListController : UIController
     }
 
     /// <summary>
-    /// After a character is equipped, the pre-placed portraits are initialized again so that their
-    /// markers match the new setup. Instantiated portraits are not updated here.
+    /// After a character is equipped, the pre-placed portraits, or else the instantiated ones, are
+    /// initialized again so that their markers match the new setup.
     /// </summary>
     protected void HandheldOnCharacterEquipped()
     {
         if (Characters != null && Characters.Count > 0)
         {
             InitializePortraitList();
+        }
+        else if (portraitsInstaciated != null)
+        {
+            foreach (CFPTUICharacterPortraitController character in portraitsInstaciated)
+            {
+                if (character != null) { character.Init(true); }
+            }
         }
     }
 }

@@ -66,6 +66,9 @@ public class CFPTUICharacterTurnTableController : Controller
     protected override void OnDisable()
     {
         base.OnDisable();
+        // Deactivating stops a running load coroutine, so its busy flag is cleared; enabling
+        // loads the equipped character again.
+        IsChangingCharacter = false;
         if (this.RenderCamera != null)
         {
             this.RenderCamera.SetActive(false);

@@ -51,7 +51,7 @@ public class CFPTUISearchOpponentPlayerController : UIController
         if (charactersData != null && charactersData.Count > 0)
         {
             //REMOVE CURRENT USER CHARACTER
-            string curCharId = "characterCatWizard";
+            string curCharId = Singleton<CFPTPlayerManagerImpl>.Instance.Player.Setup.Character;
             CFPTCharacterData curCharacterData = Singleton<CFPTDataManagerImpl>.Instance.GetCharacter(curCharId);
             if(curCharacterData != null && charactersData.Contains(curCharacterData))
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using CardFightPro.Host;
 using UnityEngine;
@@ -107,6 +108,42 @@ namespace CardFightPro.Tests
             Run("send MainMenu/CharacterSelection/TurnTable Tap");
             Animator animator = GameObject.Find("MainMenu/CharacterSelection/TurnTable/Container/characterCatWizard(Clone)").GetComponent<Animator>();
             Assert.Contains(animator.Triggers.Last(), new[] { "win", "dead", "selfcast_2h_cast", "projectile_1h_cast" });
+        }
+
+        [Fact]
+        public void PortraitsBuiltFromThePrefabFollowAPurchaseAndAnEquip()
+        {
+            StartToMenu();
+            Run("send MainMenu ShowCharacterSelection");
+            // The list with no portraits placed builds one per character from its prefab.
+            CFPTUICharacterPortraitListController list = GameObject.Find("MainMenu/CharacterSelection/Portraits").GetComponent<CFPTUICharacterPortraitListController>();
+            list.CharacterPortraitPrefab = list.Characters[0];
+            list.CharacterPortraitContent = new GameObject("Built").transform;
+            list.Characters = new List<CFPTUICharacterPortraitController>();
+            list.Init(true);
+            Dictionary<string, CFPTUICharacterPortraitController> built = list.CharacterPortraitContent.GetComponentsInChildren<CFPTUICharacterPortraitController>().ToDictionary(p => p.CharacterId);
+
+            Store.PurchaseItem(Store.GetStoreItemData("Assassins"));
+            Assert.True(built["Assassins"].EquippedStateGameObject.activeSelf);
+            Assert.True(built["characterCatWizard"].UnlockedStateGameObject.activeSelf);
+
+            Run("send MainMenu/CharacterSelection/Portraits/characterCatWizard SelectPortrait", "send MainMenu/CharacterSelection/Info EquipCharacter");
+            Assert.True(built["characterCatWizard"].EquippedStateGameObject.activeSelf);
+            Assert.True(built["Assassins"].UnlockedStateGameObject.activeSelf);
+            Assert.False(built["Assassins"].EquippedStateGameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheTurntableClosedWhileACharacterLoadsLoadsTheEquippedOneWhenShownAgain()
+        {
+            StartToMenu();
+            Run("send MainMenu ShowCharacterSelection", "wait 0.2");
+            CFPTUICharacterTurnTableController table = GameObject.Find("MainMenu/CharacterSelection/TurnTable").GetComponent<CFPTUICharacterTurnTableController>();
+            table.ChangeCharacterTo("Assassins");
+            Run("send MainMenu/CharacterSelection Close", "send MainMenu ShowCharacterSelection", "wait 0.2");
+
+            Assert.False(table.IsChangingCharacter);
+            Assert.NotNull(GameObject.Find("MainMenu/CharacterSelection/TurnTable/Container/characterCatWizard(Clone)"));
         }
 
         [Fact]
