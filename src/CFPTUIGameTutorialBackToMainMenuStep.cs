@@ -44,10 +44,8 @@ public class CFPTUIGameTutorialBackToMainMenuStep : CFPTGameTutorialStep
 			Success();
         } 
         else {
-            // Also succeeds at once, so the scene-loaded handler can only act if the step is
-            // started again.
+            // Succeeds only in the scene-loaded handler, once the main menu has loaded.
             Singleton<CFPTLoadingManager>.Instance.SwitchScene(1, true);
-            Success();
         }
     }
 

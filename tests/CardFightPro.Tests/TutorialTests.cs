@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using CardFightPro.Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -55,6 +57,9 @@ namespace CardFightPro.Tests
         [Fact]
         public void TapsWaitForTheirStepAWrongCardRestartsTheStepAndTheCheckpointSavesTheTutorialBeforeItEnds()
         {
+            List<string> finished = new List<string>();
+            Action<CFPTGameTutorialStep> record = s => finished.Add(s.Id + "@" + Scene());
+            CFPTGameTutorialStep.OnFinished += record;
             StartToMenu();
             Run("send Tutorial01/T01PressBattle Tap", "wait 1");
             Assert.Equal(1, Scene());
@@ -67,6 +72,13 @@ namespace CardFightPro.Tests
             Run("drag Hud/Player1/Hand/Card1 640 500", "wait 4", "send Tutorial02/T02AIPlayCard Tap", "drag Hud/Player1/Hand/Card0 640 500", "wait 2.5");
             Assert.Contains("A card leaves", Game.Show("Tutorial02/T02CardDestroyed"));
             Assert.Equal(new[] { "Tutorial01", "Tutorial02" }, Saved().CompletedTutorials);
+
+            // The step that leaves the battle does not succeed before the main menu has loaded.
+            Run("wait 6");
+            CFPTGameTutorialStep.OnFinished -= record;
+            Assert.Equal(1, Scene());
+            Assert.Contains("T02CardDestroyed@2", finished);
+            Assert.DoesNotContain("T02BackToMenu@2", finished);
         }
     }
 }
