@@ -229,10 +229,7 @@ public class CFPTCardData
         // Matches on each entry's Level field, not on its position in the list.
         CFPTCardLevelData result = null;
 
-        // The guard requires Levels.Count > level, so a level equal to or above the entry count
-        // returns null even when an entry has that Level value. With 3 entries numbered 1, 2 and
-        // 3, GetLevel(3) returns null. The level numbers must stay below the entry count.
-        if (Levels != null && level >= 0 && Levels.Count > level)
+        if (Levels != null && level >= 0)
         {
             foreach (CFPTCardLevelData cardLevelData in Levels)
             {

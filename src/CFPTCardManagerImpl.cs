@@ -15,13 +15,17 @@ public class CFPTCardManagerImpl : MonoBehaviour {
   }
 
   /// <summary>
-  /// Later calls are ignored unless forceInit is true; the catalogue is loaded through GetAllCards.
+  /// Later calls are ignored unless forceInit is true, which reloads the catalogue; the catalogue
+  /// is loaded through GetAllCards.
   /// </summary>
   public virtual void Init( bool forceInit = false ) {
     if ( this.IsInitialized && !forceInit ) {
       return;
     }
 
+    if ( forceInit ) {
+      this.AllGameCards = null;
+    }
     this.GetAllCards( );
     this.IsInitialized = true;
   }
@@ -43,8 +47,8 @@ public class CFPTCardManagerImpl : MonoBehaviour {
           this.CacheEffects = new Dictionary<string, CFPTGameCardEffect>( );
         }
 
-        // The cache holds the first instance made for each id; later calls clone that cached
-        // instance instead of reloading the resource.
+        // The cache holds the loaded resource for each id; later calls clone it instead of
+        // reloading the resource.
         if ( this.CacheEffects.ContainsKey( cardId ) ) {
           gameCardEffect = this.CacheEffects[cardId];
         }
@@ -57,14 +61,13 @@ public class CFPTCardManagerImpl : MonoBehaviour {
         }
 
         if ( gameCardEffect != null ) {
+          if ( !this.CacheEffects.ContainsKey( cardId ) ) {
+            this.CacheEffects[cardId] = gameCardEffect;
+          }
           gameCardEffect =
               UnityEngine.Object.Instantiate<CFPTGameCardEffect>(
                   gameCardEffect
                   );
-          // Only the first instance is stored, so callers after it get clones of that one.
-          if ( !this.CacheEffects.ContainsKey( cardId ) ) {
-            this.CacheEffects[cardId] = gameCardEffect;
-          }
         } else {
           Debug.LogError(
               "[CFPTCardManagerImpl]\u00A0Unable to instantiate this effect: "
@@ -87,11 +90,10 @@ public class CFPTCardManagerImpl : MonoBehaviour {
     sprite = null;
     if ( !String.IsNullOrEmpty( cardId ) ) {
       card = this.GetCardData( cardId );
-      // cardLevel is used as a direct list index; the checks do not bound it, so an index past
-      // Levels.Count throws.
+      // cardLevel is used as a direct list index; a level past the list gives no sprite.
       if ( card != null
           && card.Levels != null
-          && card.Levels.Count > 0
+          && card.Levels.Count > cardLevel
           && card.Levels[cardLevel] != null
           && !String.IsNullOrEmpty(
               card.Levels[cardLevel].GameCardResourcePath
@@ -255,8 +257,7 @@ public class CFPTCardManagerImpl : MonoBehaviour {
   }
 
   /// <summary>
-  /// Unlocked cards the player does not own. Returns null when the player owns nothing or nothing
-  /// is unlocked.
+  /// Unlocked cards the player does not own. Returns null when nothing is unlocked.
   /// </summary>
   public List<CFPTCardData> GetCardsNotFound( ) {
     List<CFPTCardData> cardsNotFound;
@@ -267,16 +268,14 @@ public class CFPTCardManagerImpl : MonoBehaviour {
     cardsNotFound = null;
     ownedCards = this.GetOwnedCards( );
     cardsToCompare = this.GetUnlockedCards( );
-    if ( ownedCards != null
-        && ownedCards.Count > 0
-        && cardsToCompare != null
+    if ( cardsToCompare != null
         && cardsToCompare.Count > 0
         ) {
       cardsNotFound = new List<CFPTCardData>( );
       for ( i = 0; i < cardsToCompare.Count; i++ ) {
         cardData = cardsToCompare[i];
         // Contains compares by reference equality unless CFPTCardData overrides Equals.
-        if ( !ownedCards.Contains( cardData ) ) {
+        if ( ownedCards == null || !ownedCards.Contains( cardData ) ) {
           cardsNotFound.Add( cardData );
         }
       }
@@ -295,15 +294,13 @@ public class CFPTCardManagerImpl : MonoBehaviour {
     CFPTCardData cardData;
     List<CFPTCardData> allGameCards = null;
     ownedCards = this.GetOwnedCards( );
-    if ( ownedCards != null
-        && ownedCards.Count > 0
-        && this.AllGameCards != null
+    if ( this.AllGameCards != null
         && this.AllGameCards.Count > 0
         ) {
       allGameCards = new List<CFPTCardData>( );
       for ( i = 0; i < this.AllGameCards.Count; i++ ) {
         cardData = this.AllGameCards[i];
-        if ( !ownedCards.Contains( cardData ) ) {
+        if ( ownedCards == null || !ownedCards.Contains( cardData ) ) {
           allGameCards.Add( cardData );
         }
       }

@@ -15,6 +15,10 @@ public class CFPTCharacterManagerImpl : MonoBehaviour
         {
             IsInitialized = true;
 
+            if (forceInit)
+            {
+                Characters = null;
+            }
             LoadCharactersData();
             LoadGameCharacterFactory();
         }
@@ -88,7 +92,7 @@ public class CFPTCharacterManagerImpl : MonoBehaviour
         List<CFPTCharacterData> allCharacters = Singleton<CFPTDataManagerImpl>.Instance.GetCharacters();
         List<string> ownedCharacters = GetOwnedCharacters();
 
-        if (ownedCharacters != null && ownedCharacters.Count > 0 && allCharacters != null && allCharacters.Count > 0)
+        if (ownedCharacters != null && allCharacters != null && allCharacters.Count > 0)
         {
             foreach (CFPTCharacterData item in allCharacters)
             {

@@ -128,7 +128,7 @@ public class CFPTChestManagerImpl : MonoBehaviour
         CFPTChestData result = null;
         string arenaId = CFPTPlayerManager.Instance.GetPlayerArenaId();
         // The "beginer" arena uses the chests of "Arena1".
-        if (arenaId.Equals("beginer"))
+        if ("beginer".Equals(arenaId))
         {
             arenaId = "Arena1";
         }

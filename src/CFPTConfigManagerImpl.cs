@@ -125,6 +125,8 @@ public class CFPTConfigManagerImpl : Manager
                 }
             }
 
+            www.Dispose();
+
             SyncData();
             SaveRemoteData();
 

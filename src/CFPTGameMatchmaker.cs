@@ -94,7 +94,7 @@ public class CFPTGameMatchmaker : PunBehaviour
 
     public override void OnPhotonPlayerDisconnected(PhotonPlayer player)
     {
-        CFPTPlayerController playerController = CFPTGameManager.Instance.CurrentGameMode.GetUserPlayerController();
+        CFPTPlayerController playerController = CFPTGameManager.Instance.CurrentGameMode != null ? CFPTGameManager.Instance.CurrentGameMode.GetUserPlayerController() : null;
 
         if (playerController != null && CFPTGameManager.Instance.CurrentGameMode != null && !CFPTGameManager.Instance.CurrentGameMode.IsGameFinished)
         {

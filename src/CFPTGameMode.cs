@@ -764,10 +764,9 @@ public class CFPTGameMode : GameMode {
 				{
 					List<CFPTCharacterData> characterList = DataManager.GetCharacters();
 					if(characterList != null && characterList.Count > 0) {
-						// The float range maximum is Count - 1 and is floored, so the last
-						// character is chosen only when the roll lands exactly on that maximum;
+						// The int range excludes Count, so each character is equally likely;
 						// with a single character the index is always 0.
-						int rand = Mathf.FloorToInt(UnityEngine.Random.Range(0f, characterList.Count - 1));
+						int rand = UnityEngine.Random.Range(0, characterList.Count);
 						characterId = characterList[rand].Id;
 					}
 				}

@@ -101,6 +101,13 @@ public class CFPTGameTutorialStep : DBGameObject<CFPTTutorialStepData>
 
     public void RestartStep() {
         if (IsInitialized) {
+            if (Data != null) {
+                hasDelayToShow = Data.DelayToShow > 0;
+                hasTimeToAutoClose = Data.IsAutoFinished && Data.AutoFinishTime > 0;
+            }
+            delayToShowCounter = 0;
+            timeToAutoCloseCounter = 0;
+
             IsStarted = true;
             State = CFPTTutorialStepState.Started;
 

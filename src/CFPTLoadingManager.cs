@@ -72,6 +72,7 @@ public class CFPTLoadingManager : Singleton<CFPTLoadingManager>
     private GameObject loadingScreenPrefab;
     private CFPTUILoadingPopUpController currentLoadingScreen;
     private CFPTUILoadingPopUpController[] cacheLoadingScreen;
+    private Coroutine updateCoroutine;
     #endregion
 
     #region protected delegates 
@@ -159,7 +160,12 @@ public class CFPTLoadingManager : Singleton<CFPTLoadingManager>
         {
             sceneState = SceneState.Reset;
             isEnabled = true;
-            StartCoroutine(UpdateCoroutine());
+            // A switch still running is stopped, so one coroutine drives the state machine.
+            if (updateCoroutine != null)
+            {
+                StopCoroutine(updateCoroutine);
+            }
+            updateCoroutine = StartCoroutine(UpdateCoroutine());
 
             this.nextScene = nextScene;
             previousScene = currentScene;

@@ -747,11 +747,13 @@ public class CFPTPlayerManagerImpl : PlayerManager<CFPTPlayerData>
             Player.Experience += experience;
             CFPTPlayerLevelData playerLevelData = Singleton<CFPTDataManagerImpl>.Instance.GetPlayerLevel(Player.Level);
 
-            if (playerLevelData != null && Player.Experience >= playerLevelData.ExperienceToNextLevel)
+            // A threshold of 0 marks the last level, which is never left.
+            if (playerLevelData != null && playerLevelData.ExperienceToNextLevel > 0 && Player.Experience >= playerLevelData.ExperienceToNextLevel)
             {
                 Player.Experience -= playerLevelData.ExperienceToNextLevel;
                 Player.Level++;
-                // New health comes from the level just left, read before the increment.
+                // New health comes from the level just reached, or the one left when none follows.
+                playerLevelData = Singleton<CFPTDataManagerImpl>.Instance.GetPlayerLevel(Player.Level) ?? playerLevelData;
                 Player.InitialControllerData.Health = playerLevelData.BaseHealth;
                 Player.MaxControllerData.Health = playerLevelData.BaseHealth;
 

@@ -49,6 +49,7 @@ public class CFPTRewardTest : MonoBehaviour
                 }
                 else
                 {
+                    loot = null;
                     Debug.LogError("CHEST DATA ES NULO");
                 }
             }

@@ -136,8 +136,8 @@ public class CFPTTutorialManagerImpl : Manager
         bool completed = false;
 
         List<CFPTTutorialData> allTutorialsData = GetAllTutorialsData();
-        // Unlike StartNextTutorial, this does not check Player for null.
-        List<string> completedTutorials = Singleton<CFPTPlayerManagerImpl>.Instance.Player.CompletedTutorials;
+        // With no player loaded yet, nothing counts as completed.
+        List<string> completedTutorials = Singleton<CFPTPlayerManagerImpl>.Instance.Player != null ? Singleton<CFPTPlayerManagerImpl>.Instance.Player.CompletedTutorials : null;
 
         completed = allTutorialsData == null || (completedTutorials != null && completedTutorials.Count >= allTutorialsData.Count);
         return completed;

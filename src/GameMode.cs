@@ -118,10 +118,9 @@ public abstract class GameMode : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter is passed by value, so the found object is never stored back in the caller's
-    /// field. Only the warning is observable.
+    /// The parameter is passed by reference, so the found object is stored in the caller's field.
     /// </summary>
-    protected virtual void LoadController<T>(T internalController) where T : MonoBehaviour
+    protected virtual void LoadController<T>(ref T internalController) where T : MonoBehaviour
     {
         if (internalController == null)
         {

@@ -125,7 +125,7 @@ public class InputManager : MonoBehaviour {
 		if( Drag != null ) Drag(new InputEventArgs(gesture));
 	}
 		
-	void OnPich(PinchGesture gesture){
+	void OnPinch(PinchGesture gesture){
 		if(!enableTouches) return;
 
         Debug.Log("PINCH......");

@@ -93,7 +93,7 @@ public abstract class Provider : MonoBehaviour
         }
         else
         {
-            Debug.LogWarning("[" + GetType().Name + "] Unable to get prefab: " + data.Id);
+            Debug.LogWarning("[" + GetType().Name + "] Unable to get prefab: " + (data != null ? data.Id : null));
         }
 
         return instance;

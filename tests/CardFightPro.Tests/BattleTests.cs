@@ -122,6 +122,31 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void RestartTappedTwiceStepsTheLoadingOnceATick()
+        {
+            EnterBattle();
+            Run("send Hud ShowPause", "send Hud/PausePopUp Restart", "send Hud/PausePopUp Restart", "wait 0.35");
+            // One step a 0.3 s tick: Preload at the second tap, Load after one tick.
+            Assert.Equal(CFPTLoadingManager.SceneState.Load, Singleton<CFPTLoadingManager>.Instance.sceneState);
+        }
+
+        [Fact]
+        public void ThePinchMessageReachesTheInputManagersHandler()
+        {
+            EnterBattle();
+            InputManager.Instance.gameObject.SendMessage("OnPinch", new PinchGesture());
+            Assert.Contains("PINCH......", Log);
+        }
+
+        [Fact]
+        public void ACardEffectIsACopyOfItsResourceNotOfAnEffectInPlay()
+        {
+            EnterBattle();
+            CFPTGameCardEffect effect = Singleton<CFPTCardManagerImpl>.Instance.CreateCardEffect("fireball");
+            Assert.True(effect.GameCard == null);
+        }
+
+        [Fact]
         public void PlayingACardPaysItsCostAndManaRegeneratesUpToItsMaximum()
         {
             EnterBattle();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using CardFightPro.Host;
 using UnityEngine;
 using Xunit;
@@ -132,6 +133,22 @@ namespace CardFightPro.Tests
 
             players.AddPlayerExperience(100);
             Assert.Equal(new[] { 2f, 40f }, new[] { players.Player.Level, players.Player.Experience });
+            Assert.Equal(120f, players.Player.MaxControllerData.Health);
+
+            players.Player.Level = 5;
+            players.AddPlayerExperience(1);
+            Assert.Equal(5, players.Player.Level);
+        }
+
+        [Fact]
+        public void ACardsTopLevelIsFoundByItsNumberAndALevelPastItsListHasNoSprite()
+        {
+            StartToMenu();
+            CFPTCardData card = new CFPTCardData { Levels = new List<CFPTCardLevelData> { new CFPTCardLevelData { Level = 1 }, new CFPTCardLevelData { Level = 2 } } };
+            Assert.Equal(2, card.GetLevel(2).Level);
+
+            CFPTCardManagerImpl cards = Singleton<CFPTCardManagerImpl>.Instance;
+            Assert.Null(cards.GetCardSprite("fireball", cards.GetCardData("fireball").Levels.Count));
         }
     }
 }

@@ -110,6 +110,14 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void APlayerOwningNoCharacterHasEveryCharacterNotOwned()
+        {
+            StartToMenu();
+            Player.Inventory.OwnedCharacters.Clear();
+            Assert.Equal(Singleton<CFPTDataManagerImpl>.Instance.GetCharacters().ConvertAll(c => c.Id), Singleton<CFPTCharacterManagerImpl>.Instance.GetNotOwnedCharacters());
+        }
+
+        [Fact]
         public void ChangeNameShowsTheNicknameIgnoresAnEmptyNameAndSavesANewOne()
         {
             StartToMenu();

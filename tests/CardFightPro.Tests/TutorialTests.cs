@@ -68,5 +68,28 @@ namespace CardFightPro.Tests
             Assert.Contains("A card leaves", Game.Show("Tutorial02/T02CardDestroyed"));
             Assert.Equal(new[] { "Tutorial01", "Tutorial02" }, Saved().CompletedTutorials);
         }
+
+        [Fact]
+        public void AFailedStepWithAShowDelayIsShownAgainAfterTheDelay()
+        {
+            StartToMenu();
+            CFPTGameTutorialStep step = GameObject.Find("Tutorial01/T01PressBattle").GetComponent<CFPTGameTutorialStep>();
+            step.Data.DelayToShow = 0.5f;
+            Run("send Tutorial01/T01Welcome Tap", "wait 1");
+            Assert.True(step.IsShowed);
+
+            step.Fail();
+            Run("wait 1");
+            Assert.True(step.IsShowed);
+        }
+
+        [Fact]
+        public void BeforeAPlayerIsLoadedTutorialsCountAsNotDoneAndAnInstanceWithoutDataIsNull()
+        {
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Managers/CFPTDataManager"));
+            Singleton<CFPTTutorialManagerImpl>.Instance.Init();
+            Assert.Equal(0, PlayerPrefs.GetInt("AllTutorialComplete", -1));
+            Assert.Null(Singleton<CFPTTutorialProviderImpl>.Instance.GetInstance<CFPTGameTutorial, CFPTTutorialData>(null));
+        }
     }
 }
