@@ -80,5 +80,28 @@ namespace CardFightPro.Tests
             Assert.Contains("T02CardDestroyed@2", finished);
             Assert.DoesNotContain("T02BackToMenu@2", finished);
         }
+
+        [Fact]
+        public void AFailedStepWithAShowDelayIsShownAgainAfterTheDelay()
+        {
+            StartToMenu();
+            CFPTGameTutorialStep step = GameObject.Find("Tutorial01/T01PressBattle").GetComponent<CFPTGameTutorialStep>();
+            step.Data.DelayToShow = 0.5f;
+            Run("send Tutorial01/T01Welcome Tap", "wait 1");
+            Assert.True(step.IsShowed);
+
+            step.Fail();
+            Run("wait 1");
+            Assert.True(step.IsShowed);
+        }
+
+        [Fact]
+        public void BeforeAPlayerIsLoadedTutorialsCountAsNotDoneAndAnInstanceWithoutDataIsNull()
+        {
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Managers/CFPTDataManager"));
+            Singleton<CFPTTutorialManagerImpl>.Instance.Init();
+            Assert.Equal(0, PlayerPrefs.GetInt("AllTutorialComplete", -1));
+            Assert.Null(Singleton<CFPTTutorialProviderImpl>.Instance.GetInstance<CFPTGameTutorial, CFPTTutorialData>(null));
+        }
     }
 }
