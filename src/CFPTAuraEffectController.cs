@@ -29,6 +29,8 @@ public class CFPTAuraEffectController : CFPTGameActionEffectController {
 	}
 	
 	protected override void StartEffectActions (CFPTGameAction gameAction) {
+		// A hide still pending from an earlier finish would hide the effect of this start.
+		StopAllCoroutines();
 		if(EffectGO!=null) {
 			EffectGO.gameObject.SetActive(true);
 		}

@@ -324,12 +324,13 @@ public class CFPTGameCard : MonoBehaviour
 
     protected virtual void UpdateCard(float deltaTime)
     {
-        if (State == CFPTGameCardState.Deployed && TimeBetweenAttacks > 0.0f)
-        {
-            // Recomputed every frame so that changes to the attack speed multiplier take effect
-            // right away.
+        // Recomputed every frame while deployed, also at 0, so that changes to the attack speed
+        // multiplier take effect right away.
+        if (State == CFPTGameCardState.Deployed)
             UpdateTimeBetweenAttacks();
 
+        if (State == CFPTGameCardState.Deployed && TimeBetweenAttacks > 0.0f)
+        {
             // The attack timer is scaled by TimeMultiplier. When it passes the interval, the
             // overshoot is kept so the attack rhythm does not drift, and the event fires at most
             // once per frame.

@@ -44,6 +44,12 @@ public partial class CFPTGameCardEffectsController : MonoBehaviour
             EffectsContainer = new GameObject(EFFECT_CONTAINER_NAME);
             EffectsContainer.transform.parent = transform;
         }
+        else
+        {
+            // A forced Init preloads again, so the effects of the earlier preload go first.
+            foreach (Transform effect in EffectsContainer.transform)
+                Destroy(effect.gameObject);
+        }
 
         List<CFPTGameCard> cards = GetGameCards();
         if (cards != null && cards.Count > 0)

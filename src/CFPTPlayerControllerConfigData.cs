@@ -84,7 +84,7 @@ public class CFPTPlayerControllerConfigData
             // Token order must match Serialize. Token 1 (Mana) is read by nobody, so Mana keeps
             // its old value.
             string[] tokens = serializedObject.Split(';');
-            if (tokens != null && tokens.Length >= 4)
+            if (tokens != null && tokens.Length >= 5)
             {
                 playerControllerConfigData.Health = float.Parse(tokens[0]);
                 playerControllerConfigData.Armor = float.Parse(tokens[2]);
