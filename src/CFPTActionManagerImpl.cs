@@ -186,8 +186,7 @@ public class CFPTActionManagerImpl : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes only the first action whose ActionId matches for the same player, which may belong
-    /// to another card.
+    /// Removes only the first action whose ActionId matches for the same player and the same card.
     /// </summary>
     public virtual void RemoveAction(CFPTGameAction actionToRemove, bool deactivateOnRemove = true)
     {
@@ -214,7 +213,8 @@ public class CFPTActionManagerImpl : MonoBehaviour
                         if (gameAction != null && gameAction.GameCard != null && gameAction.GameCard.PlayerController != null
                             && gameAction.GameCard.PlayerController.Id == playerId
                             && !string.IsNullOrEmpty(gameAction.ActionId)
-                            && gameAction.ActionId.Equals(actionToRemove.ActionId))
+                            && gameAction.ActionId.Equals(actionToRemove.ActionId)
+                            && gameAction.GameCard.Equals(actionToRemove.GameCard))
                         {
                             if (deactivateOnRemove)
                             {

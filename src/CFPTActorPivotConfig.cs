@@ -46,7 +46,7 @@ public class CFPTActorPivotConfig : MonoBehaviour
         {
             foreach (CFPTActorPivotData pivotData in Pivots)
             {
-                if (pivotData != null && pivotData.PivotGO.Equals(pivotGO))
+                if (pivotData != null && pivotGO.Equals(pivotData.PivotGO))
                 {
                     data = pivotData;
                     break;

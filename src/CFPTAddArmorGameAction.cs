@@ -15,11 +15,14 @@ public class CFPTAddArmorGameAction : CFPTGameAction
 
     public override void StartAction()
     {
-        base.StartAction();
+        // Reset only on the first start and before base.StartAction, so a repeated start keeps
+        // the record of armor already given and a later restore takes back all of it.
+        if (!IsStarted)
+        {
+            totalAdded = 0;
+        }
 
-        // Reset after base.StartAction, so a second StartAction call drops the record of armor
-        // already given and a later restore takes back only the newer part.
-        totalAdded = 0;
+        base.StartAction();
 
         if (!IsLifetimeAction)
         {

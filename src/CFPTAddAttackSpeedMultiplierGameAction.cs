@@ -40,8 +40,8 @@ public class CFPTAddAttackSpeedMultiplierGameAction : CFPTGameAction
     {
         base.RestoreAction();
 
-        // The IsStarted check is false when called from the base, because only a started action
-        // reaches RestoreAction, and base.RestoreAction does not change it.
+        // The IsStarted check is true when called from the base, because FinishAction and
+        // CancelAction clear IsStarted only after the restore.
         if (GameCard != null && GameCard.PlayerController != null && IsStarted)
         {
             GameCard.PlayerController.Data.CurrentData.AttackSpeedMultiplier -= totalAdded;

@@ -18,7 +18,7 @@ public class CFPTDamageWithRangeGameAction : CFPTDamageGameAction
                 creature.Controller.AttackController.TargetSelectorController != null && creature.Controller.AttackController.TargetSelectorController.IsTargetOnRange())
             {
                 // If the creature can attack base (by having the capacity of doing so or because there is no creatures in the range) his attack must do damage
-                base.ApplyDamageToAllOpponents();
+                base.ApplyDamageToAllOpponents(deltaTime);
             }
 
             // Set for every creature card even when nothing was in range, so a creature out of

@@ -31,11 +31,13 @@ public class CFPTGameActionFactory : MonoBehaviour
 
         if (actionData != null && !string.IsNullOrEmpty(actionData.GameActionResourcePath))
         {
-            // If the resource is missing, the load returns null and the assignment that follows
-            // throws.
+            // If the resource is missing, the load returns null and no action is made.
             result = Resources.Load<CFPTGameAction>(actionData.GameActionResourcePath);
-            result.ActionId = actionId;
-            result.ActionData = actionData;
+            if (result != null)
+            {
+                result.ActionId = actionId;
+                result.ActionData = actionData;
+            }
         }
 
         return result;

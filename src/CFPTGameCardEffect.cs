@@ -250,6 +250,8 @@ public class CFPTGameCardEffect : MonoBehaviour
         // The old phase object is only dropped here, not finished; callers finish it through
         // ChangePhase first.
         CurrentPhase = null;
+        // A predeploy animation wait still running belongs to the run that ends here.
+        StopAllCoroutines();
     }
 
     /// <summary>
@@ -560,9 +562,8 @@ public class CFPTGameCardEffect : MonoBehaviour
                 if (targetGO != null)
                 {
                     CFPTActorPivotConfig actorPivotconfig = targetGO.GetComponent<CFPTActorPivotConfig>();
-                    // Assumes the target has a CFPTActorPivotConfig; this line is not guarded
-                    // against null.
-                    GameObject pivot = actorPivotconfig.GetPivotGOById(phase.Config.TargetPivotId);
+                    // A target without a CFPTActorPivotConfig has no pivot, as with a missing id.
+                    GameObject pivot = actorPivotconfig != null ? actorPivotconfig.GetPivotGOById(phase.Config.TargetPivotId) : null;
                     if (pivot != null)
                     {
                         // Scales the path so its end-to-end length matches the distance to the

@@ -288,7 +288,7 @@ public class CFPTGameCardEffectOld : MonoBehaviour {
 	protected virtual void CFPTPlayerController_OnAllCardsInterrupted(CFPTPlayerController playerController,bool hitPlayer) {
 		// Only reacts when this effect's own card is already in the Destroyed state and this
 		// effect has not yet been destroyed.
-		if(playerController!=null && playerController.Id == this.PlayerController.Id && GameCard!=null && GameCard.State==CFPTGameCardState.Destroyed && !IsDestroyed) {
+		if(playerController!=null && this.PlayerController!=null && playerController.Id == this.PlayerController.Id && GameCard!=null && GameCard.State==CFPTGameCardState.Destroyed && !IsDestroyed) {
 			InterruptActions();
 		}
 	}

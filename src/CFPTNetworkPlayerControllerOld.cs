@@ -170,7 +170,7 @@ public class CFPTNetworkPlayerControllerOld : Photon.MonoBehaviour
         }
         if (PlayerController != null)
         {
-            if (playerDead == Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.GetUserPlayerId())
+            if (playerDead == PlayerController.Id)
             {
                 PlayerController.Die();
             }

@@ -423,8 +423,8 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
         CFPTGameCard playCard = GetCardFromHand(cardId);
 
         // The same three ids keep their own rtt here too. GetCardFromHand returns null when the id
-        // is not in hand, and the Equals calls then dereference that result.
-        bool isExceptionCard = playCard.CardId.Equals("interrupt") || playCard.CardId.Equals("lighningBolt") || playCard.CardId.Equals("magicShield");
+        // is not in hand; that null gets no rtt and PlayCard refuses it.
+        bool isExceptionCard = playCard == null || playCard.CardId.Equals("interrupt") || playCard.CardId.Equals("lighningBolt") || playCard.CardId.Equals("magicShield");
 
         if (!isExceptionCard)
             playCard.rtt = rtt;
@@ -471,15 +471,15 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
     {
         CFPTGameCard playCard = null;
 
-        // Interrupts already playing cards (if any)
-        bool interrupted = InterruptPlayingCards();
-
         if (index >= 0 && Hand != null && Hand.Count > index)
         {
             playCard = Hand[index];
 
             if (CanPlayCard(playCard))
             {
+                // Interrupts already playing cards (if any)
+                bool interrupted = InterruptPlayingCards();
+
                 playCard.Play(false, interrupted);
                 ApplyMana(-playCard.CurrentCost);
             }
@@ -1004,7 +1004,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
     {
         if (Data != null && Data.CurrentData != null)
         {
-            // Setting the size is followed by FillHand, which grows or blanks slots to fit.
+            // Setting the size is followed by FillHand, which grows or shrinks the hand to fit.
             Data.CurrentData.HandSize = newHandSize;
             FillHand();
         }
@@ -1136,11 +1136,12 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
                 int excess = current - final;
                 for (int i = 0; i < excess; ++i)
                 {
-                    // Excess cards are blanked from the end. Because blanking keeps Count, the
-                    // last entry stays the same on each pass, and with duplicate ids IndexOf
-                    // clears the first match.
-                    RemoveCardFromHand(Data.Hand.Cards[Data.Hand.Cards.Count - 1]);
+                    // Excess slots are taken off the end of both lists, so the hand shrinks to
+                    // its size.
+                    Data.Hand.Cards.RemoveAt(Data.Hand.Cards.Count - 1);
+                    Hand.RemoveAt(Hand.Count - 1);
                 }
+                NotifyOnHandChanged();
             }
             else
             {

@@ -95,6 +95,20 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void ShrinkingTheHandByTwoTakesTwoSlotsOffItAndGrowingItDrawsThemAgain()
+        {
+            EnterBattle();
+            int size = User.Hand.Count;
+            User.ChangeHandSize(size - 2);
+            Assert.Equal(size - 2, User.Hand.Count);
+            Assert.Equal(size - 2, User.Data.Hand.Cards.Count);
+
+            User.ChangeHandSize(size);
+            Assert.Equal(size, User.Hand.Count);
+            Assert.DoesNotContain(null, User.Hand);
+        }
+
+        [Fact]
         public void ALongPressShowsTheCardsDetailsFromItsTableAndADragHidesThem()
         {
             EnterBattle();
@@ -138,6 +152,20 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void APlayThatCannotBeMadeLeavesTheCardInPlayAlone()
+        {
+            EnterBattle();
+            User.Data.CurrentData.Mana = User.Data.MaxData.Mana;
+            CFPTGameCard card = User.Hand[0];
+            User.PlayCard(card.CardId);
+            User.PlayCard("goblin");
+            User.PlayCardByIndex(9);
+            User.Stun(true);
+            User.PlayCardByIndex(1);
+            Assert.Equal(CFPTGameCardState.Played, card.State);
+        }
+
+        [Fact]
         public void DamageIsAbsorbedFirstThenArmorTakesItsPartAndACoveredHitLeavesHealth()
         {
             EnterBattle();
@@ -172,6 +200,37 @@ namespace CardFightPro.Tests
         }
 
         [Fact]
+        public void AShieldStartedTwiceTakesBackAllItsArmorWhenItEnds()
+        {
+            EnterBattle();
+            User.Data.CurrentData.Mana = User.Data.MaxData.Mana;
+            User.PlayOutsideCard("magicShield");
+            Game.Wait(2f);
+            Mode.ActionManager.ActiveActionsPool[PlayerControllerId.Player01].Single(a => a.GameCard.CardId == "magicShield").StartAction();
+            Assert.Equal(8f, User.Data.CurrentData.Armor);
+            Game.Wait(6f);
+            Assert.Equal(0f, User.Data.CurrentData.Armor);
+        }
+
+        [Fact]
+        public void AnActionIsRemovedFromItsOwnCardAndOneWithoutAPrefabIsNotAdded()
+        {
+            EnterBattle();
+            CFPTActionManagerImpl actions = Mode.ActionManager;
+            actions.AddAction("damageOnDeploy", User.Hand[0], PlayerControllerId.Player01);
+            actions.AddAction("damageOnDeploy", User.Hand[1], PlayerControllerId.Player01);
+            List<CFPTGameAction> pool = actions.ActiveActionsPool[PlayerControllerId.Player01];
+            CFPTGameAction first = pool[pool.Count - 2], second = pool[pool.Count - 1];
+            actions.RemoveAction(second);
+            Assert.Equal(new[] { first }, pool.Skip(pool.Count - 1));
+            Assert.True(first.IsActivated);
+
+            Singleton<CFPTDataManagerImpl>.Instance.ActionsDB.Actions.Add(new CFPTActionData { Id = "lost", GameActionResourcePath = "CardFighter/Actions/Lost" });
+            actions.AddAction("lost", User.Hand[0], PlayerControllerId.Player01);
+            Assert.Equal(new[] { first }, pool.Skip(pool.Count - 1));
+        }
+
+        [Fact]
         public void SpellsAndCreaturesTargetTheBigGuyBeforeOtherCreatures()
         {
             EnterBattle();
@@ -186,6 +245,39 @@ namespace CardFightPro.Tests
             User.PlayOutsideCard("fireball");
             GameObject target = User.GetCardsByState(CFPTGameCardState.Played).Single().GetTargetGO();
             Assert.Equal("bigGuy", target.GetComponent<CFPTGameCreature>().CardId);
+        }
+
+        [Fact]
+        public void ASpellFliesAtATargetWithoutPivotsAndAPivotWithoutAnObjectIsSkipped()
+        {
+            EnterBattle();
+            Object.DestroyImmediate(AI.CurrentGameCharacter.GetComponent<CFPTActorPivotConfig>());
+            float health = AI.Data.CurrentData.Health;
+            User.Data.CurrentData.Mana = User.Data.MaxData.Mana;
+            User.PlayOutsideCard("fireball");
+            Game.Wait(4f);
+            Assert.DoesNotContain(Log, l => l.StartsWith("Exception"));
+            Assert.True(AI.Data.CurrentData.Health < health);
+
+            CFPTActorPivotConfig pivots = User.CurrentGameCharacter.GetComponent<CFPTActorPivotConfig>();
+            pivots.Pivots.Insert(0, new CFPTActorPivotData());
+            Assert.Same(pivots.Pivots[2], pivots.GetPivotDataByGO(pivots.Pivots[2].PivotGO));
+        }
+
+        [Fact]
+        public void AnInterruptEndsASpellsAnimationWaitAndPassesAnEffectWithoutAPlayer()
+        {
+            EnterBattle();
+            new GameObject("EffectOld").AddComponent<CFPTGameCardEffectOld>();
+            Singleton<CFPTDataManagerImpl>.Instance.GetCard("fireball").AnimationTime = 3f;
+            User.Data.CurrentData.Mana = User.Data.MaxData.Mana;
+            User.PlayOutsideCard("fireball");
+            Game.Wait(2.2f);
+            Assert.Single(User.GetCardsByState(CFPTGameCardState.Predeployed));
+            User.InterruptAllCards();
+            Game.Wait(4f);
+            Assert.Contains("[CFPTGameCardEffect] Changing to phase: Interrupt", Log);
+            Assert.DoesNotContain("[CFPTGameCardEffect] Changing to phase: AnimationFinished", Log);
         }
 
         [Fact]
@@ -241,6 +333,16 @@ namespace CardFightPro.Tests
             Game.Wait(8f);
             Assert.True(Mode.IsGameFinished);
             Assert.NotNull(GameObject.Find("Hud/WinPopUp"));
+        }
+
+        [Fact]
+        public void TheOldNetworkControllerOfTheDeadPlayerDiesWhenTheGameFinishes()
+        {
+            EnterBattle();
+            AI.gameObject.AddComponent<CFPTNetworkPlayerControllerOld>();
+            AI.gameObject.SendMessage("GameFinished", PlayerControllerId.Player02);
+            Assert.False(AI.IsAlive);
+            Assert.Equal(0f, AI.Data.CurrentData.Health);
         }
     }
 }
