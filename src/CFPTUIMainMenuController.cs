@@ -204,21 +204,9 @@ public class CFPTUIMainMenuController : UIPopUpController
 
             if (arenaData != null)
             {
-                // As in PlayMulti, the fee is taken only when the player has the coins for it.
-                if (Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins >= arenaData.AccesRequirementData.CoinsRegistrationFee)
-                {
-                    Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins -= arenaData.AccesRequirementData.CoinsRegistrationFee;
-                    // The points fee is subtracted by passing it as a negative amount to
-                    // AddPlayerArenaPoints.
-                    Singleton<CFPTPlayerManagerImpl>.Instance.AddPlayerArenaPoints(arenaId, -arenaData.AccesRequirementData.PointsRegistrationFee);
-
-                    Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackGameStartIntent();
-
-                    // The single-player match loads scene index 2, and the multiplayer match loads
-                    // index 3.
-                    Singleton<CFPTLoadingManager>.Instance.SwitchScene(2, true);
-                }
-                else
+                // As in PlayMulti, no fee is taken and no match starts when the player has too
+                // few coins for the fee.
+                if (Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins < arenaData.AccesRequirementData.CoinsRegistrationFee)
                 {
                     if (MessagePopUp != null)
                     {
@@ -233,7 +221,19 @@ public class CFPTUIMainMenuController : UIPopUpController
                         MessagePopUp.SetId(arenaData.Id);
                         MessagePopUp.Show();
                     }
+                    return;
                 }
+
+                Singleton<CFPTPlayerManagerImpl>.Instance.Player.Economy.SoftCoins -= arenaData.AccesRequirementData.CoinsRegistrationFee;
+                // The points fee is subtracted by passing it as a negative amount to
+                // AddPlayerArenaPoints.
+                Singleton<CFPTPlayerManagerImpl>.Instance.AddPlayerArenaPoints(arenaId, -arenaData.AccesRequirementData.PointsRegistrationFee);
+
+                Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackGameStartIntent();
+
+                // The single-player match loads scene index 2, and the multiplayer match loads
+                // index 3.
+                Singleton<CFPTLoadingManager>.Instance.SwitchScene(2, true);
             }
         }
         else
