@@ -161,8 +161,8 @@ public class CFPTUICharacterPortraitListController : UIController
     }
 
     /// <summary>
-    /// After a character is equipped, the pre-placed portraits, or else the instantiated ones, are
-    /// initialized again so that their markers match the new setup.
+    /// After a character is equipped, the pre-placed portraits are initialized again, or else the
+    /// instantiated ones refreshed, so that their markers match the new setup.
     /// </summary>
     protected void HandheldOnCharacterEquipped()
     {
@@ -170,12 +170,9 @@ public class CFPTUICharacterPortraitListController : UIController
         {
             InitializePortraitList();
         }
-        else if (portraitsInstaciated != null)
+        else
         {
-            foreach (CFPTUICharacterPortraitController character in portraitsInstaciated)
-            {
-                if (character != null) { character.Init(true); }
-            }
+            Refresh();
         }
     }
 }
