@@ -17,7 +17,7 @@ public class CFPTAIStrategyController : DBGameObject<CFPTAIStrategyData> {
     public bool IsPaused {
         // A paused state is reported only while a game mode exists and is not started; with no
         // mode the controller is not paused.
-        get { return (bool)Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode && !Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.IsStarted; }
+        get { return Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode && !Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.IsStarted; }
     }
 
     public bool IsActivated {

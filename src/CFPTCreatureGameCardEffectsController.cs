@@ -18,6 +18,6 @@ public class CFPTCreatureGameCardEffectsController
   /// </summary>
   protected override bool IsValidCard(CFPTGameCard card){
     return card != null && this.Creature != null
-          && ((CFPTGameCard)card).Equals(this.Creature.GameCard);
+          && card.Equals(this.Creature.GameCard);
   }
 }

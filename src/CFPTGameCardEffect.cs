@@ -389,7 +389,7 @@ public class CFPTGameCardEffect : MonoBehaviour
         if (phaseData != null && phaseData.PhasePrefab != null)
         {
             // A fresh copy is made for every phase change; the old copy is not destroyed here.
-            CurrentPhase = (CFPTGameCardEffectPhase)Instantiate(phaseData.PhasePrefab);
+            CurrentPhase = Instantiate(phaseData.PhasePrefab);
             // Setting Id on the copy is what ChangePhase compares against later.
             CurrentPhase.Id = phaseId;
 

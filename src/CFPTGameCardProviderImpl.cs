@@ -86,7 +86,7 @@ public class CFPTGameCardProviderImpl : MonoBehaviour {
 				// The default prefab takes on the requested id, so the cache and later lookups
 				// treat it as that card.
 				if(gameCard == null && GameCardDefaulPrefab != null) {
-					gameCard = Instantiate(GameCardDefaulPrefab) as CFPTGameCard;
+					gameCard = Instantiate(GameCardDefaulPrefab);
 					gameCard.name = cardId;
 					gameCard.CardId = cardId;
 				}
@@ -170,7 +170,7 @@ public class CFPTGameCardProviderImpl : MonoBehaviour {
 							{
 								Debug.LogWarning("[CFPTGameCardProviderImpl] There is no GameCard with id: " + id + " in the factory. Creating default.");
 								// there is no game card with that id creating a default one
-								gameCard = Instantiate(GameCardDefaulPrefab) as CFPTGameCard;
+								gameCard = Instantiate(GameCardDefaulPrefab);
 								gameCard.name = id;
 								gameCard.CardId = id;
 							}

@@ -64,7 +64,7 @@ public class CFPTGameModeFactory : GameModeFactory<CFPTGameMode> {
 
 		if(gameMode != null) {
 			// instantite the prefab
-			gameMode = Instantiate(gameMode, this.GameModesContainer != null ? this.GameModesContainer : this.transform) as CFPTGameMode;
+			gameMode = Instantiate(gameMode, this.GameModesContainer != null ? this.GameModesContainer : this.transform);
 		}
 
 		return gameMode;

@@ -729,7 +729,7 @@ public class CFPTPlayerController : PlayerController<CFPTPlayerData>
                 if (gameCard != null &&
                     gameCard.CardData != null &&
                     gameCard.CardData.Category == CFPTCardCategory.Creature &&
-                    gameCard.State != default(CFPTGameCardState))
+                    gameCard.State != CFPTGameCardState.None)
                 {
                     creatures++;
                 }
