@@ -573,7 +573,6 @@ public class CFPTGameCardEffect : MonoBehaviour
                         // Uses the first and last waypoints; if they coincide the distance is zero
                         // and the division gives infinity or NaN.
                         float defaultDistance = Vector3.Distance(pathMagic.Waypoints[0].position, pathMagic.Waypoints[pathMagic.Waypoints.Length - 1].position);
-                        float magicPathTotalDistance = pathMagic.TotalDistance;
                         float scaleFactor = newDistance / defaultDistance;
                         phase.Config.Path.transform.localScale = phase.Config.Path.transform.localScale * scaleFactor;
                     }
