@@ -76,7 +76,7 @@ public class CFPTGameCharacter : MonoBehaviour
         CFPTPlayerController.OnAllCardsInterrupted -= CFPTPlayerController_OnAllCardsInterrupted;
     }
 
-    protected virtual void InitActions(CFPTCharacterData characterData, CFPTPlayerController playerContrroller)
+    protected virtual void InitActions(CFPTCharacterData characterData, CFPTPlayerController playerController)
     {
         if (characterData != null)
         {
@@ -90,9 +90,9 @@ public class CFPTGameCharacter : MonoBehaviour
         State = CFPTCharacterState.None;
         ApplyNewState(CFPTCharacterState.Normal);
 
-        if (playerContrroller != null)
+        if (playerController != null)
         {
-            PlayerController = playerContrroller;
+            PlayerController = playerController;
         }
         else
         {

@@ -6,15 +6,15 @@ public class CFPTGameCharacterFactory : MonoBehaviour
     {
     }
 
-    public static CFPTGameCharacter CreateGameCharacter(string characterdId)
+    public static CFPTGameCharacter CreateGameCharacter(string characterId)
     {
         CFPTGameCharacter result = null;
-        CFPTGameCharacter prefab = GetGameCharacterPrefab(characterdId);
+        CFPTGameCharacter prefab = GetGameCharacterPrefab(characterId);
 
         if (prefab != null)
         {
             result = Instantiate<CFPTGameCharacter>(prefab);
-            result.name = characterdId;
+            result.name = characterId;
         }
 
         return result;

@@ -13,7 +13,7 @@ public class CFPTGameMatchmaker : PunBehaviour
     protected int joinAttempts = 0;
     public int MaxJoinAttempsBeforeCreateRoom = 3;
 
-    protected float currenWaitForPlayerTime = 0f;
+    protected float currentWaitForPlayerTime = 0f;
     public float MaxWaitForPlayersTime = 30f;
 
     public float TimeBetweenJoinAttemps = 2.0f;
@@ -23,7 +23,7 @@ public class CFPTGameMatchmaker : PunBehaviour
     public void Connect()
     {
         joinAttempts = 0;
-        currenWaitForPlayerTime = 0f;
+        currentWaitForPlayerTime = 0f;
 
         MaxWaitForPlayersTime = CFPTConfigManager.Instance.ConfigData.WaitForOtherPlayersTime;
         MaxJoinAttempsBeforeCreateRoom = UnityEngine.Random.Range(Mathf.FloorToInt(MaxJoinAttempsBeforeCreateRoom / 2), MaxJoinAttempsBeforeCreateRoom * 3);
@@ -171,7 +171,7 @@ public class CFPTGameMatchmaker : PunBehaviour
         Debug.Log("[" + GetType().Name + "] Waiting for other players");
 
         bool found = false;
-        while (currenWaitForPlayerTime < MaxWaitForPlayersTime && !found)
+        while (currentWaitForPlayerTime < MaxWaitForPlayersTime && !found)
         {
             yield return new WaitForSeconds(TimeBetweenRoomsChecks);
             if (PhotonNetwork.room != null && PhotonNetwork.room.PlayerCount >= PhotonNetwork.room.MaxPlayers)
@@ -181,7 +181,7 @@ public class CFPTGameMatchmaker : PunBehaviour
             else
             {
                 Debug.Log("[" + GetType().Name + "] Checking Rooms");
-                currenWaitForPlayerTime += TimeBetweenRoomsChecks;
+                currentWaitForPlayerTime += TimeBetweenRoomsChecks;
             }
         }
 

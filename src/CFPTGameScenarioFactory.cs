@@ -11,18 +11,18 @@ public class CFPTGameScenarioFactory : MonoBehaviour
 
     #region ScenarioCreation
 
-    public static CFPTGameScenario CreateGameScenario(string scenariodId)
+    public static CFPTGameScenario CreateGameScenario(string scenarioId)
     {
         CFPTGameScenario result = null;
 
-        CFPTGameScenario gameScenario = GetGameScenarioPrefab(scenariodId);
+        CFPTGameScenario gameScenario = GetGameScenarioPrefab(scenarioId);
 
         if (gameScenario != null)
         {
             // The instance is renamed to the scenario id so it can be identified in the scene
             // hierarchy.
             result = Instantiate(gameScenario);
-            result.name = scenariodId;
+            result.name = scenarioId;
         }
 
         return result;
@@ -32,11 +32,11 @@ public class CFPTGameScenarioFactory : MonoBehaviour
     /// Writes Id and ScenarioData onto the loaded prefab asset itself, so every later instance is
     /// created with both fields already set.
     /// </summary>
-    public static CFPTGameScenario GetGameScenarioPrefab(string scenariodId)
+    public static CFPTGameScenario GetGameScenarioPrefab(string scenarioId)
     {
         CFPTGameScenario result = null;
 
-        CFPTScenarioData scenarioData = Singleton<CFPTDataManagerImpl>.Instance.GetScenario(scenariodId);
+        CFPTScenarioData scenarioData = Singleton<CFPTDataManagerImpl>.Instance.GetScenario(scenarioId);
 
         if (scenarioData != null && !string.IsNullOrEmpty(scenarioData.ResourcePath))
         {
@@ -44,7 +44,7 @@ public class CFPTGameScenarioFactory : MonoBehaviour
 
             if (result != null)
             {
-                result.Id = scenariodId;
+                result.Id = scenarioId;
                 result.ScenarioData = scenarioData;
             }
             else

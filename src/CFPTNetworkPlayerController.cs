@@ -242,7 +242,7 @@ public class CFPTNetworkPlayerController : Photon.MonoBehaviour
         }
     }
 
-    protected void CFPTMPGameMode_OnGameModeStarted(GameMode currenGameMode)
+    protected void CFPTMPGameMode_OnGameModeStarted(GameMode currentGameMode)
     {
         if (PhotonNetwork.isMasterClient)
         {

@@ -282,7 +282,7 @@ public class CFPTNetworkPlayerControllerOld : Photon.MonoBehaviour
 
     #region PROTECTED_METHODS
 
-    protected void CFPTMPGameMode_OnGameModeStarted(GameMode currenGameMode)
+    protected void CFPTMPGameMode_OnGameModeStarted(GameMode currentGameMode)
     {
         if (PhotonNetwork.isMasterClient)
         {
