@@ -16,7 +16,7 @@ public class CFPTAbsorbSpellGameAction : CFPTGameAction
         base.Activate();
 
         // Subscribes on activation, so the handler is in place before the action starts.
-        CFPTPlayerController.OnDamageAbsorbed += CFPTGameCard_OnDamageAbsorbed;
+        CFPTPlayerController.OnDamageAbsorbed += CFPTPlayerController_OnDamageAbsorbed;
     }
 
     public override void StartAction()
@@ -29,12 +29,12 @@ public class CFPTAbsorbSpellGameAction : CFPTGameAction
     public override void FinishAction()
     {
         // Unsubscribes before the base finish, so no further absorb events are counted.
-        CFPTPlayerController.OnDamageAbsorbed -= CFPTGameCard_OnDamageAbsorbed;
+        CFPTPlayerController.OnDamageAbsorbed -= CFPTPlayerController_OnDamageAbsorbed;
         
         base.FinishAction();
     }
 
-    protected void CFPTGameCard_OnDamageAbsorbed(CFPTPlayerController playerController, CFPTGameAction gameAction, float damageAbsorbed)
+    protected void CFPTPlayerController_OnDamageAbsorbed(CFPTPlayerController playerController, CFPTGameAction gameAction, float damageAbsorbed)
     {
         if (playerController != null && PlayerController != null && PlayerController.Id == playerController.Id
             && IsStarted && !IsCancelled && currentAmount > 0)

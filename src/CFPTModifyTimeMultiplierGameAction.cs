@@ -19,22 +19,22 @@ public class CFPTModifyTimeMultiplierGameAction : CFPTDamageGameAction {
   public override void StartAction( ) {
     // Guarded by IsStarted so a repeated StartAction does not subtract the amount twice.
     if ( !base.IsStarted ) {
-      this.ModifyTimeMultiplied( );
+      this.ModifyTimeMultiplier( );
     }
 
     base.StartAction( );
   }
 
   /// <summary>
-  /// Restoring adds currentAmount back, undoing ModifyTimeMultiplied; e.g. 1.0 minus 0.3 gives 0.7,
+  /// Restoring adds currentAmount back, undoing ModifyTimeMultiplier; e.g. 1.0 minus 0.3 gives 0.7,
   /// and restore returns it to 1.0.
   /// </summary>
   protected override void RestoreAction( ) {
     base.RestoreAction( );
-    this.ResetTimeMultiplied( );
+    this.ResetTimeMultiplier( );
   }
 
-  protected void ModifyTimeMultiplied( ) {
+  protected void ModifyTimeMultiplier( ) {
     if ( this.OpponentPlayers == null
         || this.OpponentPlayers.Count <= 0
         ) {
@@ -54,7 +54,7 @@ public class CFPTModifyTimeMultiplierGameAction : CFPTDamageGameAction {
     }
   }
 
-  protected void ResetTimeMultiplied( ) {
+  protected void ResetTimeMultiplier( ) {
     if ( this.OpponentPlayers == null
         || this.OpponentPlayers.Count <= 0
         ) {
