@@ -482,13 +482,13 @@ public class CFPTActionManagerImpl : MonoBehaviour
     /// </summary>
     protected virtual void CFPTGameCard_OnGameCardCancelled(CFPTGameCard gameCard)
     {
-        List<CFPTGameAction> deployActions = GetActions(gameCard);
+        List<CFPTGameAction> gameActions = GetActions(gameCard);
 
-        if (deployActions != null && deployActions.Count > 0)
+        if (gameActions != null && gameActions.Count > 0)
         {
-            foreach (CFPTGameAction deployAction in deployActions)
+            foreach (CFPTGameAction gameAction in gameActions)
             {
-                deployAction.CancelAction();
+                gameAction.CancelAction();
             }
         }
     }

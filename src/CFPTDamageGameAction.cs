@@ -62,13 +62,13 @@ public class CFPTDamageGameAction : CFPTGameAction
         bool applied = false;
 
         // Let's see if I'm targeting a creature (I need to this because the "empty spaces" aren't considered cards and can be selected)
-        GameObject ennTargetGO = GameCard.GetTargetGO();
+        GameObject targetGO = GameCard.GetTargetGO();
 
         // An empty slot can be selected as a target, so the target object may have no creature
         // component.
-        if (ennTargetGO != null)
+        if (targetGO != null)
         {
-            CFPTGameCreature targetCreature = ennTargetGO.GetComponent<CFPTGameCreature>();
+            CFPTGameCreature targetCreature = targetGO.GetComponent<CFPTGameCreature>();
 
             if (targetCreature != null)
             {

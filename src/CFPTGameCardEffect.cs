@@ -25,7 +25,7 @@ public class CFPTGameCardEffect : MonoBehaviour
     /// <summary>
     /// Referencia al pivote usado en la fase previa.
     /// </summary>
-    protected GameObject previousStatePivot;
+    protected GameObject previousPhasePivot;
 
     /// <summary>
     /// Indica si el efecto ha sido inicializado.
@@ -439,7 +439,7 @@ public class CFPTGameCardEffect : MonoBehaviour
 
                     // Remembered so a later phase that uses PreviousPhasePosition spawns at this
                     // pivot.
-                    previousStatePivot = phasePivot;
+                    previousPhasePivot = phasePivot;
                 }
 
                 GameObject lookTargetGO = null;
@@ -517,7 +517,7 @@ public class CFPTGameCardEffect : MonoBehaviour
             if (phase.Config.SpawnTargetId == CFPTEffectTargetId.PreviousPhasePosition)
             {
                 // Null until some earlier phase found a pivot.
-                result = previousStatePivot;
+                result = previousPhasePivot;
             }
             else
             {

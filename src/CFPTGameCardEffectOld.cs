@@ -182,14 +182,14 @@ public class CFPTGameCardEffectOld : MonoBehaviour {
 			}
 			// The player id is used directly as the index into CharactersPivots, so the list order
 			// must follow the PlayerControllerId values.
-			GameObject realObject=Scenario.CharactersPivots[(int)TargetPlayerId];
-			transform.SetParent(realObject.transform);
+			GameObject characterPivot=Scenario.CharactersPivots[(int)TargetPlayerId];
+			transform.SetParent(characterPivot.transform);
 			if(ChangeToOpponentPositionOnDeploy) {
 				transform.localPosition=Vector3.zero+Vector3.up;
 			} else if(InstantiateInCharacter) {
 				transform.localPosition=Vector3.zero;
 				// This copied scale is always overwritten by the unit scale set below it.
-				transform.localScale=realObject.transform.localScale;
+				transform.localScale=characterPivot.transform.localScale;
 				if(LookAtOpponent) {
 					LookAtTarget();
 				}

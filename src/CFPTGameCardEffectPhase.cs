@@ -83,12 +83,12 @@ public class CFPTGameCardEffectPhase : MonoBehaviour {
 			}
 
 			if(Config.Path!=null) {
-				Jacovone.PathMagic AssetPlayer=Config.Path.GetComponent<Jacovone.PathMagic>();
-				if(AssetPlayer!=null) {
+				Jacovone.PathMagic pathMagic=Config.Path.GetComponent<Jacovone.PathMagic>();
+				if(pathMagic!=null) {
 					// Stopping before playing restarts the path from its beginning if it was
 					// already running.
-					AssetPlayer.Stop();
-					AssetPlayer.Play();
+					pathMagic.Stop();
+					pathMagic.Play();
 				}
 			}
 		}

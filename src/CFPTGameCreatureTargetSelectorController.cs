@@ -10,29 +10,29 @@ public class CFPTGameCreatureTargetSelectorController : Controller
     /// </summary>
     public virtual GameObject GetCurrentTarget()
     {
-        GameObject r = null;
+        GameObject target = null;
         if (Creature != null && Creature.GameCard != null)
         {
-            r = Creature.GameCard.GetTargetGO(Creature.gameObject);
+            target = Creature.GameCard.GetTargetGO(Creature.gameObject);
 
-            if (r != null)
+            if (target != null)
             {
-                var playerController = r.GetComponent<CFPTPlayerController>();
+                var playerController = target.GetComponent<CFPTPlayerController>();
                 if (playerController != null)
                 {
                     if (!playerController.IsAlive || ((playerController.Data != null && playerController.Data.CurrentData != null && playerController.Data.CurrentData.Health <= 0)))
                     {
-                        r = null;
+                        target = null;
                     }
                 }
             }
         }
-        return r;
+        return target;
     }
 
     public virtual bool IsTargetOnRange()
     {
-        bool r = false;
+        bool result = false;
         if (Creature != null && Creature.CreatureData != null) {
             var attackRange = Creature.CreatureData.AttackRange;
             var target = GetCurrentTarget();
@@ -41,12 +41,12 @@ public class CFPTGameCreatureTargetSelectorController : Controller
                 var dist = Vector3.Distance(Creature.transform.position, target.transform.position);
                 // An attack range of zero or below means any distance counts as in range. For
                 // example, a range of 3 with a distance of 2.5 is in range.
-                r = attackRange <= 0 || attackRange >= dist;
+                result = attackRange <= 0 || attackRange >= dist;
             }
         }
         else{
             Debug.LogWarning ("[" + GetType().Name + "] Unable to get creature or creature data. Creature: " + Creature);
         }
-        return r;
+        return result;
     }
 }

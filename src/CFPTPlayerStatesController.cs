@@ -32,7 +32,7 @@ public class CFPTPlayerStatesController : MonoBehaviour
     protected float timeBetweenBlinksCounter;
     protected float blinkingTimeCounter;
     protected float counter;
-    protected int statesCount;
+    protected int stateIndex;
     protected bool isBlinking;
 
     /// <summary>
@@ -46,7 +46,7 @@ public class CFPTPlayerStatesController : MonoBehaviour
             ActiveStates = new List<CFPTActiveStateData>();
             timeBetweenBlinksCounter = 0.0f;
             blinkingTimeCounter = 0.0f;
-            statesCount = 0;
+            stateIndex = 0;
             counter = 0.0f;
             
             if (Character != null)
@@ -114,12 +114,12 @@ public class CFPTPlayerStatesController : MonoBehaviour
     {
         if (CharacterMaterial != null && ActiveStates != null && ActiveStates.Count > 0)
         {
-            if (statesCount >= ActiveStates.Count)
+            if (stateIndex >= ActiveStates.Count)
             {
-                statesCount = 0;
+                stateIndex = 0;
             }
 
-            CFPTActiveStateData currentState = ActiveStates[statesCount];
+            CFPTActiveStateData currentState = ActiveStates[stateIndex];
             if (currentState != null)
             {
                 CharacterMaterial.color = GetStateColor(currentState.CharacterState);
@@ -128,7 +128,7 @@ public class CFPTPlayerStatesController : MonoBehaviour
             {
                 Debug.LogError("NULASO");
             }
-            statesCount++;
+            stateIndex++;
             yield return new WaitForSeconds(BlinkingTime);
             CharacterMaterial.color = Color.white;
         }

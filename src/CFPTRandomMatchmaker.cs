@@ -34,9 +34,9 @@ public class CFPTRandomMatchmaker : PunBehaviour
     public override void OnJoinedRoom()
     {
         string controllerPrefab = PhotonNetwork.isMasterClient ? "CFPTPlayer1Controller" : "CFPTPlayer2Controller";
-        GameObject playerController = PhotonNetwork.Instantiate(controllerPrefab, Vector3.zero, Quaternion.identity, 0);
-        CFPTNetworkPlayerController networkControllerId = playerController.GetComponent<CFPTNetworkPlayerController>();
+        GameObject playerControllerObject = PhotonNetwork.Instantiate(controllerPrefab, Vector3.zero, Quaternion.identity, 0);
+        CFPTNetworkPlayerController networkController = playerControllerObject.GetComponent<CFPTNetworkPlayerController>();
         //Joined
-        networkControllerId.JoinedRPC(PhotonTargets.All);
+        networkController.JoinedRPC(PhotonTargets.All);
     }
 }
