@@ -25,7 +25,7 @@ public class CFPTGameCardEffect : MonoBehaviour
     /// <summary>
     /// Referencia al pivote usado en la fase previa.
     /// </summary>
-    protected GameObject previousStatePivot;
+    protected GameObject previousPhasePivot;
 
     /// <summary>
     /// Indica si el efecto ha sido inicializado.
@@ -389,7 +389,7 @@ public class CFPTGameCardEffect : MonoBehaviour
         if (phaseData != null && phaseData.PhasePrefab != null)
         {
             // A fresh copy is made for every phase change; the old copy is not destroyed here.
-            CurrentPhase = (CFPTGameCardEffectPhase)Instantiate(phaseData.PhasePrefab);
+            CurrentPhase = Instantiate(phaseData.PhasePrefab);
             // Setting Id on the copy is what ChangePhase compares against later.
             CurrentPhase.Id = phaseId;
 
@@ -439,7 +439,7 @@ public class CFPTGameCardEffect : MonoBehaviour
 
                     // Remembered so a later phase that uses PreviousPhasePosition spawns at this
                     // pivot.
-                    previousStatePivot = phasePivot;
+                    previousPhasePivot = phasePivot;
                 }
 
                 GameObject lookTargetGO = null;
@@ -517,7 +517,7 @@ public class CFPTGameCardEffect : MonoBehaviour
             if (phase.Config.SpawnTargetId == CFPTEffectTargetId.PreviousPhasePosition)
             {
                 // Null until some earlier phase found a pivot.
-                result = previousStatePivot;
+                result = previousPhasePivot;
             }
             else
             {
@@ -573,7 +573,6 @@ public class CFPTGameCardEffect : MonoBehaviour
                         // Uses the first and last waypoints; if they coincide the distance is zero
                         // and the division gives infinity or NaN.
                         float defaultDistance = Vector3.Distance(pathMagic.Waypoints[0].position, pathMagic.Waypoints[pathMagic.Waypoints.Length - 1].position);
-                        float magicPathTotalDistance = pathMagic.TotalDistance;
                         float scaleFactor = newDistance / defaultDistance;
                         phase.Config.Path.transform.localScale = phase.Config.Path.transform.localScale * scaleFactor;
                     }
