@@ -144,11 +144,11 @@ public abstract class GameMode : MonoBehaviour
         }
     }
 
-    protected virtual void InitProvider<T>(T internalManager, bool forceInit = false) where T : Provider
+    protected virtual void InitProvider<T>(T internalProvider, bool forceInit = false) where T : Provider
     {
-        if (internalManager != null)
+        if (internalProvider != null)
         {
-            internalManager.Init(forceInit);
+            internalProvider.Init(forceInit);
         }
         else
         {
