@@ -181,13 +181,13 @@ public class CFPTSoundManagerImpl : Manager
         }
     }
 
-    public void MuteMusic(bool mute)
+    public void MuteMusic(bool musicOn)
     {
-        Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent(mute ? "SettingMusicMuteOff" : "SettingMusicMuteOn", gameObject);
+        Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent(musicOn ? "SettingMusicMuteOff" : "SettingMusicMuteOn", gameObject);
     }
 
-    public void MuteFx(bool mute)
+    public void MuteFx(bool fxOn)
     {
-        Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent(mute ? "SettingFxMuteOff" : "SettingFxMuteOn", gameObject);
+        Singleton<CFPTSoundManagerImpl>.Instance.TriggerSoundEvent(fxOn ? "SettingFxMuteOff" : "SettingFxMuteOn", gameObject);
     }
 }
