@@ -42,10 +42,10 @@ public class CFPTChestCardProbability : IComparable
         // Any instance compares greater than null.
         if (obj == null) return 1;
 
-        CFPTChestCardProbability otherCardRarity = obj as CFPTChestCardProbability;
-        if (otherCardRarity != null)
+        CFPTChestCardProbability otherCardProbability = obj as CFPTChestCardProbability;
+        if (otherCardProbability != null)
         {
-            return CardWeight.CompareTo(otherCardRarity.CardWeight);
+            return CardWeight.CompareTo(otherCardProbability.CardWeight);
         }
         else
             throw new ArgumentException("CardProbability is null");

@@ -68,20 +68,20 @@ public class CFPTPlayerControllerHandData
     {
         if (!string.IsNullOrEmpty(cardId))
         {
-            int cardIdToRemove = -1;
+            int indexToRemove = -1;
             for (int i = 0, count = DrawPile.Count; i < count; i++)
             {
                 CFPTDrawPileCardData card = DrawPile[i];
                 if (card != null && !string.IsNullOrEmpty(card.Id) && card.Id.Equals(cardId))
                 {
-                    cardIdToRemove = i;
+                    indexToRemove = i;
                     break;
                 }
             }
 
-            if (cardIdToRemove >= 0)
+            if (indexToRemove >= 0)
             {
-                DrawPile.RemoveAt(cardIdToRemove);
+                DrawPile.RemoveAt(indexToRemove);
             }
         }
     }
