@@ -18,7 +18,7 @@ public class EnableCameraDepthInForward : MonoBehaviour {
     void Set() {
         // Depth is only turned on when no mode is requested yet, so a camera that already asks for
         // other depth flags keeps them.
-        if (GetComponent<Camera>().depthTextureMode == 0) {
+        if (GetComponent<Camera>().depthTextureMode == DepthTextureMode.None) {
             GetComponent<Camera>().depthTextureMode = DepthTextureMode.Depth;
         }
     }
