@@ -727,13 +727,13 @@ public class CFPTDeltaDNAAnalyticsController : CFPTAnalyticsController
 		TrackEvent(eventName, eventParams);
     }
 
-	public override void TrackUIInteraction(string uiName, string uiType, string UIAction)
+	public override void TrackUIInteraction(string uiName, string uiType, string uiAction)
 	{
 		string eventName                            = EVENT_UIINTERACTION;
 
 		var eventParams                             = CreateBasicDeltaDNAParameters(eventName);
 
-		eventParams.Add(PARAM_UIACTION,				UIAction);
+		eventParams.Add(PARAM_UIACTION,				uiAction);
 		eventParams.Add(PARAM_UINAME,				uiName);
 		eventParams.Add(PARAM_UITYPE,				uiType);
 
