@@ -1,7 +1,0 @@
-/// <summary>
-/// Singleton access point for the tutorial manager.
-/// </summary>
-public class CFPTTutorialManager : Singleton<CFPTTutorialManagerImpl>
-{
-
-}
