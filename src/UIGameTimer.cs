@@ -34,7 +34,7 @@ public class UIGameTimer : UIController
 
         GameMode.OnGameModeStarted += GameMode_OnGameModeStarted;
         GameMode.OnGameModeFinished += GameMode_OnGameModeFinished;
-        CFPTGameTimeManagerImpl.OnTimeEnds += CFPTTimeManagerImpl_OnTimeEnds;
+        CFPTGameTimeManagerImpl.OnTimeEnds += CFPTGameTimeManagerImpl_OnTimeEnds;
     }
 
     /// <summary>
@@ -45,7 +45,7 @@ public class UIGameTimer : UIController
     {
         GameMode.OnGameModeStarted -= GameMode_OnGameModeStarted;
         GameMode.OnGameModeFinished -= GameMode_OnGameModeFinished;
-        CFPTGameTimeManagerImpl.OnTimeEnds -= CFPTTimeManagerImpl_OnTimeEnds;
+        CFPTGameTimeManagerImpl.OnTimeEnds -= CFPTGameTimeManagerImpl_OnTimeEnds;
 
         base.UnBindEvents();
     }
@@ -124,7 +124,7 @@ public class UIGameTimer : UIController
     /// <summary>
     /// Stops per-frame updates; the display keeps the last time read, with negatives shown as zero.
     /// </summary>
-    protected void CFPTTimeManagerImpl_OnTimeEnds()
+    protected void CFPTGameTimeManagerImpl_OnTimeEnds()
     {
         IsActivated = false;
         stopTimer = true;
