@@ -17,7 +17,7 @@ public class CFPTMPUIHandCardController : CFPTUIHandCardController
                     // Play FX
                     if (DropEffectControllerPrefab != null)
                     {
-                        CFPTUICardDropEffectController newDropFX = (CFPTUICardDropEffectController)Instantiate(DropEffectControllerPrefab);
+                        CFPTUICardDropEffectController newDropFX = Instantiate(DropEffectControllerPrefab);
                         newDropFX.transform.position = transform.position;
                         newDropFX.transform.SetParent(GetComponent<RectTransform>().root);
 
