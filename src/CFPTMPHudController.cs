@@ -42,7 +42,7 @@ public class CFPTMPHudController : UIController
         CFPTAnalyticsManager.Instance.TrackGameQuit();
         CFPTGameManager.Instance.CurrentGameMode.FinishGameMode();
         PhotonNetwork.Disconnect();
-        CFPTLoadingManager.Instance.SwitchScene(1, true);
+        CFPTLoadingManager.Instance.SwitchScene((int)CFPTSceneEnum.MainMenu, true);
     }
 
     public virtual void GoToMainMenu()
@@ -50,6 +50,6 @@ public class CFPTMPHudController : UIController
         CFPTAnalyticsManager.Instance.TrackGameQuit();
         CFPTGameManager.Instance.CurrentGameMode.FinishGameMode();
         PhotonNetwork.Disconnect();
-        CFPTLoadingManager.Instance.SwitchScene(1, true);
+        CFPTLoadingManager.Instance.SwitchScene((int)CFPTSceneEnum.MainMenu, true);
     }
 }

@@ -140,7 +140,7 @@ public class CFPTUIBattleFinishPopUpController : UIPopUpController
     {
         Debug.Log("[" + GetType().Name + "] Continuing...");
         // Scene index 1 is hard-wired as the destination.
-        Singleton<CFPTLoadingManager>.Instance.SwitchScene(1, true);
+        Singleton<CFPTLoadingManager>.Instance.SwitchScene((int)CFPTSceneEnum.MainMenu, true);
     }
 
     public void SetRewardData(CFPTRewardData rewardData)

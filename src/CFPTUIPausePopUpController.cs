@@ -24,7 +24,7 @@ public class CFPTUIPausePopUpController : UIPopUpController
         Singleton<CFPTAnalyticsManagerImpl>.Instance.TrackGameQuit();
         Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.FinishGameMode();
         // Scene index 1 is loaded for the main menu.
-        Singleton<CFPTLoadingManager>.Instance.SwitchScene(1, true);
+        Singleton<CFPTLoadingManager>.Instance.SwitchScene((int)CFPTSceneEnum.MainMenu, true);
     }
 
     #endregion // Methods
