@@ -209,7 +209,6 @@ public class CFPTUIHealthController : CFPTUIPlayerBaseController
     {
         // Rounds up, so a player with 0.2 health still shows 1 rather than 0.
         string current = Mathf.CeilToInt(CurrentHealth).ToString();
-        string max = Mathf.FloorToInt(MaxHealth).ToString();
         return string.Format("{0}", current);
     }
 }
