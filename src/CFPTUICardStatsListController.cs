@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 // Card controllers are used to display/show the characterstics of cards as stasts
 // This component is like an easy way to get information about cards of any player
