@@ -192,8 +192,8 @@ public class CFPTUIArenaController : UIController
     /// <param name="arenaId">Arena id.</param>
     public void ChangeArena(string arenaId)
     {
-        CFPTArenaData cityData = Singleton<CFPTArenaManagerImpl>.Instance.GetArenaData(arenaId);
-        ChangeArena(cityData);
+        CFPTArenaData arenaData = Singleton<CFPTArenaManagerImpl>.Instance.GetArenaData(arenaId);
+        ChangeArena(arenaData);
     }
 
     /// <summary>

@@ -149,13 +149,13 @@ public class CFPTUIArenaSelectorController : UIController
     /// <returns>Id of current arena.</returns>
     protected string GetCurrentArenaId()
     {
-        string currentCity = null;
+        string currentArenaId = null;
         // Returns null for an out-of-range index or a missing list, so callers must allow null
         // data.
         if (Arenas != null && currentArenaIndex >= 0 && Arenas.Count > currentArenaIndex)
         {
-            currentCity = Arenas[currentArenaIndex];
+            currentArenaId = Arenas[currentArenaIndex];
         }
-        return currentCity;
+        return currentArenaId;
     }
 }
