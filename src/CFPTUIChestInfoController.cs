@@ -70,7 +70,7 @@ public class CFPTUIChestInfoController : UIController
             if (ChestImage != null)
                 if (!string.IsNullOrEmpty(this.chestData.ThumbnailPath))
                 {
-                    Sprite ResourceImage = (Sprite)Resources.Load<Sprite>(this.chestData.ThumbnailPath);
+                    Sprite ResourceImage = Resources.Load<Sprite>(this.chestData.ThumbnailPath);
 
                     if (ResourceImage != null)
                         ChestImage.overrideSprite = ResourceImage;

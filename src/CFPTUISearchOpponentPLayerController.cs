@@ -57,7 +57,7 @@ public class CFPTUISearchOpponentPlayerController : UIController
             {
                 charactersData.Remove(curCharacterData);
             }
-            currentCharacterData = charactersData[(int)Random.Range(0,charactersData.Count)];
+            currentCharacterData = charactersData[Random.Range(0,charactersData.Count)];
         }
     }
 
@@ -102,7 +102,7 @@ public class CFPTUISearchOpponentPlayerController : UIController
             }
             else
             {
-                currentCharacterData = charactersData[(int)Random.Range(0, charactersData.Count)];
+                currentCharacterData = charactersData[Random.Range(0, charactersData.Count)];
                 Refresh();
                 timeCounter = 0f;
             }
