@@ -45,7 +45,7 @@ public class CFPTUIGameTutorialBackToMainMenuStep : CFPTGameTutorialStep
         } 
         else {
             // Succeeds only in the scene-loaded handler, once the main menu has loaded.
-            Singleton<CFPTLoadingManager>.Instance.SwitchScene(1, true);
+            Singleton<CFPTLoadingManager>.Instance.SwitchScene((int)CFPTSceneEnum.MainMenu, true);
         }
     }
 
@@ -55,7 +55,7 @@ public class CFPTUIGameTutorialBackToMainMenuStep : CFPTGameTutorialStep
 	protected void CFPTLoadingManager_OnSeceneLoaded(int sceneId)
 	{
 		if (IsStarted && 
-		    sceneId == 1 && 
+		    sceneId == (int)CFPTSceneEnum.MainMenu && 
 		    ChangeScene)
 		{
 			Success();

@@ -93,7 +93,7 @@ public class CFPTUISearchOpponentPopUp : UIPopUpController
     protected void GoToMainMenu()
     {
         Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.FinishGameMode();
-        CFPTLoadingManager.Instance.SwitchScene(1, true);
+        CFPTLoadingManager.Instance.SwitchScene((int)CFPTSceneEnum.MainMenu, true);
     }
 
     #endregion
