@@ -83,10 +83,9 @@ public class CFPTUICardInfoStatsController : UIController
     }
 
     /// <summary>
-    /// The parameter hides the CardId field, so this.CardId names the panel's own card: whichever
-    /// card was upgraded, the upgrade check is made for this panel's card.
+    /// Whichever card was upgraded, the upgrade check is made for this panel's own CardId.
     /// </summary>
-    protected void CFPTPlayerManagerImpl_OnCardUpgrade(string CardId)
+    protected void CFPTPlayerManagerImpl_OnCardUpgrade(string cardId)
     {
         CanUpgradeCard = Singleton<CFPTPlayerManagerImpl>.Instance.CanUpgradeCard(this.CardId);
         Refresh();
