@@ -26,16 +26,12 @@ public class CFPTUISettingsPopUpController : UIPopUpController
 
         if (MusicToggle != null)
         {
-            bool isActive = LoadMusicState();
-
-            MusicToggle.isOn = isActive;
+            MusicToggle.isOn = LoadMusicState();
         }
 
         if (FxToggle != null)
         {
-            bool isActive = LoadFxState();
-
-            FxToggle.isOn = isActive;
+            FxToggle.isOn = LoadFxState();
         }
     }
 
