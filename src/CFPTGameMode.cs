@@ -106,15 +106,15 @@ public class CFPTGameMode : GameMode {
 
 		CFPTPlayerController.OnDamaged += CFPTPlayerController_OnDamaged;
 		
-        CFPTUISearchOpponentBetController.OnOpponentFound += CFPTPlayerController_OnPlayerJoined;
-		CFPTGameTimeManagerImpl.OnTimeEnds += CFPTTimeManager_OnTimeEnds;
+        CFPTUISearchOpponentBetController.OnOpponentFound += CFPTUISearchOpponentBetController_OnOpponentFound;
+		CFPTGameTimeManagerImpl.OnTimeEnds += CFPTGameTimeManagerImpl_OnTimeEnds;
 	}
 
 	protected override void UnBindEvents()
 	{
 		CFPTPlayerController.OnDamaged -= CFPTPlayerController_OnDamaged;
-		CFPTUISearchOpponentBetController.OnOpponentFound -= CFPTPlayerController_OnPlayerJoined;
-		CFPTGameTimeManagerImpl.OnTimeEnds -= CFPTTimeManager_OnTimeEnds;
+		CFPTUISearchOpponentBetController.OnOpponentFound -= CFPTUISearchOpponentBetController_OnOpponentFound;
+		CFPTGameTimeManagerImpl.OnTimeEnds -= CFPTGameTimeManagerImpl_OnTimeEnds;
 
 		base.UnBindEvents();
 	}
@@ -786,7 +786,7 @@ public class CFPTGameMode : GameMode {
 		}
 	}
 
-	protected virtual void CFPTPlayerController_OnPlayerJoined()
+	protected virtual void CFPTUISearchOpponentBetController_OnOpponentFound()
 	{
 		// Stops any earlier start loop so only one retry coroutine runs after each join.
 		StopAllCoroutines();
@@ -794,7 +794,7 @@ public class CFPTGameMode : GameMode {
 		StartCoroutine(StartGameModeIfAbleCoroutine());
 	}
 
-	void CFPTTimeManager_OnTimeEnds(){
+	void CFPTGameTimeManagerImpl_OnTimeEnds(){
 		CFPTPlayerController playerController1 = Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.GetPlayerController(PlayerControllerId.Player01);
 		CFPTPlayerController playerController2 = Singleton<CFPTGameManagerImpl>.Instance.CurrentGameMode.GetPlayerController(PlayerControllerId.Player02);
 		// On equal health Player01 is treated as the loser; IsGameFinished stops a timeout from
